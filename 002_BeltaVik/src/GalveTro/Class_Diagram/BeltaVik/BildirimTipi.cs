@@ -1,0 +1,12 @@
+namespace BeltaVik
+{
+    public enum HataKodu
+    {
+        HataYok,
+        GirisSayfasi,
+        KullaniciSifre,
+        KayitYok,
+        KimlikNo,
+        Zorunlu
+    }
+}
