@@ -67,15 +67,10 @@ namespace BeltaVik
         DogumTarihi,
     }
 
-    public class sTeminat
+    public partial class sTeminat
     {
-        public string UrunKodu { get; set; }
-        public string Assistans { get; set; }
-        public string OdemePlani { get; set; }
         public string IMM { get; set; }
-        public string HukuksalKoruma { get; set; }
 
-        public Teminat.KaskoTeminat kaskotem { get; set; }
 
         public Teminat teminatAlTrafik(string sKodu)
         {
