@@ -21,7 +21,7 @@ namespace BeltaVik
             return metin;
         }
 
-        // One line an id: id <TAB> text <TAB> evidence; '#' starts a comment line; \t, \n and \\ stand escaped.
+        // One line an id: id (decimal, or hex after 0x) <TAB> text <TAB> evidence; '#' starts a comment line; \t, \n and \\ stand escaped.
         public static Dictionary<int, string> Oku(Stream stream)
         {
             var sozluk = new Dictionary<int, string>();
@@ -33,7 +33,7 @@ namespace BeltaVik
                     if (satir.Length == 0 || satir[0] == '#')
                         continue;
                     string[] parca = satir.Split('\t');
-                    sozluk[int.Parse(parca[0])] = parca[1].Replace("\\t", "\t").Replace("\\n", "\n").Replace("\\\\", "\\");
+                    sozluk[parca[0].StartsWith("0x") ? Convert.ToInt32(parca[0].Substring(2), 16) : int.Parse(parca[0])] = parca[1].Replace("\\t", "\t").Replace("\\n", "\n").Replace("\\\\", "\\");
                 }
             }
             return sozluk;

@@ -58,7 +58,8 @@ namespace TransferLibrary
                 oku = postData(".bkbservicetheone ");
                 xmlOku(oku);
                 oku = postData("kbservicek");
-                xmlOku(oku);
+                if (oku != string.Empty)
+                    xmlOku(oku);
 
                 if (gelen.Count > 0)
                     PoliceHavuzEkle();

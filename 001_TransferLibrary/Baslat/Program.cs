@@ -1,0 +1,126 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.ServiceModel;
+using System.Threading;
+using TransferLibrary.ServicePolice;
+
+namespace TransferLibrary.Baslat
+{
+    // The start: Baslat <class> <job> [field=value ...] [-- arg ...]
+    // Creates the transfer class, sets its public fields as the agency program does, calls the job, prints what it
+    // returned, and waits for the pool calls that the job started.
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            return Calistir(args, Console.Out);
+        }
+
+        public static int Calistir(string[] args, TextWriter cikti)
+        {
+            if (args.Length < 2)
+            {
+                cikti.WriteLine("Baslat <class> <job> [field=value ...] [-- arg ...]");
+                return 2;
+            }
+            // The agency program runs on Turkish Windows; the classes parse numbers and dates that way.
+            CultureInfo tr = new CultureInfo("tr-TR");
+            CultureInfo.DefaultThreadCurrentCulture = tr;
+            Thread.CurrentThread.CurrentCulture = tr;
+
+            Type tip = typeof(Durum).Assembly.GetType("TransferLibrary." + args[0]);
+            if (tip == null)
+            {
+                cikti.WriteLine("no transfer class " + args[0]);
+                return 2;
+            }
+            object sinif = Activator.CreateInstance(tip);
+            int ayrac = Array.IndexOf(args, "--");
+            string[] alanlar = args.Skip(2).Take((ayrac < 0 ? args.Length : ayrac) - 2).ToArray();
+            string[] degerler = ayrac < 0 ? new string[0] : args.Skip(ayrac + 1).ToArray();
+            foreach (string alan in alanlar)
+            {
+                int esit = alan.IndexOf('=');
+                string ad = alan.Substring(0, esit), deger = alan.Substring(esit + 1);
+                FieldInfo f = tip.GetField(ad, BindingFlags.Public | BindingFlags.Instance);
+                if (f == null)
+                {
+                    cikti.WriteLine("no public field " + ad + " in " + tip.Name);
+                    return 2;
+                }
+                f.SetValue(sinif, Cevir(deger, f.FieldType));
+            }
+
+            MethodInfo is_ = tip.GetMethods().FirstOrDefault(m => m.Name == args[1] && m.GetParameters().Length == degerler.Length);
+            if (is_ == null)
+            {
+                cikti.WriteLine("no job " + args[1] + " with " + degerler.Length + " arguments in " + tip.Name);
+                return 2;
+            }
+            object[] parametreler = is_.GetParameters().Select((p, i) => Cevir(degerler[i], p.ParameterType)).ToArray();
+            object sonuc;
+            try
+            {
+                sonuc = is_.Invoke(sinif, parametreler);
+            }
+            catch (TargetInvocationException e)
+            {
+                cikti.WriteLine("job failed: " + e.InnerException);
+                PoliceServiceClient.TumCagrilariBekle(TimeSpan.FromSeconds(60));
+                return 1;
+            }
+            Yazdir(sonuc, is_.ReturnType, cikti);
+            FieldInfo log = tip.GetField("log");
+            if (log != null)
+                cikti.WriteLine("log: " + log.GetValue(sinif));
+            if (!PoliceServiceClient.TumCagrilariBekle(TimeSpan.FromSeconds(120)))
+                cikti.WriteLine("pool calls still running after 120 s");
+            return 0;
+        }
+
+        private static object Cevir(string deger, Type tip)
+        {
+            if (tip == typeof(string))
+                return deger;
+            if (tip == typeof(EndpointAddress))
+                return new EndpointAddress(deger);
+            if (tip.IsEnum)
+                return Enum.Parse(tip, deger);
+            return Convert.ChangeType(deger, tip, CultureInfo.InvariantCulture);
+        }
+
+        private static void Yazdir(object sonuc, Type tip, TextWriter cikti)
+        {
+            if (tip == typeof(void))
+                cikti.WriteLine("(done)");
+            else if (sonuc is IEnumerable liste && !(sonuc is string))
+            {
+                int n = 0;
+                foreach (object o in liste)
+                {
+                    cikti.WriteLine(Satir(o));
+                    n++;
+                }
+                cikti.WriteLine(n + " returned");
+            }
+            else
+                cikti.WriteLine(sonuc == null ? "(null)" : sonuc.ToString());
+        }
+
+        private static string Satir(object o)
+        {
+            if (o is PoliceSurrogate p)
+                return string.Format(CultureInfo.InvariantCulture, "{0} zeyil {1} yenileme {2} | {3} {4} | {5:yyyy-MM-dd} - {6:yyyy-MM-dd} | tanzim {7:yyyy-MM-dd} | brüt {8} {9} | {10} {11}",
+                    p.PoliceNo, p.ZeyilNo, p.YenilemeNo, p.SigortaliAdi, p.SigortaliSoyadi, p.BaslangicTarihi, p.BitisTarihi, p.TanzimTarihi, p.BrutPrim, p.DovizTipi, p.SirketKodu, p.UrunKodu);
+            if (o == null || o is string || o.GetType().IsPrimitive)
+                return o == null ? "(null)" : o.ToString();
+            return string.Join(" ", o.GetType().GetProperties().Select(pr => new { pr.Name, Deger = pr.GetValue(o) })
+                .Where(x => x.Deger != null && !(x.Deger is DateTime d && d == default(DateTime)) && !(x.Deger is IEnumerable && !(x.Deger is string)))
+                .Select(x => x.Name + "=" + Convert.ToString(x.Deger, CultureInfo.InvariantCulture)));
+        }
+    }
+}
