@@ -32,6 +32,9 @@ namespace TransferLibrary.Baslat
             CultureInfo.DefaultThreadCurrentCulture = tr;
             Thread.CurrentThread.CurrentCulture = tr;
 
+            // Mono's configuration is not safe to read first from two threads: the pool calls run in parallel.
+            System.Configuration.ConfigurationManager.GetSection("system.runtime.serialization/dataContractSerializer");
+
             Type tip = typeof(Durum).Assembly.GetType("TransferLibrary." + args[0]);
             if (tip == null)
             {
@@ -86,11 +89,13 @@ namespace TransferLibrary.Baslat
         {
             if (tip == typeof(string))
                 return deger;
+            if (tip == typeof(TimeSpan))
+                return TimeSpan.Parse(deger, CultureInfo.InvariantCulture);
             if (tip == typeof(EndpointAddress))
                 return new EndpointAddress(deger);
             if (tip.IsEnum)
                 return Enum.Parse(tip, deger);
-            return Convert.ChangeType(deger, tip, CultureInfo.InvariantCulture);
+            return Convert.ChangeType(deger, tip, CultureInfo.CurrentCulture);
         }
 
         private static void Yazdir(object sonuc, Type tip, TextWriter cikti)

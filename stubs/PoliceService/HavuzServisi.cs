@@ -21,6 +21,8 @@ namespace PoliceService
 
         public static ServiceHost Ac(HavuzServisi servis, string adres)
         {
+            // Mono's configuration is not safe to read first from two threads, as parallel calls would.
+            System.Configuration.ConfigurationManager.GetSection("system.runtime.serialization/dataContractSerializer");
             var host = new ServiceHost(servis, new Uri(adres));
             host.AddServiceEndpoint(typeof(IPoliceService), new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue }, "");
             host.Open();

@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
@@ -7,11 +9,13 @@ using PoliceService;
 
 namespace TransferLibrary.Tests
 {
-    // The pool stand-in on a free loopback port, and the start run in this process against it.
+    // The pool stand-in on a free loopback port, and the start (Baslat.exe under mono) run against it and the
+    // company stand-in, which it reaches through http_proxy or through the class's own proxy field.
     public sealed class Havuz : IDisposable
     {
         public readonly HavuzServisi Servis = new HavuzServisi();
         public readonly string Adres;
+        public readonly string Proxy = Portal.Proxy;
         private readonly ServiceHost host;
 
         public Havuz()
@@ -28,12 +32,23 @@ namespace TransferLibrary.Tests
         // Runs `Baslat <args>` with epPolice and perKullanici pointing here; returns what it printed.
         public string Baslat(params string[] args)
         {
-            var cikti = new StringWriter();
-            int ayrac = Array.IndexOf(args, "--");
-            var tam = new System.Collections.Generic.List<string>(args);
+            var tam = args.ToList();
+            int ayrac = tam.IndexOf("--");
             tam.InsertRange(ayrac < 0 ? tam.Count : ayrac, new[] { "epPolice=" + Adres, "perKullanici=acente" });
-            int rc = TransferLibrary.Baslat.Program.Calistir(tam.ToArray(), cikti);
-            return "rc=" + rc + "\n" + cikti;
+            var bilgi = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Baslat.exe") + "\" "
+                + string.Join(" ", tam.Select(a => "\"" + a.Replace("\"", "\\\"") + "\"")))
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                StandardOutputEncoding = System.Text.Encoding.UTF8
+            };
+            bilgi.EnvironmentVariables["http_proxy"] = "http://" + Proxy;
+            using (Process p = Process.Start(bilgi))
+            {
+                string cikti = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return "rc=" + p.ExitCode + "\n" + cikti.Replace("\r", "");
+            }
         }
 
         public static string Dosya(string ad, string icerik)

@@ -18,9 +18,22 @@ namespace TransferLibrary.Tests
 </Liste>";
 
         [Fact]
+        public void Transfer_asks_both_channels_of_the_service_for_the_date_range()
+        {
+            using (var havuz = new Havuz())
+            {
+                string cikti = havuz.Baslat("tDemirHayat", "Transfer", "kullaniciAdi=dhkullanici", "sifre=dh123", "baslangicTarihi=01.12.2026", "bitisTarihi=10.12.2026");
+
+                Assert.Contains("9000123 zeyil 0 yenileme 1 | AYŞE YILMAZ | 2026-12-03 - 2027-12-03", cikti);
+                Assert.Contains("9000124 zeyil 1 yenileme 0 | MEHMET KAYA", cikti);
+                Assert.DoesNotContain("9000099", cikti);
+                Assert.Equal(new[] { "9000123", "9000124" }, havuz.Servis.Policeler.Select(p => p.PoliceNo).OrderBy(n => n));
+            }
+        }
+
+        [Fact]
         public void Transfer_reads_the_file_when_the_service_gives_nothing_and_hands_it_to_the_pool()
         {
-            Branslar.branslar.Add(new Branslar.Brans { SirketKodu = "HDI", YapKayKodu = "HY01", BransAdi = "HAYAT", BransNo = 7 });
             using (var havuz = new Havuz())
             {
                 string cikti = havuz.Baslat("tDemirHayat", "Transfer", "Dosya=" + Havuz.Dosya("dh.xml", Xml));
@@ -33,7 +46,6 @@ namespace TransferLibrary.Tests
                 Assert.Equal(new[] { "9000123", "9000124" }, p.Select(x => x.PoliceNo));
                 Assert.Equal("ZYT", p[0].ZeyilKodu);
                 Assert.Equal("IPT", p[1].ZeyilKodu);
-                Assert.Equal(7, p[0].BransNo);
                 Assert.Equal(19, p[1].BransNo);
                 Assert.Equal(0, p[0].SKimlikTipi);
                 Assert.Equal(1, p[1].SKimlikTipi);
@@ -43,7 +55,6 @@ namespace TransferLibrary.Tests
                 Assert.Equal(100.10m, p[0].KomisyonTL);
                 Assert.Contains(havuz.Servis.Loglar, l => l.LogAciklama == "3 adet kayıt okundu, 2 adedi kaydedildi.");
             }
-            Branslar.branslar.Clear();
         }
     }
 }

@@ -12,6 +12,7 @@ using System.Web;
 
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
+using BeltaVik;
 
 
 
@@ -639,6 +640,8 @@ namespace TransferLibrary
                         {
                             Limit = Fark.Days - i;
                         }
+                        if (Limit <= 0)
+                            break;
 
                         t1 = baslangic.AddDays(i);
                         t2 = t1.AddDays(Limit - 1);

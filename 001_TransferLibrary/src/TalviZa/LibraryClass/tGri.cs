@@ -10,7 +10,8 @@ using System.Net.Mail;
 using System.Net.Security;
 using System.Text;
 using System.Web;
-using static tbar;
+using tbar;
+using BeltaVik;
 
 namespace TransferLibrary
 {

@@ -67,9 +67,9 @@ namespace TransferLibrary
             trans.Method = "POST";
             trans.ContentLength = buffer.Length;
             trans.Host = "ws.payten.com.tr";
-            trans.Headers.Add("GET /pasinfo1 HTTP/1.0");
+            trans.ProtocolVersion = HttpVersion.Version10;
             trans.ContentType = "application/x-www-form-urlencoded";
-            trans.Headers.Add("Proxy-Authorization");
+            trans.Headers.Add("Proxy-Authorization", string.Empty);
             Stream dataTransferStream = trans.GetRequestStream();
             dataTransferStream.Write(buffer, 0, buffer.Length);
             dataTransferStream.Close();
@@ -121,8 +121,8 @@ namespace TransferLibrary
                         ps.SigortaliAdi = isimsoyisim.Substring(0, isimsoyisim.LastIndexOf(' '));
                         ps.TCVergiNo = trans1.Element("TC_NO").Value.ToString();
                         ps.isTC = ps.TCVergiNo.Length == 11 ? true : false;
-                        ps.SigortaEttirenAdi = ps.SigortaliSoyadi;
-                        ps.SigortaEttirenSoyadi = ps.SigortaliAdi;
+                        ps.SigortaEttirenAdi = ps.SigortaliAdi;
+                        ps.SigortaEttirenSoyadi = ps.SigortaliSoyadi;
                         ps.SigortaEttirenTCVergi = ps.TCVergiNo;
                         ps.SigortaEttirenisTC = ps.TCVergiNo.Length == 11 ? true : false;
                         ps.Kur = 1;
