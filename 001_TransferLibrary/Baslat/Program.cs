@@ -51,38 +51,47 @@ namespace TransferLibrary.Baslat
                 string ad = alan.Substring(0, esit), deger = alan.Substring(esit + 1);
                 FieldInfo f = tip.GetField(ad, BindingFlags.Public | BindingFlags.Instance);
                 if (f == null)
-                {
-                    cikti.WriteLine("no public field " + ad + " in " + tip.Name);
-                    return 2;
-                }
-                f.SetValue(sinif, Cevir(deger, f.FieldType));
+                    cikti.WriteLine("(" + tip.Name + " has no field " + ad + ": skipped)");
+                else
+                    f.SetValue(sinif, Cevir(deger, f.FieldType));
             }
 
-            MethodInfo is_ = tip.GetMethods().FirstOrDefault(m => m.Name == args[1] && m.GetParameters().Length == degerler.Length);
+            // The job with as many parameters as arguments, else one whose missing arguments have defaults.
+            MethodInfo is_ = tip.GetMethods().Where(m => m.Name == args[1])
+                .OrderBy(m => m.GetParameters().Length != degerler.Length)
+                .FirstOrDefault(m => m.GetParameters().Length >= degerler.Length && m.GetParameters().Skip(degerler.Length).All(p => p.IsOptional));
             if (is_ == null)
             {
                 cikti.WriteLine("no job " + args[1] + " with " + degerler.Length + " arguments in " + tip.Name);
                 return 2;
             }
-            object[] parametreler = is_.GetParameters().Select((p, i) => Cevir(degerler[i], p.ParameterType)).ToArray();
-            object sonuc;
+            object[] parametreler = is_.GetParameters().Select((p, i) => i < degerler.Length ? Cevir(degerler[i], p.ParameterType) : p.DefaultValue).ToArray();
+            object sonuc = null;
+            int rc = 0;
             try
             {
                 sonuc = is_.Invoke(sinif, parametreler);
+                Yazdir(sonuc, is_.ReturnType, cikti);
             }
             catch (TargetInvocationException e)
             {
-                cikti.WriteLine("job failed: " + e.InnerException);
-                PoliceServiceClient.TumCagrilariBekle(TimeSpan.FromSeconds(60));
-                return 1;
+                cikti.WriteLine("job failed: " + e.InnerException.GetType().FullName + ": " + e.InnerException.Message);
+                rc = 1;
             }
-            Yazdir(sonuc, is_.ReturnType, cikti);
+            // A job that returns nothing (or failed) leaves what it read in the class's public policy lists.
+            if (is_.ReturnType == typeof(void) || rc != 0)
+                foreach (FieldInfo liste in tip.GetFields().Where(f => typeof(IEnumerable).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(string)))
+                    if (liste.GetValue(sinif) is IEnumerable ogeler && ogeler.Cast<object>().Any(o => o is PoliceSurrogate))
+                    {
+                        cikti.WriteLine(liste.Name + ":");
+                        Yazdir(ogeler, liste.FieldType, cikti);
+                    }
             FieldInfo log = tip.GetField("log");
             if (log != null)
                 cikti.WriteLine("log: " + log.GetValue(sinif));
             if (!PoliceServiceClient.TumCagrilariBekle(TimeSpan.FromSeconds(120)))
                 cikti.WriteLine("pool calls still running after 120 s");
-            return 0;
+            return rc;
         }
 
         private static object Cevir(string deger, Type tip)

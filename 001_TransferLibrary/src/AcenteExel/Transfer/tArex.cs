@@ -5,6 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using TransferLibrary.ServicePolice;
+using BeltaVik;
+using Police = TransferLibrary.tAcnTurk.Police;
 
 namespace TransferLibrary
 {

@@ -53,6 +53,7 @@ namespace TransferLibrary.ServicePolice
         [DataMember] public bool isKayitliDegil { get; set; }
         [DataMember] public bool isNew { get; set; }
         [DataMember] public bool isPolice { get; set; }
+        [DataMember] public bool isSirket { get; set; }
         [DataMember] public bool isSPolice { get; set; }
         [DataMember] public bool isTamamlandi { get; set; }
         [DataMember] public bool isTC { get; set; }

@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using System.Text;
 using System.ServiceModel;
 using TransferLibrary.ServicePolice;
+using BeltaVik;
 using System.Net;
 using System.IO;
 
@@ -132,7 +133,7 @@ namespace TransferLibrary
                 env = (Envelope)serializer.Deserialize(stringReader);
                 PoliceSurrogate police = new PoliceSurrogate();
                 Boolean isTransfer = false;
-                isTransfer = kontrol.Where(c1 => (Convert.ToInt64(c1.PoliceNo.Replace(dz.ctf(-2113177853), dz.ctf(-1751815970))) == env.Body.PoliceDetayResponse.PoliceDetayResult.GENEL_BILGILER.POLICE_NO) && (c1.ZeyilNo == (env.Body.PoliceDetayResponse.PoliceDetayResult.GENEL_BILGILER.EKBELGE_NO.ToString())) && (c1.UrunKodu == env.Body.PoliceDetayResponse.PoliceDetayResult.GENEL_BILGILER.URUN_KOD)).Count() > 0;
+                isTransfer = kontrol.Where(c1 => (Convert.ToInt64(c1.PoliceNo.Replace(dz.ctf(-2113177853), dz.ctf(-1751815970))) == env.Body.PoliceDetayResponse.PoliceDetayResult.GENEL_BILGILER.POLICE_NO) && (c1.ZeyilNo == (env.Body.PoliceDetayResponse.PoliceDetayResult.GENEL_BILGILER.EKBELGE_NO.ToString())) && (c1.UrunKodu == env.Body.PoliceDetayResponse.PoliceDetayResult.GENEL_BILGILER.URUN_KOD.ToString())).Count() > 0;
                 if ((!isTransfer & !isKosullu) | (isTransfer & isKosullu))
                 {
                     police.PoliceNo = env.Body.PoliceDetayResponse.PoliceDetayResult.GENEL_BILGILER.POLICE_NO.ToString();

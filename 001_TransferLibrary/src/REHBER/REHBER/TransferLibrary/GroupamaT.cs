@@ -4,13 +4,14 @@ using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
 using TransferLibrary.ServicePolice;
+using BeltaVik;
 using System.Xml.Linq;
 
 namespace TransferLibrary
 {
     public partial class tGroupama
     {
-        public List<PoliceSurrogate> xmlOku(string dosyaYolu = "", string gelenbilgi = "")
+        public List<PoliceSurrogate> xmlOku(string dosyaYolu, string gelenbilgi = "")
         {
             PoliceSurrogate police;
             try

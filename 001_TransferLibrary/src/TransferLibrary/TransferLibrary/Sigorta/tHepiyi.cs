@@ -4,9 +4,9 @@ using System.Linq;
 using System.IO;
 using System.Runtime.InteropServices;
 using Microsoft.Office.Interop.Excel;
-using ActiveUp.Net.Pop3;
-using ActiveUp.Net.Common;
 using TransferLibrary.ServicePolice;
+using BeltaVik;
+using Police = TransferLibrary.tAcnTurk.Police;
 
 namespace TransferLibrary
 {

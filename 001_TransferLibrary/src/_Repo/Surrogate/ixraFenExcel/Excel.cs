@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Web;
 using TransferLibrary.ServicePolice;
+using BeltaVik;
 
 namespace TransferLibrary
 {
@@ -263,6 +264,8 @@ namespace TransferLibrary
                         barDurum.Durum += 1;
                     }
                 }
+                if (fvt.Count > 0)
+                    HavuzaAktar();
                 //workBook kapat.
                 ((Microsoft.Office.Interop.Excel._Workbook)workBook).Close(Type.Missing, Type.Missing, Type.Missing);
                 System.IO.File.Delete(dosyaYolu);

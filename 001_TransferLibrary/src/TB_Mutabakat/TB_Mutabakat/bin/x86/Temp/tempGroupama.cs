@@ -18,7 +18,6 @@ using Newtonsoft.Json;
 using System.ServiceModel;
 using System.Net.Mail;
 using HtmlAgilityPack;
-using ActiveUp.Net.Mail;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO.Compression;
 using TransferLibrary.ServicePolice;
