@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -78,10 +79,11 @@ namespace TransferLibrary.Baslat
                 cikti.WriteLine("job failed: " + e.InnerException.GetType().FullName + ": " + e.InnerException.Message);
                 rc = 1;
             }
-            // A job that returns nothing (or failed) leaves what it read in the class's public policy lists.
-            if (is_.ReturnType == typeof(void) || rc != 0)
+            // A job that returns no list (or failed) leaves what it read in the class's public lists of policies and
+            // of their documents.
+            if (!(sonuc is IEnumerable) || sonuc is string)
                 foreach (FieldInfo liste in tip.GetFields().Where(f => typeof(IEnumerable).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(string)))
-                    if (liste.GetValue(sinif) is IEnumerable ogeler && ogeler.Cast<object>().Any(o => o is PoliceSurrogate))
+                    if (liste.GetValue(sinif) is IEnumerable ogeler && ogeler.Cast<object>().Any(o => o is PoliceSurrogate || o is PoliceEklerSurregate))
                     {
                         cikti.WriteLine(liste.Name + ":");
                         Yazdir(ogeler, liste.FieldType, cikti);
@@ -104,6 +106,21 @@ namespace TransferLibrary.Baslat
                 return new EndpointAddress(deger);
             if (tip.IsEnum)
                 return Enum.Parse(tip, deger);
+            // A list of policies (the caller's policies, or its pool check list): PoliceNo/ZeyilNo/YenilemeNo,...
+            if (tip.IsGenericType && tip.GetGenericTypeDefinition() == typeof(List<>) && tip.GetGenericArguments()[0].GetProperty("PoliceNo") != null)
+            {
+                var liste = (IList)Activator.CreateInstance(tip);
+                foreach (string kayit in deger.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    object oge = Activator.CreateInstance(tip.GetGenericArguments()[0]);
+                    string[] no = kayit.Split('/');
+                    string[] adlar = { "PoliceNo", "ZeyilNo", "YenilemeNo" };
+                    for (int i = 0; i < no.Length && i < adlar.Length; i++)
+                        oge.GetType().GetProperty(adlar[i]).SetValue(oge, no[i]);
+                    liste.Add(oge);
+                }
+                return liste;
+            }
             return Convert.ChangeType(deger, tip, CultureInfo.CurrentCulture);
         }
 
@@ -129,7 +146,11 @@ namespace TransferLibrary.Baslat
         {
             if (o is PoliceSurrogate p)
                 return string.Format(CultureInfo.InvariantCulture, "{0} zeyil {1} yenileme {2} | {3} {4} | {5:yyyy-MM-dd} - {6:yyyy-MM-dd} | tanzim {7:yyyy-MM-dd} | brüt {8} {9} | {10} {11}",
-                    p.PoliceNo, p.ZeyilNo, p.YenilemeNo, p.SigortaliAdi, p.SigortaliSoyadi, p.BaslangicTarihi, p.BitisTarihi, p.TanzimTarihi, p.BrutPrim, p.DovizTipi, p.SirketKodu, p.UrunKodu);
+                    p.PoliceNo, p.ZeyilNo, p.YenilemeNo, p.SigortaliAdi, p.SigortaliSoyadi, p.BaslangicTarihi, p.BitisTarihi, p.TanzimTarihi, p.BrutPrim, p.DovizTipi, p.SirketKodu, p.UrunKodu)
+                    + (string.IsNullOrEmpty(p.tescilKod + p.tescilNo) ? "" : " | tescil " + p.tescilKod + " " + p.tescilNo)
+                    + (string.IsNullOrEmpty(p.Dokuman) ? "" : " | " + p.Dokuman);
+            if (o is PoliceEklerSurregate ek)
+                return ek.PoliceNo + " zeyil " + ek.ZeyilNo + " | " + ek.DosyaAdi + " | " + (ek.Dosya == null ? 0 : ek.Dosya.Length) + " bytes";
             if (o == null || o is string || o.GetType().IsPrimitive)
                 return o == null ? "(null)" : o.ToString();
             return string.Join(" ", o.GetType().GetProperties().Select(pr => new { pr.Name, Deger = pr.GetValue(o) })

@@ -534,7 +534,7 @@ namespace TransferLibrary
                                             polSurrogate.SigortaliAdres = d1.Element("adres").Value;
                                             polSurrogate.isTC = d1.Element("turu").Value == "T";
                                             polSurrogate.TCVergiNo = d1.Element("kimlikNo").Value;
-                                            polSurrogate.SKimlikTipi = polSurrogate.TCVergiNo.Length == 11 ? ServicePolice.KimlikTipi.TcKimlik : ServicePolice.KimlikTipi.VergiNo;
+                                            polSurrogate.SKimlikTipi = (int)(polSurrogate.TCVergiNo.Length == 11 ? ServicePolice.KimlikTipi.TcKimlik : ServicePolice.KimlikTipi.VergiNo);
                                             try
                                             {
                                                 var adresBilgisi = d1.Element("adres").Value.Split(' ');
@@ -552,7 +552,7 @@ namespace TransferLibrary
                                             polSurrogate.SigortaEttirenAdresi = d1.Element("adres").Value;
                                             polSurrogate.SigortaEttirenisTC = d1.Element("turu").Value == "T";
                                             polSurrogate.SigortaEttirenTCVergi = d1.Element("kimlikNo").Value;
-                                            polSurrogate.SEKimlikTipi = polSurrogate.SigortaEttirenTCVergi.Length == 11 ? ServicePolice.KimlikTipi.TcKimlik : ServicePolice.KimlikTipi.VergiNo;
+                                            polSurrogate.SEKimlikTipi = (int)(polSurrogate.SigortaEttirenTCVergi.Length == 11 ? ServicePolice.KimlikTipi.TcKimlik : ServicePolice.KimlikTipi.VergiNo);
                                             try
                                             {
                                                 var adresBilgisi = d1.Element("adres").Value.Split(' ');
@@ -665,6 +665,7 @@ namespace TransferLibrary
                 {
                     File.Delete(dosyaYolu);
                     File.Delete(System.IO.Path.GetTempPath() + "zip.zip");
+                    Directory.Delete(System.IO.Path.GetTempPath() + "TEMP", true);
                 }
             }
             catch (Exception ex)
@@ -802,7 +803,7 @@ namespace TransferLibrary
             CookieContainer cookieContainer = new CookieContainer();
             foreach (var Kuki in kukiler)
             {
-                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value));
+                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value, "/"));
             }
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(@"https://portal.insurer.example/servis/portal/index");
             {
@@ -856,7 +857,7 @@ namespace TransferLibrary
             CookieContainer cookieContainer = new CookieContainer();
             foreach (var Kuki in kukiler)
             {
-                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value));
+                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value, "/"));
             }
             kullaniciAdi = HttpUtility.UrlEncode(kullaniciAdi);
             string payload = "sifre=" + flowExecutionKey + "&_eventId=" + eventId + "&CSRFToken=" + csrfToken + "&lang=tr&uyeNo=&kullaniciAdi=" + kullaniciAdi + "&parola=" + sifre + "&btnGiris=";
@@ -922,7 +923,7 @@ namespace TransferLibrary
             CookieContainer cookieContainer = new CookieContainer();
             foreach (var Kuki in kukiler)
             {
-                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value));
+                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value, "/"));
             }
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(@"https://portal.insurer.example/portal/pages/produce");
             {
@@ -964,7 +965,7 @@ namespace TransferLibrary
             CookieContainer cookieContainer = new CookieContainer();
             foreach (var Kuki in kukiler)
             {
-                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value));
+                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value, "/"));
             }
             {
                 string mess = "{\"proposalno\":\"\",\"_flowExecutionKey\":\"" + flowExecutionKey + "\",\"_eventId\":\"customDetails\",\"branchId\":\"\",\"tcknvkn\":\"\",\"proposalReferenceNo\":\"\",\"ozelSart\":\"false\",\"CSRFToken\":\"" + csrfToken + "\"}";
@@ -1009,7 +1010,7 @@ namespace TransferLibrary
             CookieContainer cookieContainer = new CookieContainer();
             foreach (var Kuki in kukiler)
             {
-                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value));
+                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value, "/"));
             }
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(@"https://portal.insurer.example/app/alt/all.jsp");
             if (isProxy || Degiskenler.isProxySifreKullan)
@@ -1049,7 +1050,7 @@ namespace TransferLibrary
             CookieContainer cookieContainer = new CookieContainer();
             foreach (var Kuki in kukiler)
             {
-                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value));
+                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value, "/"));
             }
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(@"https://portal.insurer.example/app/alt/polgor.jsp");
             if (isProxy || Degiskenler.isProxySifreKullan)
@@ -1102,7 +1103,7 @@ namespace TransferLibrary
             CookieContainer cookieContainer = new CookieContainer();
             foreach (var Kuki in kukiler)
             {
-                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value));
+                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value, "/"));
             }
             {
                 kullaniciAdi = System.Web.HttpUtility.UrlEncode(kullaniciAdi);
@@ -1176,7 +1177,7 @@ namespace TransferLibrary
             CookieContainer cookieContainer = new CookieContainer();
             foreach (var Kuki in kukiler)
             {
-                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value));
+                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value, "/"));
             }
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(@"https://portal.insurer.example/rest/report/policepdf?num=" + policeNo + "&zeyil=" + zeyilNo);
             if (isProxy || Degiskenler.isProxySifreKullan)
@@ -1324,7 +1325,7 @@ namespace TransferLibrary
             CookieContainer cookieContainer = new CookieContainer();
             foreach (var Kuki in kukiler)
             {
-                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value));
+                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value, "/"));
             }
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(@"https://portal.insurer.example/app/alt/tahglr.jsp");
             if (isProxy || Degiskenler.isProxySifreKullan)
@@ -1369,7 +1370,7 @@ namespace TransferLibrary
             CookieContainer cookieContainer = new CookieContainer();
             foreach (var Kuki in kukiler)
             {
-                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value));
+                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value, "/"));
             }
             {
                 string payload = "_eventId=this&branchId=0&uyeNo=" + flowExecutionKey + "&_eventId=" + eventId + "&CSRFToken=" + csrfToken + "&baslangic=" + baslangicTarihi + "&bitis=" + bitisTarihi + "&_eventId=devamet";
@@ -1412,7 +1413,7 @@ namespace TransferLibrary
                 {
                     try
                     {
-                        HtmlNodeCollection hdNodes = node.SelectNodes("//td[@class='trad']");
+                        HtmlNodeCollection hdNodes = node.SelectNodes(".//td[@class='trad']");
                         if (hdNodes[0].InnerText != "Kayıt Bulunamadı!")
                         {
                             var THS = new TransferLibrary.ServicePolice.TahsilatHavuzuSurregate();
@@ -1527,7 +1528,7 @@ namespace TransferLibrary
             CookieContainer cookieContainer = new CookieContainer();
             foreach (var Kuki in kukiler) //kuki set etme
             {
-                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value));
+                cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value, "/"));
             }
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(@"https://portal.insurer.example/app/alt/tazmglr.jsp");
             if (isProxy || Degiskenler.isProxySifreKullan)
@@ -1572,7 +1573,7 @@ namespace TransferLibrary
                 CookieContainer cookieContainer = new CookieContainer();
                 foreach (var Kuki in kukiler)
                 {
-                    cookieContainer.Add(new Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value));
+                    cookieContainer.Add(new Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value, "/"));
                 }
                 if (baslangicTarihi.Length == 9)
                     baslangicTarihi = baslangicTarihi.Insert(0, "0");
