@@ -1,6 +1,6 @@
 // STAND-IN of Excel automation (Microsoft.Office.Interop.Excel). Not Excel and not its interop assembly: only the
-// members that the transfer classes call, reading the workbook's first sheets for real through ExcelDataReader
-// (.xls and .xlsx). It is not a COM object, so Marshal.FinalReleaseComObject refuses it.
+// members that the transfer classes call, reading the workbook's sheets for real through ExcelDataReader (.xls and
+// .xlsx, from a file or a web address). It is not a COM object, so Marshal.FinalReleaseComObject refuses it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -26,6 +26,14 @@ namespace Microsoft.Office.Interop.Excel
             object AddToMru, object Local, object CorruptLoad)
         {
             var sayfalar = new List<Worksheet>();
+            // Excel opens a workbook at a web address too.
+            if (Filename.StartsWith("http://") || Filename.StartsWith("https://"))
+            {
+                string yerel = Path.Combine(Path.GetTempPath(), Path.GetFileName(new Uri(Filename).LocalPath));
+                using (var istemci = new System.Net.WebClient())
+                    istemci.DownloadFile(Filename, yerel);
+                Filename = yerel;
+            }
             using (FileStream akis = File.OpenRead(Filename))
             using (IExcelDataReader okuyucu = ExcelReaderFactory.CreateReader(akis))
             {

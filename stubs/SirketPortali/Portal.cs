@@ -58,9 +58,9 @@ namespace SirketPortali
         public List<KeyValuePair<string, string>> Basliklar = new List<KeyValuePair<string, string>>();
         public byte[] Govde = new byte[0];
 
-        public static Yanit Metin(string metin, string tip = "text/html; charset=utf-8", int durum = 200)
+        public static Yanit Metin(string metin, string tip = "text/html; charset=utf-8", int durum = 200, Encoding kodlama = null)
         {
-            var y = new Yanit { Durum = durum, Govde = Encoding.UTF8.GetBytes(metin) };
+            var y = new Yanit { Durum = durum, Govde = (kodlama ?? Encoding.UTF8).GetBytes(metin) };
             y.Basliklar.Add(new KeyValuePair<string, string>("Content-Type", tip));
             return y;
         }

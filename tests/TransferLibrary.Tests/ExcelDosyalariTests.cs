@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using SirketPortali;
 using Xunit;
 
 namespace TransferLibrary.Tests

@@ -232,7 +232,7 @@ namespace TransferLibrary
 
             foreach (BeltaVik.CookieBilgisi deger in kukiler)
             {
-                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value));
+                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value, "/"));
             }
 
             istek.AllowAutoRedirect = false;
@@ -291,7 +291,7 @@ namespace TransferLibrary
 
             foreach (BeltaVik.CookieBilgisi deger in kukiler)
             {
-                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value));
+                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value, "/"));
             }
 
             if (isProxy || Degiskenler.isProxySifreKullan)
@@ -358,7 +358,7 @@ namespace TransferLibrary
             CookieContainer kuki = new CookieContainer();
             foreach (BeltaVik.CookieBilgisi deger in kukiler)
             {
-                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value));
+                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value, "/"));
             }
 
             if (isProxy || Degiskenler.isProxySifreKullan)
@@ -395,7 +395,7 @@ namespace TransferLibrary
             CookieContainer kuki = new CookieContainer();
             foreach (BeltaVik.CookieBilgisi deger in kukiler)
             {
-                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value));
+                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value, "/"));
             }
 
             if (isProxy || Degiskenler.isProxySifreKullan)
@@ -433,7 +433,7 @@ namespace TransferLibrary
             CookieContainer kuki = new CookieContainer();
             foreach (BeltaVik.CookieBilgisi deger in kukiler)
             {
-                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value));
+                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value, "/"));
             }
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
@@ -472,7 +472,7 @@ namespace TransferLibrary
             CookieContainer kuki = new CookieContainer();
             foreach (BeltaVik.CookieBilgisi deger in kukiler)
             {
-                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value));
+                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value, "/"));
             }
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
@@ -507,7 +507,7 @@ namespace TransferLibrary
 
             int denetimIndex;
             denetimIndex = page.IndexOf("action=\"ALZUI_InquiryController");
-            sorguLinki = page.Substring(denetimIndex, page.IndexOf("\"", denetimIndex) - denetimIndex);
+            sorguLinki = page.Substring(denetimIndex + 8, page.IndexOf("\"", denetimIndex + 8) - denetimIndex - 8);
 
             Cevap.Close();
             return true;
@@ -521,7 +521,7 @@ namespace TransferLibrary
             CookieContainer kuki = new CookieContainer();
             foreach (BeltaVik.CookieBilgisi deger in kukiler)
             {
-                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value));
+                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value, "/"));
             }
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
@@ -620,7 +620,7 @@ namespace TransferLibrary
             CookieContainer kuki = new CookieContainer();
             foreach (BeltaVik.CookieBilgisi deger in kukiler)
             {
-                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value));
+                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value, "/"));
             }
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
@@ -654,8 +654,8 @@ namespace TransferLibrary
             WebHeaderCollection whcHeaderCollection = Cevap.Headers;
             string mesaj = new System.IO.StreamReader(Cevap.GetResponseStream(), Encoding.UTF8).ReadToEnd();
 
-            int denetimIndis = mesaj.IndexOf("iframe src=") + 9;
-            int denetimIndisTmp = mesaj.IndexOf(" width=") + 3;
+            int denetimIndis = mesaj.IndexOf("iframe src=") + 11;
+            int denetimIndisTmp = mesaj.IndexOf(" width=");
             raporLinki = mesaj.Substring(denetimIndis, denetimIndisTmp - denetimIndis);
             Cevap.Close();
             return true;
@@ -1095,7 +1095,7 @@ namespace TransferLibrary
             CookieContainer kuki = new CookieContainer();
             foreach (BeltaVik.CookieBilgisi deger in kukiler)
             {
-                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value));
+                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value, "/"));
             }
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
@@ -1148,7 +1148,7 @@ namespace TransferLibrary
             CookieContainer kuki = new CookieContainer();
             foreach (BeltaVik.CookieBilgisi deger in kukiler)
             {
-                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value));
+                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value, "/"));
             }
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
@@ -1183,10 +1183,10 @@ namespace TransferLibrary
             {
                 if (page.IndexOf("document.write(\"There was an error during report generation.") == -1 && page.IndexOf("alert(\"Doküman getirilmesi sırasında hata oluştu. Lütfen yöneticinize danışınız.\");") == -1)
                 {
-                    int denetimIndis = page.IndexOf("siciller/") + 2;
+                    int denetimIndis = page.IndexOf("siciller/");
 
-                    int denetimIndis2 = page.IndexOf("\"", denetimIndis) - 1;
-                    dokumanLinki = page.Substring(denetimIndis, denetimIndis2 - denetimIndis);
+                    int denetimIndis2 = page.IndexOf("\"", denetimIndis);
+                    dokumanLinki = "https://agentus.alloyz.com.tr:444/AllianzWeb/" + page.Substring(denetimIndis, denetimIndis2 - denetimIndis);
                     string bb = Path.Combine(Path.GetTempPath()) + Path.GetFileNameWithoutExtension(dokumanLinki) + ".pdf";
 
                     using (WebClient Client = new WebClient())
@@ -1295,7 +1295,7 @@ namespace TransferLibrary
             CookieContainer kuki = new CookieContainer();
             foreach (BeltaVik.CookieBilgisi deger in kukiler)
             {
-                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value));
+                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value, "/"));
             }
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
@@ -1318,7 +1318,7 @@ namespace TransferLibrary
             WebHeaderCollection whcHeaderCollection = Cevap.Headers;
             string page = new StreamReader(Cevap.GetResponseStream(), Encoding.GetEncoding("windows-1254")).ReadToEnd();
             int denetimIndex = page.IndexOf("action=\"ALZUI_InquiryController");
-            sorguLinki = page.Substring(denetimIndex, page.IndexOf("\"", denetimIndex) - denetimIndex);
+            sorguLinki = page.Substring(denetimIndex + 8, page.IndexOf("\"", denetimIndex + 8) - denetimIndex - 8);
 
             HtmlDocument htmlDoc = new HtmlDocument();
             htmlDoc.LoadHtml(page);
@@ -1334,7 +1334,7 @@ namespace TransferLibrary
             CookieContainer kuki = new CookieContainer();
             foreach (BeltaVik.CookieBilgisi deger in kukiler)
             {
-                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value));
+                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value, "/"));
             }
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
@@ -1382,7 +1382,7 @@ namespace TransferLibrary
             CookieContainer kuki = new CookieContainer();
             foreach (BeltaVik.CookieBilgisi deger in kukiler)
             {
-                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value));
+                kuki.Add(new Uri("https://agentus.alloyz.com.tr:444/AllianzWeb/LoginController"), new Cookie(deger.Name, deger.Value, "/"));
             }
             if (isProxy || Degiskenler.isProxySifreKullan)
             {

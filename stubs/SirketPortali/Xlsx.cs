@@ -6,14 +6,15 @@ using System.Linq;
 using System.Security;
 using System.Text;
 
-namespace TransferLibrary.Tests
+namespace SirketPortali
 {
-    // Writes a one-sheet .xlsx: a string cell as inline text, a number as a number, null as an empty cell.
+    // Writes a one-sheet .xlsx (a company's report, or a test's file): a string cell as inline text, a number as a
+    // number, null as an empty cell.
     public static class Xlsx
     {
         public static string Yaz(string ad, params object[][] satirlar)
         {
-            string yol = Path.Combine(Path.GetTempPath(), "tl-test-" + Guid.NewGuid().ToString("N") + "-" + ad);
+            string yol = Path.Combine(Path.GetTempPath(), "tl-" + Guid.NewGuid().ToString("N") + "-" + ad);
             var sayfa = new StringBuilder("<worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>");
             for (int r = 0; r < satirlar.Length; r++)
             {
