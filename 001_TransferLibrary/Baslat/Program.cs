@@ -67,6 +67,7 @@ namespace TransferLibrary.Baslat
                 return 2;
             }
             object[] parametreler = is_.GetParameters().Select((p, i) => i < degerler.Length ? Cevir(degerler[i], p.ParameterType) : p.DefaultValue).ToArray();
+            var oncekiMetinler = tip.GetFields().Where(f => f.FieldType == typeof(string)).ToDictionary(f => f.Name, f => (string)f.GetValue(sinif));
             object sonuc = null;
             int rc = 0;
             try
@@ -88,6 +89,10 @@ namespace TransferLibrary.Baslat
                         cikti.WriteLine(liste.Name + ":");
                         Yazdir(ogeler, liste.FieldType, cikti);
                     }
+            // ... and the text fields it filled (a customer's name, address ...).
+            if (!(sonuc is IEnumerable) || sonuc is string)
+                foreach (FieldInfo metin in tip.GetFields().Where(f => f.FieldType == typeof(string) && f.Name != "log" && (string)f.GetValue(sinif) != oncekiMetinler[f.Name]))
+                    cikti.WriteLine(metin.Name + ": " + metin.GetValue(sinif));
             FieldInfo log = tip.GetField("log");
             if (log != null)
                 cikti.WriteLine("log: " + log.GetValue(sinif));
@@ -120,6 +125,17 @@ namespace TransferLibrary.Baslat
                     liste.Add(oge);
                 }
                 return liste;
+            }
+            // A settings object (the company's account, the mail box ...): Name=value;Name=value
+            if (tip.IsClass && tip.GetConstructor(Type.EmptyTypes) != null)
+            {
+                object nesne = Activator.CreateInstance(tip);
+                foreach (string cift in deger.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    PropertyInfo ozellik = tip.GetProperty(cift.Substring(0, cift.IndexOf('=')));
+                    ozellik.SetValue(nesne, Cevir(cift.Substring(cift.IndexOf('=') + 1), ozellik.PropertyType));
+                }
+                return nesne;
             }
             return Convert.ChangeType(deger, tip, CultureInfo.CurrentCulture);
         }

@@ -10,6 +10,7 @@ namespace TransferLibrary
     using System.Xml.Linq;
     using tbar;
     using TransferLibrary.ServicePolice;
+    using BeltaVik;
 
     public class tHdi
     {

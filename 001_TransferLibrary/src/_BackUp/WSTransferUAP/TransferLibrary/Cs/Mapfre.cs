@@ -1450,7 +1450,7 @@ namespace TransferLibrary
         {
             CookieContainer cookies = new CookieContainer();
             foreach (CookieBilgisi c in kukiler)
-                cookies.Add(new Uri("https://prod.acentemapfre.com/Saglik/Default.aspx"), new Cookie(c.Name, c.Value));
+                cookies.Add(new Uri("https://prod.acentemapfre.com/Saglik/Default.aspx"), new Cookie(c.Name, c.Value, "/"));
 
             var icerik = "__VIEWSTATE=" + HttpUtility.UrlEncode(viewState) + "&__VIEWSTATEGENERATOR=" + viewStateGenerator + "&__EVENTVALIDATION=" + HttpUtility.UrlEncode(eventValidation) + "&txtK=" + kullaniciAdi + "&txtP=" + sifre;
             byte[] b = Encoding.UTF8.GetBytes(icerik);
@@ -1538,7 +1538,7 @@ namespace TransferLibrary
         {
             CookieContainer cookies = new CookieContainer();
             foreach (CookieBilgisi c in kukiler)
-                cookies.Add(new Uri("https://prod.acentemapfre.com/Saglik/Default.aspx"), new Cookie(c.Name, c.Value));
+                cookies.Add(new Uri("https://prod.acentemapfre.com/Saglik/Default.aspx"), new Cookie(c.Name, c.Value, "/"));
 
             var icerik = "__VIEWSTATE=" + HttpUtility.UrlEncode(viewState) + "&__VIEWSTATEGENERATOR=" + viewStateGenerator + "&__EVENTVALIDATION=" + HttpUtility.UrlEncode(eventValidation) + "&Button2.x=40&Button2.y=9&hdnAction=&hdnAgencyCode=&hdnOperationClassCode=&hdnSubAgencyCode=&hdnTransActionDetailID=&IsPopUp=false&rdIAP=S&SelectedContract=T-03&SelectedProduct=50&ShowProductAndContractDialog=True&txtSelectedProductCode=&txtSelectedProductName=";
             byte[] b = Encoding.UTF8.GetBytes(icerik);
@@ -1623,7 +1623,7 @@ namespace TransferLibrary
         {
             CookieContainer cookies = new CookieContainer();
             foreach (CookieBilgisi c in kukiler)
-                cookies.Add(new Uri("https://prod.acentemapfre.com/Saglik/Default.aspx"), new Cookie(c.Name, c.Value));
+                cookies.Add(new Uri("https://prod.acentemapfre.com/Saglik/Default.aspx"), new Cookie(c.Name, c.Value, "/"));
 
             var d6 = "btnDownloadPolicy.x=43&btnDownloadPolicy.y=9&txtStartDate=" + bastarih.ToShortDateString() + "&txtEndDate=" + bittarih.ToShortDateString() + "";
             byte[] b6 = Encoding.UTF8.GetBytes(d6);
@@ -1663,7 +1663,7 @@ namespace TransferLibrary
             {
                 if (p35.IndexOf("Order_") > -1)
                 {
-                    start_2 = p35.IndexOf("Order_") + 1;
+                    start_2 = p35.IndexOf("Order_");
                     end_2 = p35.IndexOf("Init.aspx", start_2);
                     raporAdresi = p35.Substring(start_2, end_2 - start_2);
                 }
