@@ -60,6 +60,7 @@ namespace PoliceService
             p.isTamamlandi = !kaydedildi;
             p.HavuzGeldi = !kaydedildi;
             p.LogDurum = kaydedildi ? 0 : 2;
+            p.Hata = kaydedildi ? string.Empty : "Poliçe havuzda kayıtlı";
         }
 
         public void PoliceLogEkle(string kullanici, string sifre, PoliceLogSurregate log)

@@ -8,7 +8,8 @@ using TransferLibrary.ServicePolice;
 using Renci.SshNet;
 using Renci.SshNet.Sftp;
 using tbar;
-using Branslar;
+using static TransferLibrary.Branslar;
+using BeltaVik;
 
 namespace TransferLibrary
 {
@@ -380,7 +381,7 @@ namespace TransferLibrary
                             }
                             try
                             {
-                                Brans branslar = BransBul.branslar.Find(p => p.Kodu != null && p.Kodu == ds.UrunKodu);
+                                Brans branslar = Branslar.branslar.Find(p => p.Kodu != null && p.Kodu == ds.UrunKodu);
                                 if (branslar != null)
                                 {
                                     ds.Brans = branslar.BransAdi;

@@ -343,7 +343,7 @@ namespace TransferLibrary
             var cookieC = new CookieContainer();
             foreach (var item in kukiler)
             {
-                cookieC.Add(new Uri("https://www.mtmsigorta.com.tr/Public/Default.aspx"), new Cookie(item.Name, item.Value));
+                cookieC.Add(new Uri("https://www.mtmsigorta.com.tr/Public/Default.aspx"), new Cookie(item.Name, item.Value, "/"));
             }
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
@@ -565,7 +565,7 @@ namespace TransferLibrary
             eventValidation = doc.DocumentNode.SelectSingleNode("//input[@id='__EVENTVALIDATION']").GetAttributeValue("value", string.Empty);
             int iFirst = c.IndexOf("src=\"PaketFillOut.aspx?");
             int iLast = c.IndexOf("\" width=", iFirst);
-            paketAdresi = c.Substring(iFirst, iLast - iFirst);
+            paketAdresi = "/Public/" + c.Substring(iFirst + 5, iLast - iFirst - 5);
             res.Close();
             return true;
         }
@@ -730,7 +730,7 @@ namespace TransferLibrary
             var cookieC = new CookieContainer();
             foreach (var item in kukiler)
             {
-                cookieC.Add(new Uri("https://www.mtmsigorta.com.tr/Public/Default.aspx"), new Cookie(item.Name, item.Value));
+                cookieC.Add(new Uri("https://www.mtmsigorta.com.tr/Public/Default.aspx"), new Cookie(item.Name, item.Value, "/"));
             }
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
@@ -785,7 +785,7 @@ namespace TransferLibrary
             var cookieC = new CookieContainer();
             foreach (var item in kukiler)
             {
-                cookieC.Add(new Uri("https://www.mtmsigorta.com.tr/Public/Default.aspx"), new Cookie(item.Name, item.Value));
+                cookieC.Add(new Uri("https://www.mtmsigorta.com.tr/Public/Default.aspx"), new Cookie(item.Name, item.Value, "/"));
             }
             req.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
             req.CookieContainer = cookieC;
