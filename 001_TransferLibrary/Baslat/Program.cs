@@ -67,7 +67,7 @@ namespace TransferLibrary.Baslat
                 return 2;
             }
             object[] parametreler = is_.GetParameters().Select((p, i) => i < degerler.Length ? Cevir(degerler[i], p.ParameterType) : p.DefaultValue).ToArray();
-            var oncekiMetinler = tip.GetFields().Where(f => f.FieldType == typeof(string)).ToDictionary(f => f.Name, f => (string)f.GetValue(sinif));
+            var oncekiMetinler = tip.GetFields().Where(f => f.FieldType == typeof(string) || f.FieldType == typeof(int)).ToDictionary(f => f.Name, f => Convert.ToString(f.GetValue(sinif)));
             object sonuc = null;
             int rc = 0;
             try
@@ -89,9 +89,9 @@ namespace TransferLibrary.Baslat
                         cikti.WriteLine(liste.Name + ":");
                         Yazdir(ogeler, liste.FieldType, cikti);
                     }
-            // ... and the text fields it filled (a customer's name, address ...).
+            // ... and the text and count fields it filled (a customer's name, the records read ...).
             if (!(sonuc is IEnumerable) || sonuc is string)
-                foreach (FieldInfo metin in tip.GetFields().Where(f => f.FieldType == typeof(string) && f.Name != "log" && (string)f.GetValue(sinif) != oncekiMetinler[f.Name]))
+                foreach (FieldInfo metin in tip.GetFields().Where(f => oncekiMetinler.ContainsKey(f.Name) && f.Name != "log" && Convert.ToString(f.GetValue(sinif)) != oncekiMetinler[f.Name]))
                     cikti.WriteLine(metin.Name + ": " + metin.GetValue(sinif));
             FieldInfo log = tip.GetField("log");
             if (log != null)

@@ -61,6 +61,7 @@ namespace PoliceService
             p.HavuzGeldi = !kaydedildi;
             p.LogDurum = kaydedildi ? 0 : 2;
             p.Hata = kaydedildi ? string.Empty : "Poliçe havuzda kayıtlı";
+            p.Result = kaydedildi ? 1 : 2;
         }
 
         public void PoliceLogEkle(string kullanici, string sifre, PoliceLogSurregate log)

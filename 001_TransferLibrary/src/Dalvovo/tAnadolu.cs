@@ -79,13 +79,13 @@ namespace TransferLibrary
 
                 if (havuz.Count > 0)
                 {
-                    color();
+                    hqn();
                 }
                 else
                 {
                     if (IsOkunan > 0)
                     {
-                        color(IsOkunan + " Kayıt Bulundu!", "");
+                        hqn(IsOkunan + " Kayıt Bulundu!", "");
                     }
                 }
             }
@@ -682,7 +682,7 @@ namespace TransferLibrary
                 var baslangic = cevap.IndexOf("<listeCount>0");
                 var bitis = cevap.IndexOf("</listeCount>", baslangic) + 13;
                 var listeCount = cevap.Substring(baslangic, bitis - baslangic);
-                transfer(cevap);
+                dalvovoTransferXmlOku(cevap);
                 cevap = Cevirici(cevap);
             }
             catch (Exception)

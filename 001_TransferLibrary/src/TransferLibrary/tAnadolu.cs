@@ -14,7 +14,6 @@ using tbar;
 using HtmlAgilityPack;
 using System.ServiceModel;
 using System.Xml.XPath;
-using TrmCap;
 using System.Net.Sockets;
 using System.Web;
 using Message = ActiveUp.Net.Mail.Message;
@@ -169,7 +168,7 @@ namespace TransferLibrary
                             byte[] data = msg.Attachments[j].BinaryContent;
                             var xml = System.Text.Encoding.Default.GetString(data);
 
-                            transfer(xml);
+                            dalvovoTransferXmlOku(xml);
                         }
                         pop3.DeleteMessage(i);
                     }
