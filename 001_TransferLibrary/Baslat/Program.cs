@@ -42,7 +42,16 @@ namespace TransferLibrary.Baslat
                 cikti.WriteLine("no transfer class " + args[0]);
                 return 2;
             }
-            object sinif = Activator.CreateInstance(tip);
+            object sinif;
+            try
+            {
+                sinif = Activator.CreateInstance(tip);
+            }
+            catch (TargetInvocationException e)
+            {
+                cikti.WriteLine("cannot create " + tip.Name + ": " + e.InnerException.GetType().FullName + ": " + e.InnerException.Message);
+                return 1;
+            }
             int ayrac = Array.IndexOf(args, "--");
             string[] alanlar = args.Skip(2).Take((ayrac < 0 ? args.Length : ayrac) - 2).ToArray();
             string[] degerler = ayrac < 0 ? new string[0] : args.Skip(ayrac + 1).ToArray();

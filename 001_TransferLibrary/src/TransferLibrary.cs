@@ -3,7 +3,6 @@ using TransferLibrary.ServicePolice;
 using Newtonsoft.Json;
 using HtmlAgilityPack;
 using System.Net;
-using TrmCap;
 using System.IO;
 using TransferLibrary;
 using System.Collections.Generic;
@@ -18,7 +17,7 @@ namespace TransferLibrary
 	{
 		private string GeriSayimFaturalarAl()
 		{
-			HttpWebRequest request4 = (HttpWebRequest)WebRequest.Create("https://sbu.saglik.gov.tr/Ana/" + omx + "/faturaListesiGeriSayimFaturalar.faces?_afrLoop=43120659589538214&_adf.ctrl-state=" + link2);
+			HttpWebRequest request4 = (HttpWebRequest)WebRequest.Create("https://sbu.saglik.gov.tr/Ana/" + oturumKodu + "/faturaListesiGeriSayimFaturalar.faces?_afrLoop=43120659589538214&_adf.ctrl-state=" + link2);
 			if (isProxy || Degiskenler.isProxySifreKullan)
 			{
 				var pro = new WebProxy(proxy, true);
@@ -34,7 +33,7 @@ namespace TransferLibrary
 				cookieContainer4.Add(new Uri("https://sbu.saglik.gov.tr"), new Cookie(item.Name, item.Value));
 			}
 			request4.CookieContainer = cookieContainer4;
-			request4.Referer = "https://sbu.saglik.gov.tr/trsaglik/trsaglik/portal/" + omx + "/faturaListesiGeriSayimFaturalar/faces?_afrLoop=43120659589538214&_adf.ctrl-state=" + link2;
+			request4.Referer = "https://sbu.saglik.gov.tr/trsaglik/trsaglik/portal/" + oturumKodu + "/faturaListesiGeriSayimFaturalar/faces?_afrLoop=43120659589538214&_adf.ctrl-state=" + link2;
 			request4.Method = "GET";
 			request4.Accept = "application/json, text/javascript, */*; q=0.01";
 			request4.UserAgent = "Mozilla/5.0 (Windows NT 6.3; Trident/7.0; rv:11.0) like Gecko";
@@ -81,7 +80,7 @@ namespace TransferLibrary
 		}
 		private string GeriSayimFaturalarPencereAl()
 		{
-			HttpWebRequest request5 = (HttpWebRequest)WebRequest.Create("https://sbu.saglik.gov.tr/Ana/" + omx + "/faturaListesiGeriSayimFaturalar.faces?_afrLoop=43120659589538214&_adf.ctrl-state=" + link2);
+			HttpWebRequest request5 = (HttpWebRequest)WebRequest.Create("https://sbu.saglik.gov.tr/Ana/" + oturumKodu + "/faturaListesiGeriSayimFaturalar.faces?_afrLoop=43120659589538214&_adf.ctrl-state=" + link2);
 			if (isProxy || Degiskenler.isProxySifreKullan)
 			{
 				var pro = new WebProxy(proxy, true);
@@ -97,7 +96,7 @@ namespace TransferLibrary
 				cookieContainer5.Add(new Uri("https://sbu.saglik.gov.tr"), new Cookie(item.Name, item.Value));
 			}
 			request5.CookieContainer = cookieContainer5;
-			request5.Referer = "https://sbu.saglik.gov.tr/trsaglik/trsaglik/portal/" + omx + "/faturaListesiGeriSayimFaturalar/faces?_afrLoop=43120659589538214&_adf.ctrl-state=" + link2;
+			request5.Referer = "https://sbu.saglik.gov.tr/trsaglik/trsaglik/portal/" + oturumKodu + "/faturaListesiGeriSayimFaturalar/faces?_afrLoop=43120659589538214&_adf.ctrl-state=" + link2;
 			request5.Method = "GET";
 			request5.Accept = "text/html, */*; q=0.01";
 			request5.UserAgent = "Mozilla/5.0 (Windows NT 6.3; Trident/7.0; rv:11.0) like Gecko";
@@ -115,7 +114,7 @@ namespace TransferLibrary
 		{
             log = Durum.Log(6);
 			barDurum.Durum++;
-			HttpWebRequest request6 = (HttpWebRequest)WebRequest.Create("https://sbu.saglik.gov.tr/Ana/" + omx + "/faturaListesiGeriSayimFaturalar.faces?_afrLoop=43120659589538214&_adf.ctrl-state=" + link2);
+			HttpWebRequest request6 = (HttpWebRequest)WebRequest.Create("https://sbu.saglik.gov.tr/Ana/" + oturumKodu + "/faturaListesiGeriSayimFaturalar.faces?_afrLoop=43120659589538214&_adf.ctrl-state=" + link2);
 			if (isProxy || Degiskenler.isProxySifreKullan)
 			{
 				var pro = new WebProxy(proxy, true);
@@ -131,7 +130,7 @@ namespace TransferLibrary
 				cookieContainer6.Add(new Uri("https://sbu.saglik.gov.tr"), new Cookie(item.Name, item.Value));
 			}
 			request6.CookieContainer = cookieContainer6;
-			request6.Referer = "https://sbu.saglik.gov.tr/trsaglik/trsaglik/portal/" + omx + "/faturaListesiGeriSayimFaturalar/faces?_afrLoop=43120659589538214&_adf.ctrl-state=" + link2;
+			request6.Referer = "https://sbu.saglik.gov.tr/trsaglik/trsaglik/portal/" + oturumKodu + "/faturaListesiGeriSayimFaturalar/faces?_afrLoop=43120659589538214&_adf.ctrl-state=" + link2;
 			request6.Method = "GET";
 			request6.Accept = "text/html, */*; q=0.01";
 			request6.UserAgent = "Mozilla/5.0 (Windows NT 6.3; Trident/7.0; rv:11.0) like Gecko";
@@ -143,20 +142,20 @@ namespace TransferLibrary
 			string nl2 = Environment.NewLine;
 			Stream stream6 = response6.GetResponseStream();
 			string html6 = new StreamReader(stream6).ReadToEnd();
-			bool seviye = html6.IndexOf("/trsaglik/trsaglik/portal/" + omx + "/faturaListesiGeriSayimFaturalarFooter?_afrLoop=") > 1;
+			bool seviye = html6.IndexOf("/trsaglik/trsaglik/portal/" + oturumKodu + "/faturaListesiGeriSayimFaturalarFooter?_afrLoop=") > 1;
 			int eba = 0;
 			if (html6.IndexOf("var eba = '") > 0)
 			{
 				eba = html6.IndexOf("var eba = '") + 13;
 				var ebahnc = html6.IndexOf("'", eba);
-				onc = html6.Substring(eba, ebahnc - eba);
+				geciciMetin6 = html6.Substring(eba, ebahnc - eba);
 			}
 			return seviye;
 		}
 		private string ExcelIndir()
 		{
 			string xlsPath = string.Empty;
-			HttpWebRequest request7 = (HttpWebRequest)WebRequest.Create("https://sbu.saglik.gov.tr/trsaglik/portal/Ana/AjaxCikisServet?ebano=" + onc);
+			HttpWebRequest request7 = (HttpWebRequest)WebRequest.Create("https://sbu.saglik.gov.tr/trsaglik/portal/Ana/AjaxCikisServet?ebano=" + geciciMetin6);
 			if (isProxy || Degiskenler.isProxySifreKullan)
 			{
 				var pro = new WebProxy(proxy, true);
@@ -206,9 +205,9 @@ namespace TransferLibrary
             {
                 if (isWebServis)
                 {
-                    omy = System.Guid.NewGuid().ToString();
+                    geciciMetin3 = System.Guid.NewGuid().ToString();
                     string[] ipPort = proxy.Split(':');
-                    omz = ipPort[0];
+                    geciciMetin4 = ipPort[0];
                     DateTime déjàVu = DateTime.Parse(baslangicTarihi);
                     TimeSpan timeSpan = DateTime.Parse(bitisTarihi) - déjàVu;
                     for (int gunSayac = 0; gunSayac <= timeSpan.TotalDays; gunSayac++)
@@ -218,12 +217,12 @@ namespace TransferLibrary
                         sayi = déjàVu.Month;
                         string ay = sayi.ToString();
                         sayi = déjàVu.Year;
-                        one(gün, ay, sayi.ToString());
+                        PoliceleriSorgula(gün, ay, sayi.ToString());
                         if (dur)
                         {
                             break;
                         }
-                        if (ond.Body.PoliceListeResponse.PoliceListeResult.Basarilimi == true)
+                        if (policeListesi.Body.PoliceListeResponse.PoliceListeResult.Basarilimi == true)
                         {
                             sdu();
                         }
@@ -236,21 +235,21 @@ namespace TransferLibrary
                         sayi = déjàVu.Month;
                         string ay = sayi.ToString();
                         sayi = déjàVu.Year;
-                        one(gün, ay, sayi.ToString());
-                        if (ond.Body.PoliceListeResponse.PoliceListeResult.Basarilimi == true)
+                        PoliceleriSorgula(gün, ay, sayi.ToString());
+                        if (policeListesi.Body.PoliceListeResponse.PoliceListeResult.Basarilimi == true)
                         {
                             sdu();
                         }
                     }
-                    if (oms.Count > 0)
+                    if (okunanPoliceler.Count > 0)
                     {
-                        sdj();
+                        HavuzaGonder();
                     }
                     else
                     {
                         if (IsOkunan > 0)
                         {
-                            onf(IsOkunan.ToString() + " police başarıyla okundu", string.Empty);
+                            LogEkle(IsOkunan.ToString() + " police başarıyla okundu", string.Empty);
                         }
                     }
                 }
@@ -260,9 +259,9 @@ namespace TransferLibrary
                     if (Dosya == string.Empty)
                     {
                         LoginOl();
-                        one();
-                        sdi();
-                        onf();
+                        OturumAcikMi();
+                        SayfaGetirA();
+                        SayfaGetirB();
                         if (Fark.Days > Limit)
                         {
                             DateTime déjàVu = DateTime.Parse(baslangicTarihi);
@@ -274,12 +273,12 @@ namespace TransferLibrary
                                 }
                                 baslangicTarihi = déjàVu.AddDays(gunSayac).ToShortDateString();
                                 bitisTarihi = DateTime.Parse(baslangicTarihi).AddDays(Limit - 1).ToShortDateString();
-                                ong();
-                                onh();
-                                oni();
-                                onj();
-                                onk();
-                                onl();
+                                OturumKoduAl();
+                                OturumSayfasiGetir();
+                                DetaySayfasiGetir();
+                                ListeSayfasiGetir();
+                                ListeSayfasiYenidenGetir();
+                                ListeVerisiGonder();
                                 onm();
                                 onn();
                                 ono();
@@ -305,12 +304,12 @@ namespace TransferLibrary
                         }
                         else
                         {
-                            ong();
-                            onh();
-                            oni();
-                            onj();
-                            onk();
-                            onl();
+                            OturumKoduAl();
+                            OturumSayfasiGetir();
+                            DetaySayfasiGetir();
+                            ListeSayfasiGetir();
+                            ListeSayfasiYenidenGetir();
+                            ListeVerisiGonder();
                             onm();
                             onn();
                             ono();
@@ -343,15 +342,15 @@ namespace TransferLibrary
                     sayi = barDurum.Durum;
                     barDurum.Durum = sayi + 1;
 
-                    if (oms.Count > 0)
+                    if (okunanPoliceler.Count > 0)
                     {
-                        sdj();
+                        HavuzaGonder();
                     }
                     else
                     {
                         if (IsOkunan > 0)
                         {
-                            onf(IsOkunan.ToString() + " police başarıyla okundu", string.Empty);
+                            LogEkle(IsOkunan.ToString() + " police başarıyla okundu", string.Empty);
                         }
                     }
                 }
@@ -361,9 +360,9 @@ namespace TransferLibrary
                 log = Durum.Log(5);
                 sayi = barDurum.Durum;
                 barDurum.Durum = sayi + 1;
-                onf(log, "HATA");
+                LogEkle(log, "HATA");
             }
-            return oms;
+            return okunanPoliceler;
         }
 	}
 }

@@ -112,9 +112,11 @@ namespace SirketPortali
         public Action<string> Yaz = Console.WriteLine;
         public int Port => ((IPEndPoint)dinleyici.LocalEndpoint).Port;
 
-        public Portal(int port, string veriDosyasi)
+        public Portal(int port, string veriDosyasi, int ankaraPort = 8734)
         {
             veri = new Veri(veriDosyasi);
+            // Ankara Sigorta's SOAP service is reached at its own address (the host's configuration points there).
+            Sirketler.AnkaraServisi.Ac(veri, ankaraPort);
             sirketler = typeof(Portal).Assembly.GetTypes().Where(t => typeof(ISirket).IsAssignableFrom(t) && !t.IsInterface)
                 .Select(t => (ISirket)Activator.CreateInstance(t)).ToList();
             dinleyici = new TcpListener(IPAddress.Loopback, port);
@@ -252,7 +254,8 @@ namespace SirketPortali
 
     public static class Program
     {
-        // SirketPortali [port]               listens as a proxy on 127.0.0.1 (default port 8888)
+        // SirketPortali [port]               listens as a proxy on 127.0.0.1 (default port 8888), and serves
+        //                                    Ankara Sigorta's SOAP service on http://127.0.0.1:8734/Transferler
         // SirketPortali --ca-yaz <file.crt>  makes the CA if it is missing, writes its certificate and exits
         public static void Main(string[] args)
         {
@@ -261,6 +264,8 @@ namespace SirketPortali
                 File.WriteAllText(args[1], new Sertifikalar().CaPem());
                 return;
             }
+            // Mono's configuration is not safe to read first from two threads, as parallel calls would.
+            System.Configuration.ConfigurationManager.GetSection("system.runtime.serialization/dataContractSerializer");
             var portal = new Portal(args.Length > 0 ? int.Parse(args[0]) : 8888, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "veri.xml"));
             Console.WriteLine("company stand-in listening on 127.0.0.1:" + portal.Port + " (CA in " + Sertifikalar.Klasor + ")");
             Thread.Sleep(Timeout.Infinite);

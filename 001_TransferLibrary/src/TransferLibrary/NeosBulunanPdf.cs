@@ -23,7 +23,7 @@ namespace TransferLibrary
             LogEkle(string.Concat(IsOkunan.ToString(), " poliçeden ", IsTransfer.ToString(), " tanesi işlendi."), string.Empty);
             ServicePolice.PoliceServiceClient client = new ServicePolice.PoliceServiceClient("BasicHttpBinding_IPoliceService", epPolice);
             client.HavuzEkleSPCompleted += new EventHandler<ServicePolice.HavuzEkleSPCompletedEventArgs>(HavuzEkleTamamlandi);
-            client.HavuzEkleSPAsync(perKullanici, perSifre, oms);
+            client.HavuzEkleSPAsync(perKullanici, perSifre, okunanPoliceler);
         }
 
         private void HavuzEkleTamamlandi(object sender, ServicePolice.HavuzEkleSPCompletedEventArgs e)
@@ -78,7 +78,7 @@ namespace TransferLibrary
                 barDurum.Durum = barDurum.Durum + 1;
                 login4();
                 barDurum.Durum = barDurum.Durum + 1;
-                one();
+                OturumAcikMi();
                 BaslangicSayfasiAc();
                 AnaSayfaAc();
                 PoliceSayfasiAc();
@@ -86,7 +86,7 @@ namespace TransferLibrary
                 SimgeYukle();
                 foreach (ServicePolice.PoliceSurrogate police in this.police)
                 {
-                    this.omt = police;
+                    this.okunanPolice = police;
                     this.KontrolGonder("Gözat");
                     this.KontrolGonder(string.Concat("nuDocumentProposalNumber", police.PoliceNo));
                     this.KontrolGonder(string.Concat("nuDocumentVersionNumber", police.YenilemeNo));
@@ -178,8 +178,8 @@ namespace TransferLibrary
             DateTime dateTime = new DateTime(year, month, day);
             string str3 = dateTime.ToString("dd.MM.yyyy. HH:mm:ss", CultureInfo.InvariantCulture);
             dateTime = new DateTime(year, month, day);
-            this.ona = HttpUtility.UrlEncode(string.Concat(dateTime.ToString("ddd MMM dd GMT+0300 (Şimdiki Türkiye Saati)", CultureInfo.InvariantCulture), "-", str3, "-", str1, "-", str2, "-", year.ToString()));
-            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/ASSPROEMI_MAIN.jsp?app=Guidewire&version=", this.ona));
+            this.girisZamani = HttpUtility.UrlEncode(string.Concat(dateTime.ToString("ddd MMM dd GMT+0300 (Şimdiki Türkiye Saati)", CultureInfo.InvariantCulture), "-", str3, "-", str1, "-", str2, "-", year.ToString()));
+            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/ASSPROEMI_MAIN.jsp?app=Guidewire&version=", this.girisZamani));
             if (this.isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy webProxy = new WebProxy(this.proxy, true);
@@ -205,13 +205,13 @@ namespace TransferLibrary
             {
                 int num = str.IndexOf("this.pth = '") + 13;
                 int num1 = str.IndexOf("';", num);
-                this.omx = str.Substring(num, num1 - num);
+                this.oturumKodu = str.Substring(num, num1 - num);
             }
         }
 
         private void BetikYukle()
         {
-            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.omx, "/ASSPROEMIJS.js"));
+            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.oturumKodu, "/ASSPROEMIJS.js"));
             if (this.isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy webProxy = new WebProxy(this.proxy, true);
@@ -231,14 +231,14 @@ namespace TransferLibrary
             httpWebRequest.Accept = "text/css,*/*;q=0.1";
             httpWebRequest.UserAgent = "Mozilla/5.0 (Windows NT 6.1; WOW64; Trident/7.0; rv:11.0) like Gecko";
             httpWebRequest.Host = "npmsosyal.npm.com.tr";
-            httpWebRequest.Referer = string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/ASSPROEMI_MAIN.jsp?app=Guidewire&version=", this.ona);
+            httpWebRequest.Referer = string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/ASSPROEMI_MAIN.jsp?app=Guidewire&version=", this.girisZamani);
             WebResponse response = httpWebRequest.GetResponse();
             (new StreamReader(response.GetResponseStream())).ReadToEnd();
         }
 
         private void SimgeYukle()
         {
-            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.omx));
+            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.oturumKodu));
             if (this.isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy webProxy = new WebProxy(this.proxy, true);
@@ -258,7 +258,7 @@ namespace TransferLibrary
             httpWebRequest.Accept = "text/css,*/*;q=0.1";
             httpWebRequest.UserAgent = "Mozilla/5.0 (Windows NT 6.1; WOW64; Trident/7.0; rv:11.0) like Gecko";
             httpWebRequest.Host = "npmsosyal.npm.com.tr";
-            httpWebRequest.Referer = string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.omx, "/ASSPROEMIJS.js");
+            httpWebRequest.Referer = string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.oturumKodu, "/ASSPROEMIJS.js");
             WebResponse response = httpWebRequest.GetResponse();
             (new StreamReader(response.GetResponseStream())).ReadToEnd();
         }
@@ -286,7 +286,7 @@ namespace TransferLibrary
             httpWebRequest.Method = "POST";
             httpWebRequest.ContentLength = (long)bytes.Length;
             httpWebRequest.CookieContainer = cookieContainers;
-            httpWebRequest.Referer = string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.omx, "/ASSPROEMIJS.js");
+            httpWebRequest.Referer = string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.oturumKodu, "/ASSPROEMIJS.js");
             httpWebRequest.Accept = "text/html, application/xhtml+xml, */*";
             httpWebRequest.UserAgent = "Mozilla/5.0 (Windows NT 6.1; WOW64; Trident/7.0; rv:11.0) like Gecko";
             httpWebRequest.ContentType = "application/x-www-form-urlencoded; charset=UTF-8";
@@ -311,8 +311,8 @@ namespace TransferLibrary
             DateTime dateTime = new DateTime(year, month, day);
             string str3 = dateTime.ToString("dd.MM.yyyy. HH:mm:ss", CultureInfo.InvariantCulture);
             dateTime = new DateTime(year, month, day);
-            this.ona = HttpUtility.UrlEncode(dateTime.ToString("ddd MMM dd GMT+0300 (Şimdiki Türkiye Saati)", CultureInfo.InvariantCulture) + "-" + str3 + "-" + str1 + "-" + str2 + "-" + year.ToString());
-            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.omx, "/Sigorta_Policesi/Sigorta_Policesi.aspx?app=Guidewire&version=", this.ona));
+            this.girisZamani = HttpUtility.UrlEncode(dateTime.ToString("ddd MMM dd GMT+0300 (Şimdiki Türkiye Saati)", CultureInfo.InvariantCulture) + "-" + str3 + "-" + str1 + "-" + str2 + "-" + year.ToString());
+            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.oturumKodu, "/Sigorta_Policesi/Sigorta_Policesi.aspx?app=Guidewire&version=", this.girisZamani));
             if (this.isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy webProxy = new WebProxy(this.proxy, true);
@@ -328,7 +328,7 @@ namespace TransferLibrary
                 cookieContainers.Add(new Uri("https://npmsosyal.npm.com.tr/"), new Cookie(kuki.Name, kuki.Value));
             }
             httpWebRequest.CookieContainer = cookieContainers;
-            httpWebRequest.Referer = string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.omx, "/ASSPROEMIJS.js");
+            httpWebRequest.Referer = string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.oturumKodu, "/ASSPROEMIJS.js");
             httpWebRequest.Method = "GET";
             httpWebRequest.Accept = "text/css,*/*;q=0.1";
             httpWebRequest.UserAgent = "Mozilla/5.0 (Windows NT 6.1; WOW64; Trident/7.0; rv:11.0) like Gecko";
@@ -342,7 +342,7 @@ namespace TransferLibrary
                 int num = str.IndexOf("TobekliBilgileriGetir") + 13;
                 int num1 = str.IndexOf("ASSPROEMIjsondekiMusteriID", num) + 3;
                 int num2 = str.IndexOf("ASSPROEMIengelVar", num1) + 3;
-                this.onc = str.Substring(num1, num2 - num1);
+                this.geciciMetin6 = str.Substring(num1, num2 - num1);
             }
             return flag;
         }
@@ -358,8 +358,8 @@ namespace TransferLibrary
             DateTime dateTime = new DateTime(year, month, day);
             string str3 = dateTime.ToString("dd.MM.yyyy. HH:mm:ss", CultureInfo.InvariantCulture);
             dateTime = new DateTime(year, month, day);
-            this.ona = HttpUtility.UrlEncode(string.Concat(dateTime.ToString("ddd MMM dd GMT+0300 (Şimdiki Türkiye Saati)", CultureInfo.InvariantCulture), "-", str3, "-", str1, "-", str2, "-", year.ToString()));
-            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.omx, "/Survey/Survey.aspx?app=Guidewire&version=", this.onc, "&randomKey=", this.ona, "&randomKey=", this.ona));
+            this.girisZamani = HttpUtility.UrlEncode(string.Concat(dateTime.ToString("ddd MMM dd GMT+0300 (Şimdiki Türkiye Saati)", CultureInfo.InvariantCulture), "-", str3, "-", str1, "-", str2, "-", year.ToString()));
+            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.oturumKodu, "/Survey/Survey.aspx?app=Guidewire&version=", this.geciciMetin6, "&randomKey=", this.girisZamani, "&randomKey=", this.girisZamani));
             if (this.isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy webProxy = new WebProxy(this.proxy, true);
@@ -385,7 +385,7 @@ namespace TransferLibrary
 
         private void AnketGonder()
         {
-            string str = string.Concat("popup=xyz29&csrfPklStr_Request=", this.omx, "&EditTarget=");
+            string str = string.Concat("popup=xyz29&csrfPklStr_Request=", this.oturumKodu, "&EditTarget=");
             byte[] bytes = Encoding.UTF8.GetBytes(str);
             HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create("https://npmsosyal.npm.com.tr/ykrWebControlservlet");
             if (this.isProxy || Degiskenler.isProxySifreKullan)
@@ -406,7 +406,7 @@ namespace TransferLibrary
             httpWebRequest.Method = "POST";
             httpWebRequest.ContentLength = (long)bytes.Length;
             httpWebRequest.CookieContainer = cookieContainers;
-            httpWebRequest.Referer = string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.omx, "/Survey/Survey.aspx?app=Guidewire&version=", this.onc, "&randomKey=", this.ona, "&randomKey=", this.ona);
+            httpWebRequest.Referer = string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.oturumKodu, "/Survey/Survey.aspx?app=Guidewire&version=", this.geciciMetin6, "&randomKey=", this.girisZamani, "&randomKey=", this.girisZamani);
             httpWebRequest.Accept = "text/html, application/xhtml+xml, */*";
             httpWebRequest.UserAgent = "Mozilla/5.0 (Windows NT 6.1; WOW64; Trident/7.0; rv:11.0) like Gecko";
             httpWebRequest.ContentType = "application/x-www-form-urlencoded; charset=UTF-8";
@@ -432,8 +432,8 @@ namespace TransferLibrary
             DateTime dateTime = new DateTime(year, month, day);
             string str3 = dateTime.ToString("dd.MM.yyyy. HH:mm:ss", CultureInfo.InvariantCulture);
             dateTime = new DateTime(year, month, day);
-            this.ona = HttpUtility.UrlEncode(dateTime.ToString("ddd MMM dd GMT+0300 (Şimdiki Türkiye Saati)", CultureInfo.InvariantCulture) + "-" + str3 + "-" + str1 + "-" + str2 + "-" + year.ToString());
-            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.omx, "/Survey/Survey.aspx?app=Guidewire&version=", this.onc, "-kanalKodu-1901-"));
+            this.girisZamani = HttpUtility.UrlEncode(dateTime.ToString("ddd MMM dd GMT+0300 (Şimdiki Türkiye Saati)", CultureInfo.InvariantCulture) + "-" + str3 + "-" + str1 + "-" + str2 + "-" + year.ToString());
+            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.oturumKodu, "/Survey/Survey.aspx?app=Guidewire&version=", this.geciciMetin6, "-kanalKodu-1901-"));
             if (this.isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy webProxy = new WebProxy(this.proxy, true);
@@ -453,32 +453,32 @@ namespace TransferLibrary
             httpWebRequest.Accept = "text/css,*/*;q=0.1";
             httpWebRequest.UserAgent = "Mozilla/5.0 (Windows NT 6.1; WOW64; Trident/7.0; rv:11.0) like Gecko";
             httpWebRequest.Host = "npmsosyal.npm.com.tr";
-            httpWebRequest.Referer = string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.omx, "/Survey/Survey.aspx?app=Guidewire&version=", this.onc, "&randomKey=", this.ona, "&randomKey=", this.ona);
+            httpWebRequest.Referer = string.Concat("https://npmsosyal.npm.com.tr/ykrVBS/proExecution/JSPDocuments/ASSPROEMI/", this.oturumKodu, "/Survey/Survey.aspx?app=Guidewire&version=", this.geciciMetin6, "&randomKey=", this.girisZamani, "&randomKey=", this.girisZamani);
             WebResponse response = httpWebRequest.GetResponse();
             Stream responseStream = response.GetResponseStream();
             try
             {
-                int num = this.onc.IndexOf("ASSPOLISLAYIHA_POL.jsp");
-                int num1 = this.onc.IndexOf("?app=Guidewire");
-                this.onc = string.Concat(Path.Combine(new string[] { Path.GetTempPath() }), "\\PolicePdf\\", this.onc.Substring(num, num1 - num), ".pdf");
-                CopyStreamFile(responseStream, this.onc);
-                this.omt.Dokuman = this.onc;
+                int num = this.geciciMetin6.IndexOf("ASSPOLISLAYIHA_POL.jsp");
+                int num1 = this.geciciMetin6.IndexOf("?app=Guidewire");
+                this.geciciMetin6 = string.Concat(Path.Combine(new string[] { Path.GetTempPath() }), "\\PolicePdf\\", this.geciciMetin6.Substring(num, num1 - num), ".pdf");
+                CopyStreamFile(responseStream, this.geciciMetin6);
+                this.okunanPolice.Dokuman = this.geciciMetin6;
                 policeEklerSurregate = new PoliceEklerSurregate()
                 {
-                    PoliceID = this.omt.PolId,
-                    Aciklama = this.onc,
-                    PoliceNo = this.omt.PoliceNo,
-                    ZeyilNo = this.omt.ZeyilNo,
-                    MusID = this.omt.MusID
+                    PoliceID = this.okunanPolice.PolId,
+                    Aciklama = this.geciciMetin6,
+                    PoliceNo = this.okunanPolice.PoliceNo,
+                    ZeyilNo = this.okunanPolice.ZeyilNo,
+                    MusID = this.okunanPolice.MusID
                 };
-                FileStream fileStream = new FileStream(this.onc, FileMode.Open, FileAccess.Read);
+                FileStream fileStream = new FileStream(this.geciciMetin6, FileMode.Open, FileAccess.Read);
                 BinaryReader binaryReader = new BinaryReader(fileStream);
                 str = binaryReader.ReadBytes((int)fileStream.Length);
                 binaryReader.Close();
                 fileStream.Close();
                 policeEklerSurregate.Dosya = str;
-                policeEklerSurregate.DosyaAdi = Path.GetFileName(this.onc);
-                policeEklerSurregate.DosyaUzanti = Path.GetExtension(this.onc);
+                policeEklerSurregate.DosyaAdi = Path.GetFileName(this.geciciMetin6);
+                policeEklerSurregate.DosyaUzanti = Path.GetExtension(this.geciciMetin6);
                 this.ekler.Add(policeEklerSurregate);
             }
             catch
@@ -496,7 +496,7 @@ namespace TransferLibrary
             {
                 ay = string.Concat("0", ay);
             }
-            string str = string.Concat("<request><version>100</version><requestInfo type=\"BRANCH\"><acenteKodu>", this.acenteKodu, "</acenteKodu><belgeTarih>", yil, ay, gun, "</belgeTarih><sbm>", this.omz, "</sbm><kullanici>", this.wsKullaniciAdi, "</kullanici><sifre>", this.omy, "</sifre><programAdi>", this.wsSifre, "</programAdi></requestInfo><filterInfo xpath=\"/policyList/policy\" match-all=\"/policyList/policy/general/belgeTur::P\"/></request>");
+            string str = string.Concat("<request><version>100</version><requestInfo type=\"BRANCH\"><acenteKodu>", this.acenteKodu, "</acenteKodu><belgeTarih>", yil, ay, gun, "</belgeTarih><sbm>", this.geciciMetin4, "</sbm><kullanici>", this.wsKullaniciAdi, "</kullanici><sifre>", this.geciciMetin3, "</sifre><programAdi>", this.wsSifre, "</programAdi></requestInfo><filterInfo xpath=\"/policyList/policy\" match-all=\"/policyList/policy/general/belgeTur::P\"/></request>");
             byte[] bytes = Encoding.UTF8.GetBytes(str);
             HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create("http://ws.npm.com.tr:8080/xmlWSProductionAD/services/FlexWSPortSlv");
             if (this.isProxy || Degiskenler.isProxySifreKullan)
@@ -528,8 +528,8 @@ namespace TransferLibrary
                     xmlTextReader.XmlResolver = null;
                     if (xmlSerializer.CanDeserialize(xmlTextReader))
                     {
-                        this.ond = new PoliceListesi();
-                        this.ond = (PoliceListesi)xmlSerializer.Deserialize(xmlTextReader);
+                        this.policeListesi = new PoliceListesi();
+                        this.policeListesi = (PoliceListesi)xmlSerializer.Deserialize(xmlTextReader);
                     }
                 }
                 else

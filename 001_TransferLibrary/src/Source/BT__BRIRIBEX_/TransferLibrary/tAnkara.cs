@@ -5,6 +5,7 @@ using System.Text;
 using System.IO;
 using System.Net;
 using TransferLibrary.ServicePolice;
+using BeltaVik;
 using Newtonsoft.Json;
 using System.Web;
 using System.Globalization;
@@ -371,7 +372,7 @@ namespace TransferLibrary
                             pol.SigortaliUnvan = pol.SigortaliAdi + "-" + pol.SigortaliSoyadi;
                             pol.DisAcente = isDisAcente;
                             pol.isPolice = false;
-                            hur.Add(pol);
+                            aktarilanlar.Add(pol);
 
 
 

@@ -11,7 +11,7 @@ using htmlag = HtmlAgilityPack;
 using pdfc = ActiveUp.Net.Mail;
 using System.Web;
 using tb = TransferLibrary;
-using tbar = BeltaVik;
+using BeltaVik;
 using d = TransferLibrary.Degiskenler;
 using System.Linq;
 using TransferLibrary.ServicePolice;
@@ -66,7 +66,7 @@ namespace TransferLibrary
         public string acenteKodu = String.Empty;
         string geciciMetin3 = String.Empty;
         string geciciMetin4 = String.Empty;
-        public List<tbar.CookieBilgisi> kukiler = new List<tbar.CookieBilgisi>();
+        public List<CookieBilgisi> kukiler = new List<CookieBilgisi>();
         string girisZamani = String.Empty;
         string geciciMetin5 = String.Empty;
         string geciciMetin6 = String.Empty;
@@ -84,7 +84,7 @@ namespace TransferLibrary
                     if (parca.Substring(0, 1) != dz.ctf(-1751816141))
                     {
                         eslesme = new om();
-                        eslesme.pec = new tbar.CookieBilgisi();
+                        eslesme.pec = new CookieBilgisi();
                         int esittirYeri = parca.IndexOf(dz.ctf(-1751783641));
                         eslesme.pec.Name = parca.Substring(0, esittirYeri);
                         int bitisYeri = parca.IndexOf(dz.ctf(-1751783617));
@@ -110,12 +110,12 @@ namespace TransferLibrary
             {
             }
         }
-        public List<tbar.CookieBilgisi> LoginOl()
+        public List<CookieBilgisi> LoginOl()
         {
-            List<tbar.CookieBilgisi> cerezler = new List<tbar.CookieBilgisi>();
+            List<CookieBilgisi> cerezler = new List<CookieBilgisi>();
             log = Durum.Log(0);
             barDurum.Durum++;
-            onf(dz.ctf(-1751888187), String.Empty);
+            LogEkle(dz.ctf(-1751888187), String.Empty);
             try
             {
                 login1();
@@ -131,7 +131,7 @@ namespace TransferLibrary
             {
                 log = Durum.Log(5);
                 barDurum.Durum++;
-                onf(log, dz.ctf(-1751787449));
+                LogEkle(log, dz.ctf(-1751787449));
             }
             return cerezler;
         }
@@ -176,7 +176,7 @@ namespace TransferLibrary
             byte[] veri; string formVerisi = dz.ctf(-1752097165) + kullaniciAdi + dz.ctf(-1752096834) + HttpUtility.UrlEncode(sifre) + dz.ctf(-1752096888); 
             veri = Encoding.UTF8.GetBytes(formVerisi);
             istek = (HttpWebRequest)WebRequest.Create(dz.ctf(-1752050258));
-            kukiler.Add(new tbar.CookieBilgisi
+            kukiler.Add(new CookieBilgisi
             {
                 Name = dz.ctf(-1752097015),
                 Value = kullaniciAdi
@@ -191,7 +191,7 @@ namespace TransferLibrary
                 istek.Proxy = proxyAyari;
             }
             CookieContainer cerezKutusu = new CookieContainer();
-            foreach (tbar.CookieBilgisi cerez in kukiler)
+            foreach (CookieBilgisi cerez in kukiler)
             {
                 cerezKutusu.Add(new Uri(dz.ctf(-1752050229)), new Cookie(cerez.Name, cerez.Value));
             }
@@ -230,7 +230,7 @@ namespace TransferLibrary
         }
         public void login3()
         {
-            kukiler.Add(new tbar.CookieBilgisi
+            kukiler.Add(new CookieBilgisi
             {
                 Name = dz.ctf(-1752100633),
                 Value = dz.ctf(-1751816192)
@@ -254,7 +254,7 @@ namespace TransferLibrary
                 istek.Proxy = proxyAyari;
             }
             CookieContainer cerezKutusu = new CookieContainer();
-            foreach (tbar.CookieBilgisi cerez in kukiler)
+            foreach (CookieBilgisi cerez in kukiler)
             {
                 cerezKutusu.Add(new Uri(dz.ctf(-1752050229)), new Cookie(cerez.Name, cerez.Value));
             }
@@ -272,7 +272,7 @@ namespace TransferLibrary
             StreamReader okuyucu = new StreamReader(yanit.GetResponseStream());
             string icerik = okuyucu.ReadToEnd();
         }
-        public List<tbar.CookieBilgisi> login4()
+        public List<CookieBilgisi> login4()
         {
             HttpWebRequest istek = (HttpWebRequest)WebRequest.Create(dz.ctf(-1752050342) + kullaniciAdi + dz.ctf(-1752049924));
             if (isProxy || d.isProxySifreKullan)
@@ -285,7 +285,7 @@ namespace TransferLibrary
                 istek.Proxy = proxyAyari;
             }
             CookieContainer cerezKutusu = new CookieContainer();
-            foreach (tbar.CookieBilgisi cerez in kukiler)
+            foreach (CookieBilgisi cerez in kukiler)
             {
                 cerezKutusu.Add(new Uri(dz.ctf(-1752050229)), new Cookie(cerez.Name, cerez.Value));
             }
@@ -327,7 +327,7 @@ namespace TransferLibrary
                 istek.Proxy = proxyAyari;
             }
             CookieContainer cerezKutusu = new CookieContainer();
-            foreach (tbar.CookieBilgisi cerez in kukiler)
+            foreach (CookieBilgisi cerez in kukiler)
             {
                 cerezKutusu.Add(new Uri(dz.ctf(-1752050229)), new Cookie(cerez.Name, cerez.Value));
             }
@@ -357,7 +357,7 @@ namespace TransferLibrary
                 istek.Proxy = proxyAyari;
             }
             CookieContainer cerezKutusu = new CookieContainer();
-            foreach (tbar.CookieBilgisi cerez in kukiler)
+            foreach (CookieBilgisi cerez in kukiler)
             {
                 cerezKutusu.Add(new Uri(dz.ctf(-1752050229)), new Cookie(cerez.Name, cerez.Value));
             }
@@ -386,7 +386,7 @@ namespace TransferLibrary
                 istek.Proxy = proxyAyari;
             }
             CookieContainer cerezKutusu = new CookieContainer();
-            foreach (tbar.CookieBilgisi cerez in kukiler)
+            foreach (CookieBilgisi cerez in kukiler)
             {
                 cerezKutusu.Add(new Uri(dz.ctf(-1752050229)), new Cookie(cerez.Name, cerez.Value));
             }
@@ -420,7 +420,7 @@ namespace TransferLibrary
                 istek.Proxy = proxyAyari;
             }
             CookieContainer cerezKutusu = new CookieContainer();
-            foreach (tbar.CookieBilgisi cerez in kukiler)
+            foreach (CookieBilgisi cerez in kukiler)
             {
                 cerezKutusu.Add(new Uri(dz.ctf(-1752050229)), new Cookie(cerez.Name, cerez.Value));
             }
@@ -462,7 +462,7 @@ namespace TransferLibrary
                 istek.Proxy = proxyAyari;
             }
             CookieContainer cerezKutusu = new CookieContainer();
-            foreach (tbar.CookieBilgisi cerez in kukiler)
+            foreach (CookieBilgisi cerez in kukiler)
             {
                 cerezKutusu.Add(new Uri(dz.ctf(-1752050229)), new Cookie(cerez.Name, cerez.Value));
             }
@@ -492,7 +492,7 @@ namespace TransferLibrary
                 istek.Proxy = proxyAyari;
             }
             CookieContainer cerezKutusu = new CookieContainer();
-            foreach (tbar.CookieBilgisi cerez in kukiler)
+            foreach (CookieBilgisi cerez in kukiler)
             {
                 cerezKutusu.Add(new Uri(dz.ctf(-1752050229)), new Cookie(cerez.Name, cerez.Value));
             }
@@ -522,7 +522,7 @@ namespace TransferLibrary
                 istek.Proxy = proxyAyari;
             }
             CookieContainer cerezKutusu = new CookieContainer();
-            foreach (tbar.CookieBilgisi cerez in kukiler)
+            foreach (CookieBilgisi cerez in kukiler)
             {
                 cerezKutusu.Add(new Uri(dz.ctf(-1752050229)), new Cookie(cerez.Name, cerez.Value));
             }
@@ -551,7 +551,7 @@ namespace TransferLibrary
                 istek.Proxy = proxyAyari;
             }
             CookieContainer cerezKutusu = new CookieContainer();
-            foreach (tbar.CookieBilgisi cerez in kukiler)
+            foreach (CookieBilgisi cerez in kukiler)
             {
                 cerezKutusu.Add(new Uri(dz.ctf(-1752050229)), new Cookie(cerez.Name, cerez.Value));
             }
@@ -581,7 +581,7 @@ namespace TransferLibrary
                 istek.Proxy = proxyAyari;
             }
             CookieContainer cerezKutusu = new CookieContainer();
-            foreach (tbar.CookieBilgisi cerez in kukiler)
+            foreach (CookieBilgisi cerez in kukiler)
             {
                 cerezKutusu.Add(new Uri(dz.ctf(-1752050229)), new Cookie(cerez.Name, cerez.Value));
             }

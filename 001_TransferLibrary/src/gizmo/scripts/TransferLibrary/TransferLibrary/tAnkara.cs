@@ -8,7 +8,8 @@ using System.Linq;
 using TransferLibrary.ServicePolice;
 using tbar;
 using TransferLibrary.ServiceAnkara;
-using Branslar;
+using static TransferLibrary.Branslar;
+using Police = TransferLibrary.ServiceAnkara.Police;
 
 namespace TransferLibrary
 {
@@ -60,9 +61,6 @@ namespace TransferLibrary
         public string acenteNo = string.Empty;
         public string baslamatarihi = string.Empty;
         public string bitistarihi = string.Empty;        
-        public List<degerler> degerInput1 = new List<degerler>();
-        public List<degerler> degerInput2 = new List<degerler>();
-        public List<degerler> degerInput3 = new List<degerler>();
         public List<CookieBilgisi> kukiler = new List<CookieBilgisi>();
         string geciciAlan8 = string.Empty;
         string geciciAlan9;
