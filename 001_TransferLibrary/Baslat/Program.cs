@@ -66,28 +66,36 @@ namespace TransferLibrary.Baslat
                     f.SetValue(sinif, Cevir(deger, f.FieldType));
             }
 
-            // The job with as many parameters as arguments, else one whose missing arguments have defaults.
-            MethodInfo is_ = tip.GetMethods().Where(m => m.Name == args[1])
-                .OrderBy(m => m.GetParameters().Length != degerler.Length)
-                .FirstOrDefault(m => m.GetParameters().Length >= degerler.Length && m.GetParameters().Skip(degerler.Length).All(p => p.IsOptional));
-            if (is_ == null)
-            {
-                cikti.WriteLine("no job " + args[1] + " with " + degerler.Length + " arguments in " + tip.Name);
-                return 2;
-            }
-            object[] parametreler = is_.GetParameters().Select((p, i) => i < degerler.Length ? Cevir(degerler[i], p.ParameterType) : p.DefaultValue).ToArray();
+            // The jobs, in turn on the one object (GirisYap,girisDevam,Transfer: a login, its second factor, the
+            // transfer); each takes its arguments from those after "--", the last one the rest: the job with as many
+            // parameters as arguments, else one whose missing arguments have defaults.
             var oncekiMetinler = tip.GetFields().Where(f => f.FieldType == typeof(string) || f.FieldType == typeof(int)).ToDictionary(f => f.Name, f => Convert.ToString(f.GetValue(sinif)));
+            string[] isler = args[1].Split(',');
             object sonuc = null;
             int rc = 0;
-            try
+            for (int j = 0; j < isler.Length && rc == 0; j++)
             {
-                sonuc = is_.Invoke(sinif, parametreler);
-                Yazdir(sonuc, is_.ReturnType, cikti);
-            }
-            catch (TargetInvocationException e)
-            {
-                cikti.WriteLine("job failed: " + e.InnerException.GetType().FullName + ": " + e.InnerException.Message);
-                rc = 1;
+                bool son = j == isler.Length - 1;
+                MethodInfo is_ = tip.GetMethods().Where(m => m.Name == isler[j])
+                    .OrderBy(m => m.GetParameters().Length != degerler.Length)
+                    .FirstOrDefault(m => son ? m.GetParameters().Length >= degerler.Length && m.GetParameters().Skip(degerler.Length).All(p => p.IsOptional) : m.GetParameters().Length <= degerler.Length);
+                if (is_ == null)
+                {
+                    cikti.WriteLine("no job " + isler[j] + " with " + degerler.Length + " arguments in " + tip.Name);
+                    return 2;
+                }
+                object[] parametreler = is_.GetParameters().Select((p, i) => i < degerler.Length ? Cevir(degerler[i], p.ParameterType) : p.DefaultValue).ToArray();
+                degerler = degerler.Skip(parametreler.Length).ToArray();
+                try
+                {
+                    sonuc = is_.Invoke(sinif, parametreler);
+                    Yazdir(sonuc, is_.ReturnType, cikti);
+                }
+                catch (TargetInvocationException e)
+                {
+                    cikti.WriteLine("job failed: " + e.InnerException.GetType().FullName + ": " + e.InnerException.Message);
+                    rc = 1;
+                }
             }
             // A job that returns no list (or failed) leaves what it read in the class's public lists of policies and
             // of their documents.
@@ -98,10 +106,9 @@ namespace TransferLibrary.Baslat
                         cikti.WriteLine(liste.Name + ":");
                         Yazdir(ogeler, liste.FieldType, cikti);
                     }
-            // ... and the text and count fields it filled (a customer's name, the records read ...).
-            if (!(sonuc is IEnumerable) || sonuc is string)
-                foreach (FieldInfo metin in tip.GetFields().Where(f => oncekiMetinler.ContainsKey(f.Name) && f.Name != "log" && Convert.ToString(f.GetValue(sinif)) != oncekiMetinler[f.Name]))
-                    cikti.WriteLine(metin.Name + ": " + metin.GetValue(sinif));
+            // ... and the text and count fields it filled (a customer's name, the records read, a session's keys ...).
+            foreach (FieldInfo metin in tip.GetFields().Where(f => oncekiMetinler.ContainsKey(f.Name) && f.Name != "log" && Convert.ToString(f.GetValue(sinif)) != oncekiMetinler[f.Name]))
+                cikti.WriteLine(metin.Name + ": " + metin.GetValue(sinif));
             FieldInfo log = tip.GetField("log");
             if (log != null)
                 cikti.WriteLine("log: " + log.GetValue(sinif));

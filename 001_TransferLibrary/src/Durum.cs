@@ -20,6 +20,14 @@ namespace TransferLibrary
                 default: return string.Empty;
             }
         }
+
+        public static string Log(Transfer_Types.Transfer_Message mesaj) => Log((int)mesaj);
+    }
+
+    // The same messages by name (tOrient writes them so).
+    public static class Transfer_Types
+    {
+        public enum Transfer_Message { Giris = 0, Giris_Hata = 1, Hata = 5, Rapor_Bulunamadi = 7, Havuz_Gonderiliyor = 10 }
     }
 
     // The agency program's proxy credentials, used beside each class's own isProxy / proxy setting.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
@@ -10,6 +11,8 @@ namespace TransferLibrary.Tests
     public static class Portal
     {
         private static SirketPortali.Portal portal;
+        // The requests it answered ("GET https://host/path -> 200").
+        public static readonly List<string> Istekler = new List<string>();
 
         public static string Proxy
         {
@@ -18,7 +21,7 @@ namespace TransferLibrary.Tests
                 if (portal == null)
                 {
                     portal = new SirketPortali.Portal(0, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "veri.xml"));
-                    portal.Yaz = s => { };
+                    portal.Yaz = s => { lock (Istekler) Istekler.Add(s); };
                 }
                 return "127.0.0.1:" + portal.Port;
             }

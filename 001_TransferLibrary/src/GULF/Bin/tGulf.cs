@@ -273,7 +273,7 @@ namespace TransferLibrary
                 WebResponse response = Request.GetResponse();
                 String header = response.Headers.ToString() + System.Environment.NewLine + System.Environment.NewLine;
                 Regex r = new Regex("JSESSIONID=.{1,100};", RegexOptions.IgnoreCase);
-                String retCookie = r.Match(header).Value.Substring(12);
+                String retCookie = r.Match(header).Value;
                 CookieEkle(retCookie, Request.Host);
                 var reader = new StreamReader(response.GetResponseStream());
                 var txtResp = reader.ReadToEnd();
@@ -624,7 +624,7 @@ namespace TransferLibrary
 
             if (bulunan.Value != string.Empty)
             {
-                String retCookie = bulunan.Value.Substring(12);
+                String retCookie = bulunan.Value;
                 CookieEkle(retCookie, request.Host);
             }
 
@@ -669,7 +669,7 @@ namespace TransferLibrary
 
             if (bulunan.Value != string.Empty)
             {
-                String retCookie = bulunan.Value.Substring(12);
+                String retCookie = bulunan.Value;
                 CookieEkle(retCookie, request.Host);
             }
 

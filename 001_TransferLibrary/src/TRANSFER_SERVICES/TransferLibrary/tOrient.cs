@@ -10,6 +10,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 using BeltaVik;
+using Police = TransferLibrary.tAcnTurk.Police;
 
 namespace TransferLibrary
 {
@@ -336,7 +337,7 @@ namespace TransferLibrary
                 var z = RgX.Match(cookie);
                 if (z.Value != string.Empty)
                 {
-                    string v = z.Value.Substring(12);
+                    string v = z.Value;
                     this.kukiAl(v, con.Host);
                 }
                 result.Close();
@@ -388,7 +389,7 @@ namespace TransferLibrary
             con.Referer = "http://trkasko.com/trkweb/login.aspx";
             con.Accept = "text/html, application/xhtml+xml, application/xml; q=0.7, */*; q=0.3";
             con.UserAgent = "Mozilla/4.0 (compatible; MSIE 8.0; Windows NT 6.1; Trident/4.0; GTB7.5; slcc2; .NET CLR 2.0.50727; .NET CLR 3.5.30729; .NET CLR 3.0.30729; Media Center PC 6.0; .NET4.0C);";
-            con.ContentType = "application/x-www-form-urlencoded – UTF*8";
+            con.ContentType = "application/x-www-form-urlencoded; charset=UTF-8";
             con.Host = "trkasko.com";
 
             var dataStream = con.GetRequestStream();
@@ -404,7 +405,7 @@ namespace TransferLibrary
             var z = RgX.Match(cookie);
             if (z.Value != string.Empty)
             {
-                string v = z.Value.Substring(12);
+                string v = z.Value;
                 this.kukiAl(v, con.Host);
             }
 
@@ -483,7 +484,7 @@ namespace TransferLibrary
                 con.Referer = "http://trkasko.com/trkweb/login.aspx";
                 con.Accept = "text/html, application/xhtml+xml, application/xml; q=0.7, */*; q=0.3";
                 con.UserAgent = "Mozilla/4.0 (compatible; MSIE 8.0; Windows NT 6.1; Trident/4.0; GTB7.5; slcc2; .NET CLR 2.0.50727; .NET CLR 3.5.30729; .NET CLR 3.0.30729; Media Center PC 6.0; .NET4.0C);";
-                con.ContentType = "application/x-www-form-urlencoded – UTF*8";
+                con.ContentType = "application/x-www-form-urlencoded; charset=UTF-8";
                 con.Host = "trkasko.com";
 
                 var dataStream = con.GetRequestStream();
@@ -499,7 +500,7 @@ namespace TransferLibrary
                 var z = RgX.Match(cookie);
                 if (z.Value != string.Empty)
                 {
-                    string v = z.Value.Substring(12);
+                    string v = z.Value;
                     this.kukiAl(v, con.Host);
                 }
 
@@ -543,7 +544,7 @@ namespace TransferLibrary
 
                 foreach (var item in kukiler)
                 {
-                    cookies.Add(new Uri("http://trkasko.com/trkweb/TRKWEB/YoneticiIslemleri/UIFrameset.aspx"), new System.Net.Cookie(item.Name, item.Value));
+                    cookies.Add(new Uri("http://trkasko.com/trkweb/TRKWEB/YoneticiIslemleri/UIFrameset.aspx"), new System.Net.Cookie(item.Name, item.Value, "/"));
                 }
                 con.CookieContainer = cookies;
                 con.Accept = "text/html, application/xhtml+xml, application/xml; q=0.7, */*; q=0.3";
@@ -602,7 +603,7 @@ namespace TransferLibrary
 
                 foreach (var item in kukiler)
                 {
-                    cookies.Add(new Uri("http://trkasko.com/trkweb/TRKWEB/YoneticiIslemleri/UIFrameset.aspx"), new System.Net.Cookie(item.Name, item.Value));
+                    cookies.Add(new Uri("http://trkasko.com/trkweb/TRKWEB/YoneticiIslemleri/UIFrameset.aspx"), new System.Net.Cookie(item.Name, item.Value, "/"));
                 }
                 con.CookieContainer = cookies;
                 con.Accept = "text/html, application/xhtml+xml, application/xml; q=0.7, */*; q=0.3";
@@ -619,7 +620,7 @@ namespace TransferLibrary
                 doc2.LoadHtml(html);
                 this.__VIEWSTATE = HttpUtility.UrlEncode(doc2.DocumentNode.SelectSingleNode("//*[@id=\"__VIEWSTATE\"]").GetAttributeValue("value", string.Empty));
                 this.__EVENTVALIDATION = HttpUtility.UrlEncode(doc2.DocumentNode.SelectSingleNode("//*[@id=\"__EVENTVALIDATION\"]").GetAttributeValue("value", string.Empty));
-                int i = html.IndexOf("id='CooliteCssClientRenderingUrl'>");
+                int i = html.IndexOf("id='CooliteCssClientRenderingUrl'>") + 34;
                 int j = html.IndexOf("</link>", i);
                 __coolite = html.Substring(i, j - i);
                 result.Close();
@@ -647,7 +648,7 @@ namespace TransferLibrary
 
                 foreach (var item in kukiler)
                 {
-                    cookies.Add(new Uri("http://trkasko.com/trkweb/TRKWEB/YoneticiIslemleri/UIFrameset.aspx"), new System.Net.Cookie(item.Name, item.Value));
+                    cookies.Add(new Uri("http://trkasko.com/trkweb/TRKWEB/YoneticiIslemleri/UIFrameset.aspx"), new System.Net.Cookie(item.Name, item.Value, "/"));
                 }
                 con.CookieContainer = cookies;
                 con.Accept = "text/html, application/xhtml+xml, */*";

@@ -7,10 +7,10 @@ using System.Net.Security;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
-using System.Windows.Forms;
 using HtmlAgilityPack;
 using Microsoft.Office.Interop.Excel;
 using BeltaVik;
+using Police = TransferLibrary.tAcnTurk.Police;
 using TransferLibrary.ServicePolice;
 using Excel = Microsoft.Office.Interop.Excel;
 
@@ -382,7 +382,7 @@ namespace TransferLibrary
             if (_match.Value != string.Empty)
             {
                 //1.Adım:
-                string setcookie = _match.Value.Substring(12);
+                string setcookie = _match.Value;
 
                 //1 Kere Cookie Al:
                 kukiAl(setcookie, myHttp.Host);
@@ -458,7 +458,7 @@ namespace TransferLibrary
             if (_match.Value != string.Empty)
             {
                 //1.Adım:
-                string setcookie = _match.Value.Substring(12);
+                string setcookie = _match.Value;
 
                 //1 Kere Cookie Al:
                 kukiAl(setcookie, myHttp.Host);
@@ -545,7 +545,7 @@ namespace TransferLibrary
             if (_match.Value != string.Empty)
             {
                 //3.Adım:
-                string setcookie = _match.Value.Substring(12);
+                string setcookie = _match.Value;
 
                 //Cookie Al:
                 kukiAl(setcookie, myHttp.Host);
@@ -628,7 +628,7 @@ namespace TransferLibrary
             if (_match.Value != string.Empty)
             {
                 //3.Adım:
-                string setcookie = _match.Value.Substring(12);
+                string setcookie = _match.Value;
 
                 //Cookie Al:
                 kukiAl(setcookie, myHttp.Host);
@@ -637,7 +637,7 @@ namespace TransferLibrary
 
         public bool login3()
         {
-            HttpWebRequest myHttp = (HttpWebRequest)WebRequest.Create("http://portal.example/default.aspx");
+            HttpWebRequest myHttp = (HttpWebRequest)WebRequest.Create("https://atlas.acenta.com.tr/default.aspx");
 
             //200 Cookie değerini al!
             CookieContainer myCookie = new CookieContainer();
@@ -760,7 +760,7 @@ namespace TransferLibrary
                 if (_match.Value != string.Empty)
                 {
                     //3.Adım:
-                    string setcookie = _match.Value.Substring(12);
+                    string setcookie = _match.Value;
 
                     //Cookie Al:
                     kukiAl(setcookie, myHttp.Host);
@@ -795,7 +795,7 @@ namespace TransferLibrary
 
             foreach (var item in kukiler)
             {
-                myCookie.Add(new Uri("http://portal.example/default.aspx"), new Cookie(item.Name, item.Value));
+                myCookie.Add(new Uri("https://atlas.acenta.com.tr/"), new Cookie(item.Name, item.Value));
             }
 
             if (isProxy == true || Degiskenler.isProxySifreKullan == true)
@@ -843,7 +843,7 @@ namespace TransferLibrary
             if (_match.Value != string.Empty)
             {
                 //3.Adım:
-                string setcookie = _match.Value.Substring(12);
+                string setcookie = _match.Value;
 
                 //Cookie Al:
                 kukiAl(setcookie, myHttp.Host);
