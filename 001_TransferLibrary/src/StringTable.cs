@@ -3,7 +3,8 @@ using BeltaVik;
 
 namespace TransferLibrary
 {
-    // The obfuscator's string tables (dz.ctf and ProjectData.Decode are one table, Transfer.nwu another with hex ids).
+    // The obfuscator's string tables (dz.ctf and ProjectData.Decode are one table, Transfer.nwu another with hex ids, Dil.Get
+    // tNippon's with small ids).
     // Their text is not in the tree: StringTable.tsv holds only the ids whose text the project's own files show,
     // with the evidence; any other id fails with an exception naming it.
     internal static class StringTable
@@ -42,6 +43,14 @@ namespace TransferLibrary
         public static string nwu(int id)
         {
             return StringTable.Metin("Transfer.nwu", id);
+        }
+    }
+
+    public static class Dil
+    {
+        public static string Get(int id)
+        {
+            return StringTable.Metin("Dil.Get", id);
         }
     }
 }

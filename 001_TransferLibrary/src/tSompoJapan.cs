@@ -11,7 +11,6 @@ using System.Text.RegularExpressions;
 using System.IO;
 using System.Globalization;
 using System.Web;
-using CloudExtension;
 
 namespace TransferLibrary
 {
@@ -79,7 +78,7 @@ namespace TransferLibrary
                 poleDetayyaSifi();
                 foreach (var poleleveek in police)
                 {
-                    pjh = poleleveek;
+                    p = poleleveek;
                     veriGonder("sessionid=" + pjd + "&message=");
                     veriGonder("sessionid=" + pjd + "&message=" + poleleveek.PoliceNo + "#");
                     veriGonder("sessionid=" + pjd + "&message=" + poleleveek.YenilemeNo + "#");
@@ -434,13 +433,13 @@ namespace TransferLibrary
                 int end_pos = pjj.IndexOf("'", start_pos);
                 pjj = Path.Combine(Path.GetTempPath()) + "police_" + pjj.Substring(start_pos, end_pos - start_pos) + ".pdf";
                 CopyStreamFile(pdfAkisi, pjj);
-                pjh.Dokuman = pjj;
+                p.Dokuman = pjj;
                 PoliceEklerSurregate ek = new PoliceEklerSurregate();
-                ek.PoliceID = pjh.PolId;
+                ek.PoliceID = p.PolId;
                 ek.Aciklama = pjj;
-                ek.PoliceNo = pjh.PoliceNo;
-                ek.ZeyilNo = pjh.ZeyilNo;
-                ek.MusID = pjh.MusID;
+                ek.PoliceNo = p.PoliceNo;
+                ek.ZeyilNo = p.ZeyilNo;
+                ek.MusID = p.MusID;
                 FileStream fs = new FileStream(pjj, FileMode.Open, FileAccess.Read);
                 BinaryReader br = new BinaryReader(fs);
                 byte[] dosyaBaytlari = br.ReadBytes((int)fs.Length);
@@ -471,7 +470,7 @@ namespace TransferLibrary
                 barDurum.Durum++;
                 foreach (var poilice in policeler)
                 {
-                    pje = poilice.UrunKodu;
+                    pcode = poilice.UrunKodu;
                     pjf = poilice.PoliceNo;
                     PoliceMenu();
                     barDurum.Durum++;
@@ -533,7 +532,7 @@ namespace TransferLibrary
             if (m.Value != string.Empty)
             {
                 string stateCookie = m.Value.Substring(12);
-                pjl(stateCookie, Istek.Host);
+                AddCookieToContainer(stateCookie, Istek.Host);
             }
             response.Close();
             return string.Empty;

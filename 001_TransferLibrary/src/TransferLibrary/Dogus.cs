@@ -7,14 +7,11 @@ using System.Text.RegularExpressions;
 using System.ServiceModel;
 using ActiveUp.Net.Mail;
 using tbar;
-using datalib;
 using Newtonsoft.Json;
 using System.Net.Mail;
-using TransferLibrary.ServiceDBIsleriRef;
 using System.Text;
 using System.Net;
 using System.Web;
-using TransferLibrary.SubeD;
 using TransferLibrary.ServicePolice;
 using System.IO;
 using HtmlAgilityPack;
@@ -119,7 +116,7 @@ namespace TransferLibrary
 		{
 			log = Durum.Log(0);
 			barDurum.Durum++;
-			nba("Home Screen Is Loading", String.Empty);
+			LogEkle("Home Screen Is Loading", String.Empty);
 			try
 			{
 				if (Dosya != String.Empty)
@@ -206,18 +203,18 @@ namespace TransferLibrary
 				barDurum.Durum++;
 				if (cekilenPoliceler.Count > 0)
 				{
-					nbo();
+					HavuzaKaydet();
 				}
 				else if (IsOkunan > 0)
 				{
-					nba(IsOkunan + " Adet poliçe çekildi", String.Empty);
+					LogEkle(IsOkunan + " Adet poliçe çekildi", String.Empty);
 				}
 			}
 			catch
 			{
 				log = Durum.Log(5);
 				barDurum.Durum++;
-				nba(log, "Bu işlem işlem kaydifer da kaydedilecek");
+				LogEkle(log, "Bu işlem işlem kaydifer da kaydedilecek");
 			}
 			return cekilenPoliceler;
 		}
@@ -537,7 +534,7 @@ namespace TransferLibrary
 
 			if (read.IndexOf("helperAddress") > 1)
 			{
-				int index = read.IndexOf("helperAddress") + 5;
+				int index = read.IndexOf("helperAddress") + 16;
 				int to = read.IndexOf("\",\"webEndpoints", index);
 				link = read.Substring(index, to - index).Replace("\\", string.Empty);
 			}

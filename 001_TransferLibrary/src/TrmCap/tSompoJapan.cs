@@ -14,7 +14,7 @@ namespace TransferLibrary
   {
     private void PortalMenu()
     {
-      string pdo = "{\"xid\":[\"m_portalMenu\"],\"xsid\":[\"" + this.pjk.ToString() + "\"],\"xtransaction\":[\"" + this.guid + "\"]}";
+      string pdo = "{\"xid\":[\"m_portalMenu\"],\"xsid\":[\"" + this.attempt.ToString() + "\"],\"xtransaction\":[\"" + this.guid + "\"]}";
       byte[] bytes = Encoding.UTF8.GetBytes(pdo);
       HttpWebRequest webRequest = (HttpWebRequest) WebRequest.Create("https://emeklilikmuhasebe.idealsoft.com.tr/sompojapan/smart_arge_ajaxServer.php");
       CookieContainer cookieContainer = new CookieContainer();
@@ -46,14 +46,14 @@ namespace TransferLibrary
       if (match.Value != string.Empty)
       {
         string lxd = match.Value.Substring(12);
-        this.pjl(lxd, webRequest.Host);
+        this.AddCookieToContainer(lxd, webRequest.Host);
       }
-      this.pjk = checked (this.pjk + 1);
+      this.attempt = checked (this.attempt + 1);
     }
 
     private void YeniHasarListesi()
     {
-      string pdo = "{\"xid\":[\"m_mSigorta_yeniHasarListesi\"],\"tip\":[\"\"],\"xsid\":[\"" + this.pjk.ToString() + "\"],\"xtransaction\":[\"" + this.guid + "\"]}";
+      string pdo = "{\"xid\":[\"m_mSigorta_yeniHasarListesi\"],\"tip\":[\"\"],\"xsid\":[\"" + this.attempt.ToString() + "\"],\"xtransaction\":[\"" + this.guid + "\"]}";
       byte[] bytes = Encoding.UTF8.GetBytes(pdo);
       HttpWebRequest webRequest = (HttpWebRequest) WebRequest.Create("https://emeklilikmuhasebe.idealsoft.com.tr/sompojapan/smart_arge_ajaxServer.php");
       CookieContainer cookieContainer = new CookieContainer();
@@ -85,9 +85,9 @@ namespace TransferLibrary
       if (match.Value != string.Empty)
       {
         string lxd = match.Value.Substring(12);
-        this.pjl(lxd, webRequest.Host);
+        this.AddCookieToContainer(lxd, webRequest.Host);
       }
-      this.pjk = checked (this.pjk + 1);
+      this.attempt = checked (this.attempt + 1);
     }
 
     private void PoliceDetaySorgula()
@@ -106,7 +106,7 @@ namespace TransferLibrary
       }
       else
         strArray1 = this.bitisTarihi.Substring(0, 10).Split('.');
-      string pdo = "{\"xid\":[\"d21_moduller_mSigorta_yapSorgulama_policeDetaySorgula\"],\"xsid\":[\"" + this.pjk.ToString() + "\"],\"xtransaction\":[\"" + this.guid + "\"],\"parametreler\":[\"{\\\"2\\\":1,\\\"3\\\":\\\"\\\",\\\"4\\\":\\\"\\\",\\\"5\\\":\\\"" + strArray[2] + "-" + strArray[1] + "-" + strArray[0] + "\\\",\\\"6\\\":\\\"" + strArray1[2] + "-" + strArray1[1] + "-" + strArray1[0] + "\\\",\\\"7\\\":\\\"\\\",\\\"8\\\":0,\\\"9\\\":1,\\\"10\\\":\\\"\\\",\\\"11\\\":0,\\\"12\\\":0,\\\"13\\\":0,\\\"14\\\":0,\\\"15\\\":0,\\\"16\\\":0,\\\"17\\\":0,\\\"18\\\":-1,\\\"19\\\":-1,\\\"20\\\":-1,\\\"21\\\":-1}\"],\"controlState\":[\"[[003],[],[]]\"]}";
+      string pdo = "{\"xid\":[\"d21_moduller_mSigorta_yapSorgulama_policeDetaySorgula\"],\"xsid\":[\"" + this.attempt.ToString() + "\"],\"xtransaction\":[\"" + this.guid + "\"],\"parametreler\":[\"{\\\"2\\\":1,\\\"3\\\":\\\"\\\",\\\"4\\\":\\\"\\\",\\\"5\\\":\\\"" + strArray[2] + "-" + strArray[1] + "-" + strArray[0] + "\\\",\\\"6\\\":\\\"" + strArray1[2] + "-" + strArray1[1] + "-" + strArray1[0] + "\\\",\\\"7\\\":\\\"\\\",\\\"8\\\":0,\\\"9\\\":1,\\\"10\\\":\\\"\\\",\\\"11\\\":0,\\\"12\\\":0,\\\"13\\\":0,\\\"14\\\":0,\\\"15\\\":0,\\\"16\\\":0,\\\"17\\\":0,\\\"18\\\":-1,\\\"19\\\":-1,\\\"20\\\":-1,\\\"21\\\":-1}\"],\"controlState\":[\"[[003],[],[]]\"]}";
       byte[] bytes = Encoding.UTF8.GetBytes(pdo);
       HttpWebRequest webRequest = (HttpWebRequest) WebRequest.Create("https://emeklilikmuhasebe.idealsoft.com.tr/sompojapan/smart_arge_ajaxServer.php");
       CookieContainer cookieContainer = new CookieContainer();
@@ -174,12 +174,12 @@ namespace TransferLibrary
           }
         }
       }
-      this.pjk = checked (this.pjk + 1);
+      this.attempt = checked (this.attempt + 1);
     }
 
     private HasarSurregate HasarDurumuGetir(HasarSurregate hasar)
     {
-      string pdo = "{\"xid\":[\"d21_moduller_mSigorta_yapSorgulama_txtSurAdimiDurum\"],\"xsid\":[\"" + this.pjk.ToString() + "\"],\"xtransaction\":[\"" + this.guid + "\"],\"parametreler\":[\"{\\\"2\\\":\\\"\\\",\\\"1\\\":\\\"\\\",\\\"3\\\":\\\"D\\\",\\\"0\\\":\\\"" + this.pjd + "\\\"}\"]}";
+      string pdo = "{\"xid\":[\"d21_moduller_mSigorta_yapSorgulama_txtSurAdimiDurum\"],\"xsid\":[\"" + this.attempt.ToString() + "\"],\"xtransaction\":[\"" + this.guid + "\"],\"parametreler\":[\"{\\\"2\\\":\\\"\\\",\\\"1\\\":\\\"\\\",\\\"3\\\":\\\"D\\\",\\\"0\\\":\\\"" + this.pjd + "\\\"}\"]}";
       byte[] bytes = Encoding.UTF8.GetBytes(pdo);
       HttpWebRequest webRequest = (HttpWebRequest) WebRequest.Create("https://emeklilikmuhasebe.idealsoft.com.tr/sompojapan/smart_arge_ajaxServer.php");
       CookieContainer cookieContainer = new CookieContainer();
@@ -211,12 +211,12 @@ namespace TransferLibrary
       if (match.Value != string.Empty)
       {
         string lxd = match.Value.Substring(12);
-        this.pjl(lxd, webRequest.Host);
+        this.AddCookieToContainer(lxd, webRequest.Host);
       }
       JToken jtoken = JObject.Parse(str)[(object) "tmpSonuc"];
       hasar.Durum = this.DurumKodu(jtoken[(object) "HS.ST_ID"].ToString());
       hasar.DurumAdi = Hasar.DurumListesi(hasar.Durum);
-      this.pjk = checked (this.pjk + 1);
+      this.attempt = checked (this.attempt + 1);
       return hasar;
     }
 
@@ -314,7 +314,7 @@ namespace TransferLibrary
       catch
       {
       }
-      return this.pix;
+      return this.tahsilatListesi;
     }
 
     private void LogoGetir()
@@ -352,7 +352,7 @@ namespace TransferLibrary
       if (match.Value != string.Empty)
       {
         string lxd = match.Value.Substring(12);
-        this.pjl(lxd, webRequest.Host);
+        this.AddCookieToContainer(lxd, webRequest.Host);
       }
       response.Close();
     }
@@ -392,7 +392,7 @@ namespace TransferLibrary
       if (match.Value != string.Empty)
       {
         string lxd = match.Value.Substring(12);
-        this.pjl(lxd, webRequest.Host);
+        this.AddCookieToContainer(lxd, webRequest.Host);
       }
       response.Close();
     }

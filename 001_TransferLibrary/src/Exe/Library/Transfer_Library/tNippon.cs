@@ -27,7 +27,7 @@ namespace TransferLibrary
             LogEkle(IsOkunan.ToString() + Dil.Get(87) + IsTransfer.ToString() + Dil.Get(353), string.Empty);
             PoliceServiceClient servis = new PoliceServiceClient("PoliceService", epPolice);
             servis.HavuzEkleSPCompleted += new EventHandler<HavuzEkleSPCompletedEventArgs>(HavuzEkleSPCompleted);
-            servis.HavuzEkleSPAsync(perKullanici, perSifre, nas);
+            servis.HavuzEkleSPAsync(perKullanici, perSifre, cekilenPoliceler);
         }
         private void HavuzEkleSPCompleted(object sender, HavuzEkleSPCompletedEventArgs e)
         {
@@ -36,14 +36,14 @@ namespace TransferLibrary
                 List<PoliceSurrogate> list = e.Result;
                 if (list.Count() > 0)
                 {
-                    if (list.Where(i => i.PoliceNo == 0).Count() > 0)
+                    if (list.Where(i => i.Kaydedildi == true).Count() > 0)
                     {
-                        IsKaydedilen += list.Where(i => i.PoliceNo > 0).Count();
+                        IsKaydedilen += list.Where(i => i.Kaydedildi == true).Count();
                         barDurum.Durum++;
                         LogEkle(IsOkunan.ToString() + Dil.Get(87) + IsKaydedilen.ToString() + Dil.Get(354), string.Empty);
                     }
-                    else if (list.Where(i => i.PoliceNo == 0).Count() > 0)
-                        LogEkle(IsKaydedilen.ToString() + Dil.Get(87) + list.Where(i => i.PoliceNo > 0).Count().ToString() + Dil.Get(355), Dil.Get(332));
+                    else if (list.Where(i => i.Kaydedildi == false).Count() > 0)
+                        LogEkle(IsKaydedilen.ToString() + Dil.Get(87) + list.Where(i => i.Kaydedildi == false).Count().ToString() + Dil.Get(355), Dil.Get(332));
                 }
             }
             catch
@@ -53,7 +53,7 @@ namespace TransferLibrary
         public partial class kuki
         {
             private string isimAlani;
-            private string deger;
+            private string nmu;
 
             public string isim
             {
@@ -96,7 +96,7 @@ namespace TransferLibrary
                 Log5();
                 foreach (PoliceSurrogate pol in police)
                 {
-                    nat = pol;
+                    aktifPolice = pol;
                     Log20(Dil.Get(340) + naw + Dil.Get(344) + pol.UrunKodu + Dil.Get(343));
                     Log20(Dil.Get(340) + naw + Dil.Get(345) + pol.PoliceNo + Dil.Get(343));
                     Log20(Dil.Get(340) + naw + Dil.Get(346) + pol.YenilemeNo + Dil.Get(343));
@@ -107,7 +107,7 @@ namespace TransferLibrary
                     Log22();
                     Log23();
                 }
-                status = police.Where(i => i.PoliceNo > 0).Count() > 0;
+                status = police.Where(i => !string.IsNullOrEmpty(i.PoliceNo)).Count() > 0;
             }
             catch (Exception ex)
             {
@@ -499,13 +499,13 @@ namespace TransferLibrary
                     return;
                 nay = dosyaYolu;
                 CopyStreamFile(o, nay);
-                nat.Dokuman = nay;
+                aktifPolice.Dokuman = nay;
                 PoliceEklerSurregate ee = new PoliceEklerSurregate();
-                ee.PoliceID = nat.PolId;
+                ee.PoliceID = aktifPolice.PolId;
                 ee.Aciklama = nay;
-                ee.PoliceNo = nat.PoliceNo;
-                ee.ZeyilNo = nat.ZeyilNo;
-                ee.MusID = nat.MusID;
+                ee.PoliceNo = aktifPolice.PoliceNo;
+                ee.ZeyilNo = aktifPolice.ZeyilNo;
+                ee.MusID = aktifPolice.MusID;
                 FileStream fs = new FileStream(nay, System.IO.FileMode.Open, FileAccess.Read);
                 BinaryReader br = new BinaryReader(fs);
                 byte[] byt = br.ReadBytes((int)fs.Length);

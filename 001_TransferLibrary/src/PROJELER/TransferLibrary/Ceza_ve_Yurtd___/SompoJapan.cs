@@ -71,7 +71,7 @@ namespace TransferLibrary
             if (ma.Value != string.Empty)
             {
                 string the_value = ma.Value.Substring(12);
-                SetCookieNesne(the_value, nesne.Host);
+                AddCookieToContainer(the_value, nesne.Host);
             }
 
             link = url;
@@ -116,7 +116,7 @@ namespace TransferLibrary
             if (ma.Value != string.Empty)
             {
                 string the_value = ma.Value.Substring(12);
-                SetCookieNesne(the_value, nesne.Host);
+                AddCookieToContainer(the_value, nesne.Host);
             }
             cevap.Close();
 
@@ -177,7 +177,7 @@ namespace TransferLibrary
             if (ma.Value != string.Empty)
             {
                 string the_value = ma.Value.Substring(12);
-                SetCookieNesne(the_value, nesne.Host);
+                AddCookieToContainer(the_value, nesne.Host);
             }
 
             link = url;
@@ -221,7 +221,7 @@ namespace TransferLibrary
             if (ma.Value != string.Empty)
             {
                 string the_value = ma.Value.Substring(12);
-                SetCookieNesne(the_value, nesne.Host);
+                AddCookieToContainer(the_value, nesne.Host);
             }
             cevap.Close();
 
@@ -264,7 +264,7 @@ namespace TransferLibrary
             if (ma.Value != string.Empty)
             {
                 string the_value = ma.Value.Substring(12);
-                SetCookieNesne(the_value, nesne.Host);
+                AddCookieToContainer(the_value, nesne.Host);
             }
 
             cevap.Close();
@@ -308,7 +308,7 @@ namespace TransferLibrary
             if (ma.Value != string.Empty)
             {
                 string the_value = ma.Value.Substring(12);
-                SetCookieNesne(the_value, nesne.Host);
+                AddCookieToContainer(the_value, nesne.Host);
             }
 
             cevap.Close();
@@ -352,7 +352,7 @@ namespace TransferLibrary
             if (ma.Value != string.Empty)
             {
                 string the_value = ma.Value.Substring(12);
-                SetCookieNesne(the_value, nesne.Host);
+                AddCookieToContainer(the_value, nesne.Host);
             }
 
             cevap.Close();
@@ -396,7 +396,7 @@ namespace TransferLibrary
             if (ma.Value != string.Empty)
             {
                 string the_value = ma.Value.Substring(12);
-                SetCookieNesne(the_value, nesne.Host);
+                AddCookieToContainer(the_value, nesne.Host);
             }
 
             cevap.Close();
@@ -448,7 +448,7 @@ namespace TransferLibrary
             if (ma.Value != string.Empty)
             {
                 string the_value = ma.Value.Substring(12);
-                SetCookieNesne(the_value, nesne.Host);
+                AddCookieToContainer(the_value, nesne.Host);
             }
             cevap.Close();
 
@@ -491,7 +491,7 @@ namespace TransferLibrary
             if (ma.Value != string.Empty)
             {
                 string the_value = ma.Value.Substring(12);
-                SetCookieNesne(the_value, nesne.Host);
+                AddCookieToContainer(the_value, nesne.Host);
             }
 
             cevap.Close();
