@@ -440,7 +440,7 @@ namespace TransferLibrary
 
             try
             {
-                if (responseBody.IndexOf("Logout") > -1)
+                if (responseBody.IndexOf("Logout") == -1)
                 {
                     this.dur = true;
                     this.log = Durum.Log(1);

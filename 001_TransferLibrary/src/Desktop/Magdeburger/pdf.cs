@@ -9,9 +9,9 @@ using System.IO.Compression;
 using BeltaVik;
 using TransferLibrary.ServicePolice;
 using tbar;
-using dortizikilib;
 using System.Web;
 using System.Globalization;
+using static TransferLibrary.Dosyalar;
 
 namespace TransferLibrary
 {
@@ -35,7 +35,7 @@ namespace TransferLibrary
                 teklifDetayAc();
                 foreach (var item in police)
                 {
-                    lxj = item;
+                    currentPolicy = item;
                     get("https://online.magdeburger.com.tr");
                     get("https://online.magdeburger.com.tr/VE1/VE.aspx?b=9&s=77&el=" + item.PoliceNo + "&tus=True");
                     get("https://online.magdeburger.com.tr/VE1/VE.aspx?b=9&s=77&en=" + item.YenilemeNo + "&tus=True");
@@ -83,7 +83,7 @@ namespace TransferLibrary
             }
 
             CookieContainer _Cookie = new CookieContainer();
-            foreach (var item in lxo)
+            foreach (var item in cookies)
             {
                 _Cookie.Add(new Uri("https://online.magdeburger.com.tr"), new Cookie(item.Name, item.Value));
             }
@@ -126,7 +126,7 @@ namespace TransferLibrary
             }
 
             CookieContainer _Cookie = new CookieContainer();
-            foreach (var item in lxo)
+            foreach (var item in cookies)
             {
                 _Cookie.Add(new Uri("https://online.magdeburger.com.tr"), new Cookie(item.Name, item.Value));
             }
@@ -181,7 +181,7 @@ namespace TransferLibrary
             }
 
             CookieContainer _Cookie = new CookieContainer();
-            foreach (var item in lxo)
+            foreach (var item in cookies)
             {
                 _Cookie.Add(new Uri("https://online.magdeburger.com.tr"), new Cookie(item.Name, item.Value));
             }
@@ -230,7 +230,7 @@ namespace TransferLibrary
             }
 
             CookieContainer _Cookie = new CookieContainer();
-            foreach (var item in lxo)
+            foreach (var item in cookies)
             {
                 _Cookie.Add(new Uri("https://online.magdeburger.com.tr"), new Cookie(item.Name, item.Value));
             }
@@ -272,7 +272,7 @@ namespace TransferLibrary
             }
 
             CookieContainer _Cookie = new CookieContainer();
-            foreach (var item in lxo)
+            foreach (var item in cookies)
             {
                 _Cookie.Add(new Uri("https://online.magdeburger.com.tr"), new Cookie(item.Name, item.Value));
             }
@@ -316,7 +316,7 @@ namespace TransferLibrary
                 httReq.Proxy = proxy;
             }
             CookieContainer _Cookie = new CookieContainer();
-            foreach (var item in lxo)
+            foreach (var item in cookies)
             {
                 _Cookie.Add(new Uri("https://online.magdeburger.com.tr"), new Cookie(item.Name, item.Value));
             }
@@ -380,7 +380,7 @@ namespace TransferLibrary
             }
 
             CookieContainer _Cookie = new CookieContainer();
-            foreach (var item in lxo)
+            foreach (var item in cookies)
             {
                 _Cookie.Add(new Uri("https://online.magdeburger.com.tr"), new Cookie(item.Name, item.Value));
             }
@@ -448,7 +448,7 @@ namespace TransferLibrary
             }
 
             CookieContainer _Cookie = new CookieContainer();
-            foreach (var item in lxo)
+            foreach (var item in cookies)
             {
                 _Cookie.Add(new Uri("https://online.magdeburger.com.tr"), new Cookie(item.Name, item.Value));
             }
@@ -492,7 +492,7 @@ namespace TransferLibrary
             }
 
             CookieContainer _Cookie = new CookieContainer();
-            foreach (var item in lxo)
+            foreach (var item in cookies)
             {
                 _Cookie.Add(new Uri("https://online.magdeburger.com.tr"), new Cookie(item.Name, item.Value));
             }
@@ -555,7 +555,7 @@ namespace TransferLibrary
                 httReq.Proxy = proxy;
             }
             CookieContainer _Cookie = new CookieContainer();
-            foreach (var item in lxo)
+            foreach (var item in cookies)
             {
                 _Cookie.Add(new Uri("https://online.magdeburger.com.tr"), new Cookie(item.Name, item.Value));
             }
@@ -584,15 +584,15 @@ namespace TransferLibrary
                     int indis1 = lxq.IndexOf(@"</div>");
                     lxq = Path.GetTempPath() + @"files" + lxq.Substring(indis, indis1 - indis) + @".PDF";
                     CopyStreamFile(firstRes, lxq);
-                    lxj.Dokuman = lxq;
+                    currentPolicy.Dokuman = lxq;
 
                     PoliceEklerSurregate police = new PoliceEklerSurregate();
 
-                    police.PoliceID = lxj.PolId;
+                    police.PoliceID = currentPolicy.PolId;
                     police.Aciklama = lxq;
-                    police.PoliceNo = lxj.PoliceNo;
-                    police.ZeyilNo = lxj.ZeyilNo;
-                    police.MusID = lxj.MusID;
+                    police.PoliceNo = currentPolicy.PoliceNo;
+                    police.ZeyilNo = currentPolicy.ZeyilNo;
+                    police.MusID = currentPolicy.MusID;
 
                     fs = new FileStream(lxq, FileMode.Open, FileAccess.Read);
 

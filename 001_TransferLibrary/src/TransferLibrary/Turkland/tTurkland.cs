@@ -26,12 +26,12 @@ namespace TransferLibrary
                 barDurum.Durum++;
                 loginOl();
                 barDurum.Durum++;
-                sfq();
+                raporSayfasiniAc();
                 barDurum.Durum++;
 
                 foreach (PoliceSurrogate pol in police)
                 {
-                    qfy = pol;
+                    qpo = pol;
                     pdfRaporAl(pol.PoliceNo, pol.ZeyilNo);
                 }
                 donen = police.Where(pol => !String.IsNullOrEmpty(pol.Dokuman)).Count() > 0;
@@ -45,7 +45,7 @@ namespace TransferLibrary
             return donen;
         }
 
-        private string sfq()
+        private string raporSayfasiniAc()
         {
             log = "Police işlemleri başladı";
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://www.turklandsigorta.com.tr/yeni/kullanici/default.aspx"); 
@@ -83,15 +83,15 @@ namespace TransferLibrary
             HtmlAgilityPack.HtmlDocument doc = new HtmlAgilityPack.HtmlDocument();
             doc.LoadHtml(respHtml);
             if (doc.DocumentNode.SelectSingleNode("//input[@id='__EVENTVALIDATION']") != null)
-                qga = doc.DocumentNode.SelectSingleNode("//input[@id='__EVENTVALIDATION']").GetAttributeValue("value", string.Empty);
+                __EVENTVALIDATION = doc.DocumentNode.SelectSingleNode("//input[@id='__EVENTVALIDATION']").GetAttributeValue("value", string.Empty);
             if (doc.DocumentNode.SelectSingleNode("//input[@id='__VIEWSTATE']") != null)
-                qfz = doc.DocumentNode.SelectSingleNode("//input[@id='__VIEWSTATE']").GetAttributeValue("value", string.Empty);
+                __VIEWSTATE = doc.DocumentNode.SelectSingleNode("//input[@id='__VIEWSTATE']").GetAttributeValue("value", string.Empty);
             if (doc.DocumentNode.SelectSingleNode("//input[@id='__VIEWSTATEGENERATOR']") != null)
-                qgb = HttpUtility.UrlEncode(doc.DocumentNode.SelectSingleNode("//input[@id='__VIEWSTATEGENERATOR']").GetAttributeValue("value", string.Empty));
+                __VIEWSTATEGENERATOR = HttpUtility.UrlEncode(doc.DocumentNode.SelectSingleNode("//input[@id='__VIEWSTATEGENERATOR']").GetAttributeValue("value", string.Empty));
 
             response.Close();
 
-            return qgh;
+            return link;
         }
 
         public string pdfRaporAl(string policeNo, string zeyilNo)
@@ -161,21 +161,21 @@ namespace TransferLibrary
         + "Content-Disposition: form-data; name=\"__EVENTVALIDATION\""
         + Environment.NewLine
         + Environment.NewLine
-        + qga
+        + __EVENTVALIDATION
         + Environment.NewLine
         + "------WebKitFormBoundarylEvYqCKS9fjuEYoa"
         + Environment.NewLine
         + "Content-Disposition: form-data; name=\"ctl00$ctl00$ContentPlaceHolder1$ContentPlaceHolder1$fdTC\""
         + Environment.NewLine
         + Environment.NewLine
-        + qgb
+        + __VIEWSTATEGENERATOR
         + Environment.NewLine
         + "------WebKitFormBoundarylEvYqCKS9fjuEYoa"
         + Environment.NewLine
         + "Content-Disposition: form-data; name=\"ctl00$ctl00$ContentPlaceHolder1$ContentPlaceHolder1$fdPOLNO\""
         + Environment.NewLine
         + Environment.NewLine
-        + qfz
+        + __VIEWSTATE
         + Environment.NewLine
         + "------WebKitFormBoundarylEvYqCKS9fjuEYoa"
         + Environment.NewLine
@@ -304,28 +304,28 @@ namespace TransferLibrary
                 {
                     int baslangic = respHtml.IndexOf("Content-Transfer-Encoding: binary\r\n") + 2;
                     int bitis = respHtml.IndexOf("\r\n------------WebKitFormBoundary--", baslangic) - 1;
-                    qgh = respHtml.Substring(baslangic, bitis - baslangic);
+                    link = respHtml.Substring(baslangic, bitis - baslangic);
 
                     Uri belgeAdresi;
-                    if (!Uri.TryCreate(qgh, UriKind.Absolute, out belgeAdresi)
+                    if (!Uri.TryCreate(link, UriKind.Absolute, out belgeAdresi)
                         || (belgeAdresi.Scheme != Uri.UriSchemeHttp && belgeAdresi.Scheme != Uri.UriSchemeHttps))
                     {
                         return respHtml;
                     }
 
 
-                    string temp1 = System.IO.Path.Combine(Path.GetTempPath(), "") + Path.GetFileNameWithoutExtension(qgh) + ".pdf";
+                    string temp1 = System.IO.Path.Combine(Path.GetTempPath(), "") + Path.GetFileNameWithoutExtension(link) + ".pdf";
                     using (WebClient myWebClient = new WebClient())
                     {
                         myWebClient.DownloadFile(belgeAdresi, temp1);
                     }
-                    qfy.Dokuman = temp1;
+                    qpo.Dokuman = temp1;
                     PoliceEklerSurregate police1 = new PoliceEklerSurregate();
-                    police1.PoliceID = qfy.PolId;
+                    police1.PoliceID = qpo.PolId;
                     police1.Aciklama = temp1;
-                    police1.PoliceNo = qfy.PoliceNo;
-                    police1.ZeyilNo = qfy.ZeyilNo;
-                    police1.MusID = qfy.MusID;
+                    police1.PoliceNo = qpo.PoliceNo;
+                    police1.ZeyilNo = qpo.ZeyilNo;
+                    police1.MusID = qpo.MusID;
                     FileStream fs = new FileStream(temp1, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                     BinaryReader br = new BinaryReader(fs);
                     byte[] bytes = br.ReadBytes((Int32)fs.Length);

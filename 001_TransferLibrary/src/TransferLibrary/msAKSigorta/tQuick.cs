@@ -17,8 +17,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Globalization;
 using Newtonsoft.Json;
 using Renci.SshNet.Common;
-using TransferLibrary.ServiceTransfer;
 using System.Web;
+using static TransferLibrary.Dosyalar;
 
 namespace TransferLibrary
 {
@@ -40,7 +40,7 @@ namespace TransferLibrary
                 KaskoPoliceSayfasi();
                 foreach (var item in police)
                 {
-                    nyj = item;
+                    kont = item;
                     MesajGonder("Yenileme işlemi başladı!");
                     MesajGonder("Poliçe No:" + item.PoliceNo + ",");
                     MesajGonder("Yenileme No:" + item.YenilemeNo + ",");
@@ -83,7 +83,7 @@ namespace TransferLibrary
                 istek.Proxy = usingProxy;
             }
             CookieContainer cookieContainer1 = new CookieContainer();
-            foreach (var item in nyq)
+            foreach (var item in cookieBilgisi)
             {
                 cookieContainer1.Add(new Uri("http://acente.aksigorta.com.tr"), new System.Net.Cookie(item.Name, item.Value));
             }
@@ -112,7 +112,7 @@ namespace TransferLibrary
                 istek.Proxy = usingProxy;
             }
             CookieContainer cookieContainer1 = new CookieContainer();
-            foreach (var item in nyq)
+            foreach (var item in cookieBilgisi)
             {
                 cookieContainer1.Add(new Uri("http://acente.aksigorta.com.tr"), new System.Net.Cookie(item.Name, item.Value));
             }
@@ -172,7 +172,7 @@ namespace TransferLibrary
                 istek.Proxy = usingProxy;
             }
             cookieContainer = new CookieContainer();
-            foreach (var item in nyq)
+            foreach (var item in cookieBilgisi)
             {
                 cookieContainer.Add(new Uri("http://acente.aksigorta.com.tr"), new System.Net.Cookie(item.Name, item.Value));
             }
@@ -211,7 +211,7 @@ namespace TransferLibrary
                 istek.Proxy = usingProxy;
             }
             CookieContainer cookieContainer1 = new CookieContainer();
-            foreach (var item in nyq)
+            foreach (var item in cookieBilgisi)
             {
                 cookieContainer1.Add(new Uri("http://acente.aksigorta.com.tr"), new System.Net.Cookie(item.Name, item.Value));
             }
@@ -240,7 +240,7 @@ namespace TransferLibrary
                 istek.Proxy = usingProxy;
             }
             CookieContainer cookieContainer1 = new CookieContainer();
-            foreach (var item in nyq)
+            foreach (var item in cookieBilgisi)
             {
                 cookieContainer1.Add(new Uri("http://acente.aksigorta.com.tr"), new System.Net.Cookie(item.Name, item.Value));
             }
@@ -279,7 +279,7 @@ namespace TransferLibrary
                 stil.Proxy = usingProxy;
             }
             CookieContainer cookieContainer1 = new CookieContainer();
-            foreach (var item in nyq)
+            foreach (var item in cookieBilgisi)
             {
                 cookieContainer1.Add(new Uri("http://acente.aksigorta.com.tr"), new System.Net.Cookie(item.Name, item.Value));
             }
@@ -356,7 +356,7 @@ namespace TransferLibrary
                 îstek.Proxy = usingProxy;
             }
             cookieContainer = new CookieContainer();
-            foreach (var item in nyq)
+            foreach (var item in cookieBilgisi)
             {
                 cookieContainer.Add(new Uri("http://acente.aksigorta.com.tr"), new System.Net.Cookie(item.Name, item.Value));
             }
@@ -438,7 +438,7 @@ namespace TransferLibrary
                 îstek.Proxy = usingProxy;
             }
             cookieContainer = new CookieContainer();
-            foreach (var item in nyq)
+            foreach (var item in cookieBilgisi)
             {
                 cookieContainer.Add(new Uri("http://acente.aksigorta.com.tr"), new System.Net.Cookie(item.Name, item.Value));
             }
@@ -479,7 +479,7 @@ namespace TransferLibrary
                 stil.Proxy = usingProxy;
             }
             cookieContainer = new CookieContainer();
-            foreach (var item in nyq)
+            foreach (var item in cookieBilgisi)
             {
                 cookieContainer.Add(new Uri("http://acente.aksigorta.com.tr"), new System.Net.Cookie(item.Name, item.Value));
             }
@@ -552,7 +552,7 @@ namespace TransferLibrary
                 istek.Proxy = usingProxy;
             }
             cookieContainer = new CookieContainer();
-            foreach (var item in nyq)
+            foreach (var item in cookieBilgisi)
             {
                 cookieContainer.Add(new Uri("http://acente.aksigorta.com.tr"), new System.Net.Cookie(item.Name, item.Value));
             }
@@ -594,13 +594,13 @@ namespace TransferLibrary
                             throw new IOException("Dosya yolu geçici klasörün dışında.");
                         }
                         CopyStreamFile(gelenn,nyr);
-                        nyj.Dokuman = nyr;
+                        kont.Dokuman = nyr;
                         var ekl = new PoliceEklerSurregate();
-                        ekl.PoliceID = nyj.PolId;
+                        ekl.PoliceID = kont.PolId;
                         ekl.Aciklama = nyr;
-                        ekl.PoliceNo = nyj.PoliceNo;
-                        ekl.ZeyilNo = nyj.ZeyilNo;
-                        ekl.MusID = nyj.MusID;
+                        ekl.PoliceNo = kont.PoliceNo;
+                        ekl.ZeyilNo = kont.ZeyilNo;
+                        ekl.MusID = kont.MusID;
                         FileStream fs = new FileStream(nyr, FileMode.Open, FileAccess.Read);
                         BinaryReader br = new BinaryReader(fs);
                         Byte[] bytes = br.ReadBytes((Int32)fs.Length);

@@ -1,21 +1,14 @@
 using System;
-using System.IO;
 
 namespace TransferLibrary
 {
     // tNippon's members that the class calls and no file of the tree holds. The three fields keep what the old SFS
-    // steps pass on (the time stamp, the SFS session, the download form); CopyStreamFile is the copy every other
-    // class has; the steps below have no body anywhere and no file shows what they send or read, so each one stops
-    // the job with its name (the README's jobs table lists them).
+    // steps pass on (the time stamp, the SFS session, the download form); the steps below have no body anywhere and
+    // no file shows what they send or read, so each one stops the job with its name (the README's jobs table lists
+    // them).
     public partial class tNippon
     {
         private string nav = string.Empty, naw = string.Empty, nay = string.Empty;
-
-        void CopyStreamFile(Stream stream, string dosya)
-        {
-            using (FileStream hedef = File.Create(dosya))
-                stream.CopyTo(hedef);
-        }
 
         static NotSupportedException Kayip(string adim) => new NotSupportedException("tNippon." + adim + ": no file of the tree holds this step");
 

@@ -15,6 +15,7 @@ using TransferLibrary.ServicePolice;
 using System.IO.Compression;
 using BeltaVik;
 using tbar;
+using static TransferLibrary.Dosyalar;
 
 namespace TransferLibrary
 {
