@@ -10,7 +10,6 @@ using ActiveUp.Net.Mail;
 using System.Xml.Linq;
 using System.Net;
 using System.Net.Security;
-using TrmCap;
 using Renci.SshNet;
 using TransferLibrary.ServicePolice;
 

@@ -169,22 +169,22 @@ namespace TransferLibrary
                 lenght_index = resp.IndexOf("\"", start) - 1;
 
                 string _adress = resp.Substring(start, lenght_index - start);
-                jpf = "https://b2b.dogasigorta.com" + _adress;
-                jpf = jpf.Replace("&amp;", "&");
-                string downloadPath = Path.Combine(Path.GetTempPath()) + Path.GetFileNameWithoutExtension(jpf) + ".xlsx";
+                urunLinki = "https://b2b.dogasigorta.com" + _adress;
+                urunLinki = urunLinki.Replace("&amp;", "&");
+                string downloadPath = Path.Combine(Path.GetTempPath()) + Path.GetFileNameWithoutExtension(urunLinki) + ".xlsx";
                 using (WebClient client = new WebClient())
                 {
-                    client.DownloadFile(jpf, downloadPath);
+                    client.DownloadFile(urunLinki, downloadPath);
                 }
-                jpa.Dokuman = downloadPath;
+                aktifPolice.Dokuman = downloadPath;
                 PoliceEklerSurregate ek = new PoliceEklerSurregate();
-                ek.PoliceID = jpa.PolId;
+                ek.PoliceID = aktifPolice.PolId;
                 ek.Aciklama = downloadPath;
-                ek.PoliceNo = jpa.PoliceNo;
-                ek.ZeyilNo = jpa.ZeyilNo;
-                ek.YenilemeNo = jpa.YenilemeNo;
-                ek.SirketKodu = jpa.SirketKodu;
-                ek.MusID = jpa.MusID;
+                ek.PoliceNo = aktifPolice.PoliceNo;
+                ek.ZeyilNo = aktifPolice.ZeyilNo;
+                ek.YenilemeNo = aktifPolice.YenilemeNo;
+                ek.SirketKodu = aktifPolice.SirketKodu;
+                ek.MusID = aktifPolice.MusID;
                 FileStream file = new FileStream(downloadPath, FileMode.Open, FileAccess.Read);
                 BinaryReader reader = new BinaryReader(file);
                 byte[] bytes = reader.ReadBytes((int)file.Length);

@@ -10,7 +10,8 @@ using TransferLibrary.ServicePolice;
 using System.Security.Policy;
 using Renci.SshNet;
 using tbar;
-using Branslar;
+using BeltaVik;
+using static TransferLibrary.Branslar;
 
 namespace TransferLibrary
 {

@@ -59,7 +59,7 @@ namespace TransferLibrary
             req.Method = dz.ctf(-1751901272);
             req.ContentLength = pdf.Length;
             req.CookieContainer = cc1;
-            req.Referer = dz.ctf(-1751767260) + jpf;
+            req.Referer = dz.ctf(-1751767260) + urunLinki;
             req.Accept = dz.ctf(-1751889600);
             req.UserAgent = dz.ctf(-1751658456);
             req.Host = dz.ctf(-1751767558);

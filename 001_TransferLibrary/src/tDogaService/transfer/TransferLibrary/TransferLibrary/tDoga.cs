@@ -1,4 +1,5 @@
 using System;
+using BeltaVik;
 using System.Text;
 using System.IO;
 using System.Net;
@@ -16,7 +17,7 @@ namespace TransferLibrary
             HttpWebRequest httpWeb;
             string data;
 
-            string post_data = "txtWhereClause=" + jpa.PoliceNo + "&txtTekilUrun=" + jpg + "&MakbuzClmn=&MakbuzPrifixClmn=&POL_ACENTE_NO=" + jpa.AcenteNo + "&POL_TIP=" + jpa.UrunKodu + "&POL_TANZIM_TARIHI=" + jpa.TanzimTarihi.ToShortDateString() + "&ZeyilNolar=&PoliceNoString=";
+            string post_data = "txtWhereClause=" + aktifPolice.PoliceNo + "&txtTekilUrun=" + jpg + "&MakbuzClmn=&MakbuzPrifixClmn=&POL_ACENTE_NO=" + aktifPolice.AcenteNo + "&POL_TIP=" + aktifPolice.UrunKodu + "&POL_TANZIM_TARIHI=" + aktifPolice.TanzimTarihi.ToShortDateString() + "&ZeyilNolar=&PoliceNoString=";
             byte[] dataStream = Encoding.UTF8.GetBytes(post_data);
 
             httpWeb = (HttpWebRequest)WebRequest.Create("https://acente.dogasigorta.com/AcenteTrafikPoliceSorgu/policeResultJSP.do");
@@ -96,7 +97,7 @@ namespace TransferLibrary
         public string policeAraMenu6()
         {
             log = "Online Ek Var!";
-            string post_data = "policeNo=" + jpa.UrunKodu + "&policeAcenteNo=" + jpa.AcenteNo + "&policeId=" + jpa.PoliceNo + "&policeTanzimTarihi=" + jpg + "&NetPolice=11111111";
+            string post_data = "policeNo=" + aktifPolice.UrunKodu + "&policeAcenteNo=" + aktifPolice.AcenteNo + "&policeId=" + aktifPolice.PoliceNo + "&policeTanzimTarihi=" + jpg + "&NetPolice=11111111";
             byte[] dataStream = Encoding.UTF8.GetBytes(post_data);
 
             HttpWebRequest httpWeb = (HttpWebRequest)WebRequest.Create("https://acente.dogasigorta.com/skenderiye_mkitDosyaYukle.do");
@@ -132,23 +133,23 @@ namespace TransferLibrary
 
             System.Text.RegularExpressions.Regex regex2 = new System.Text.RegularExpressions.Regex(@"<a href=""(.*?)"" target=""_blank"">", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
             System.Text.RegularExpressions.Match match2 = regex2.Match(data);
-            jpf = "https://acente.dogasigorta.com" + match2.Value.Substring(23, match2.Value.Length - 27).Replace("&amp;", "%26amp%3b");
+            urunLinki = "https://acente.dogasigorta.com" + match2.Value.Substring(23, match2.Value.Length - 27).Replace("&amp;", "%26amp%3b");
 
-            string dosyaYolu = Path.Combine(Path.GetTempPath()) + Path.GetFileNameWithoutExtension(jpf) + ".pdf";
+            string dosyaYolu = Path.Combine(Path.GetTempPath()) + Path.GetFileNameWithoutExtension(urunLinki) + ".pdf";
 
             using (WebClient client = new WebClient())
             {
-                client.DownloadFile(jpf, dosyaYolu);
-                jpa.Dokuman = dosyaYolu;
+                client.DownloadFile(urunLinki, dosyaYolu);
+                aktifPolice.Dokuman = dosyaYolu;
                 #region Ek
                 ServicePolice.PoliceEklerSurregate ek = new ServicePolice.PoliceEklerSurregate();
-                ek.PoliceID = jpa.PolId;
+                ek.PoliceID = aktifPolice.PolId;
                 ek.Aciklama = dosyaYolu;
-                ek.PoliceNo = jpa.PoliceNo;
-                ek.ZeyilNo = jpa.ZeyilNo;
-                ek.YenilemeNo = jpa.YenilemeNo;
-                ek.SirketKodu = jpa.SirketKodu;
-                ek.MusID = jpa.MusID;
+                ek.PoliceNo = aktifPolice.PoliceNo;
+                ek.ZeyilNo = aktifPolice.ZeyilNo;
+                ek.YenilemeNo = aktifPolice.YenilemeNo;
+                ek.SirketKodu = aktifPolice.SirketKodu;
+                ek.MusID = aktifPolice.MusID;
                 if (data.IndexOf("tescilHDNF") > -1)
                 {
                     try
@@ -185,7 +186,7 @@ namespace TransferLibrary
         public ServicePolice.PoliceSurrogate policeGoruntuleme()
         {
             #region
-            string post_data = "policeNo=" + jpa.UrunKodu + "&policeAcenteNo=" + jpa.AcenteNo + "&policeId=" + jpa.PoliceNo + "&policeTanzimTarihi=" + jpg + "&NetPolice=11111111";
+            string post_data = "policeNo=" + aktifPolice.UrunKodu + "&policeAcenteNo=" + aktifPolice.AcenteNo + "&policeId=" + aktifPolice.PoliceNo + "&policeTanzimTarihi=" + jpg + "&NetPolice=11111111";
             byte[] dataStream = Encoding.UTF8.GetBytes(post_data);
 
             HttpWebRequest httpWeb = (HttpWebRequest)WebRequest.Create("https://acente.dogasigorta.com/skenderiye_mkitDosyaYukle.do");
