@@ -4,6 +4,8 @@ using System.Linq;
 using System.Web.UI;
 using System.Xml.Linq;
 using System.ServiceModel;
+using BeltaVik;
+
 namespace TransferLibrary
 {
     public partial class tAllianz

@@ -12,6 +12,7 @@ using System.ServiceModel;
 using TransferLibrary.ServicePolice;
 using System.Net.Security;
 using TransferLibrary;
+using BeltaVik;
 
 namespace TransferLibrary
 {

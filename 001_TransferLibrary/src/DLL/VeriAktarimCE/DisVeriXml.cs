@@ -1,7 +1,3 @@
-using thilbuM;
-using thebLT;
-using thilDT;
-using thebLT.thebLT1;
 
 namespace TransferLibrary
 {

@@ -1,3 +1,6 @@
+
+using BeltaVik;
+
 namespace TransferLibrary
 {
     using System;
