@@ -637,7 +637,7 @@ namespace TransferLibrary
 		{
 			log = Durum.Log(4);
 			barDurum.Durum++;
-
+			IlkSayfa(); GirisKariyer(); LoginKariyer(); LoginKariyer2(); TransferSayfaOnTanzim(); TransferSayfaOnTanzimYeni(); TransferSayfaOnTanzimYeni2();
 			var post = $"chk={ cip }&alan1={ IlkLok }&LOK=EN&TOP=NO&stextGaYey8={ acenteNo }&stextTnhTH={ baslangicTarihi }&stextTnhBT={ bitisTarihi }&DPDF=PDF";
 			var data = Encoding.UTF8.GetBytes(post);
 			var ziprequestid = pageID.IndexOf("?dnr=");
