@@ -34,6 +34,10 @@ namespace SirketPortali
         public string Metin => Encoding.UTF8.GetString(Govde);
         public string Baslik(string ad) => Basliklar.TryGetValue(ad, out string d) ? d : null;
 
+        // The value of the cookie the client sent under this name (the session's id), or null.
+        public string Cerez(string ad) =>
+            (Baslik("Cookie") ?? "").Split(';').Select(c => c.Trim().Split(new[] { '=' }, 2)).Where(c => c[0] == ad && c.Length == 2).Select(c => c[1]).FirstOrDefault();
+
         // The urlencoded form of the body, or of the query for a GET.
         public Dictionary<string, string> Form => FormOku(Yontem == "GET" ? Sorgu : Metin);
 

@@ -51,6 +51,14 @@ namespace TransferLibrary.Tests
             }
         }
 
+        // Runs a served server's start script under stubs/ (stubs/Pop3/baslat.sh, stubs/Sftp/baslat.sh).
+        public static void Sunucu(string betik)
+        {
+            string yol = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs", betik));
+            using (Process p = Process.Start(new ProcessStartInfo("bash", yol) { UseShellExecute = false }))
+                p.WaitForExit();
+        }
+
         public static string Dosya(string ad, string icerik)
         {
             string yol = Path.Combine(Path.GetTempPath(), "tl-test-" + Guid.NewGuid().ToString("N") + "-" + ad);

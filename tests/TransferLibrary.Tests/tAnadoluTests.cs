@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -13,9 +12,7 @@ namespace TransferLibrary.Tests
         [Fact]
         public void EPostaTransfer_reads_the_box_and_stops_at_the_lost_sender_addresses()
         {
-            string betik = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/Pop3/baslat.sh"));
-            using (Process p = Process.Start(new ProcessStartInfo("bash", betik) { UseShellExecute = false }))
-                p.WaitForExit();
+            Havuz.Sunucu("Pop3/baslat.sh");
             foreach (string eski in Directory.GetFiles(Kutu + "/new").Concat(Directory.GetFiles(Kutu + "/cur")))
                 File.Delete(eski);
             File.WriteAllText(Kutu + "/new/1.eml", "From: Anadolu <transfer@anadolu.example>\r\nTo: acente@example.com\r\nSubject: Policeler\r\n"

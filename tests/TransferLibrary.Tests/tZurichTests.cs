@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -14,9 +13,7 @@ namespace TransferLibrary.Tests
         [Fact]
         public void transfer_reads_the_days_files_and_deletes_the_old_ones()
         {
-            string betik = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/Sftp/baslat.sh"));
-            using (Process p = Process.Start(new ProcessStartInfo("bash", betik) { UseShellExecute = false }))
-                p.WaitForExit();
+            Havuz.Sunucu("Sftp/baslat.sh");
             foreach (string eski in Directory.GetFiles(Ev))
                 File.Delete(eski);
             File.WriteAllText(Ev + "/ZURICH_BUGUN.xml", Xml);

@@ -20,7 +20,7 @@ namespace SirketPortali.Sirketler
         public Yanit Cevapla(Istek istek, Veri veri)
         {
             XElement sirket = veri.Sirket("Atlas");
-            string oturum = (istek.Baslik("Cookie") ?? "").Split(';').Select(c => c.Trim()).Where(c => c.StartsWith("ASP.NET_SessionId=")).Select(c => c.Substring(18)).FirstOrDefault();
+            string oturum = istek.Cerez("ASP.NET_SessionId");
             if (oturum == null || !oturumlar.ContainsKey(oturum))
                 oturumlar[oturum = Guid.NewGuid().ToString("N")] = 0;
             string form = Gizli("__VIEWSTATE") + Gizli("__VIEWSTATEGENERATOR") + Gizli("__EVENTVALIDATION");

@@ -32,7 +32,7 @@ namespace SirketPortali.Sirketler
                 return Zip(veri.Policeler("Calnelix", Veri.TrTarih(f["baslangicTarihi"]), Veri.TrTarih(f["bitisTarihi"])));
             }
 
-            string oturum = Cerez(istek, "JSESSIONID");
+            string oturum = istek.Cerez("JSESSIONID");
             if (istek.Yol == "/servis/portal/index")
             {
                 if (istek.Yontem == "POST")
@@ -91,9 +91,6 @@ namespace SirketPortali.Sirketler
             sirket.Elements(ad).Where(t => Veri.Tarih(t, "Tarih") >= Veri.TrTarih(bas) && Veri.Tarih(t, "Tarih") <= Veri.TrTarih(bit));
 
         private static string Tutar(XElement t, string ad) => Veri.Tutar(t, ad).ToString("#,0.00", new CultureInfo("tr-TR"));
-
-        private static string Cerez(Istek istek, string ad) =>
-            (istek.Baslik("Cookie") ?? "").Split(';').Select(c => c.Trim().Split(new[] { '=' }, 2)).Where(c => c[0] == ad && c.Length == 2).Select(c => c[1]).FirstOrDefault();
 
         // A page with the flow's three hidden inputs, as every portal form carries them.
         private static Yanit Form(string icerik) => Yanit.Metin("<html><body><form><input type='hidden' name='_flowExecutionKey' value='e1s" + Environment.TickCount % 97

@@ -32,7 +32,7 @@ namespace SirketPortali.Sirketler
             if (raporlar.TryGetValue(yol, out byte[] rapor))
                 return new Yanit { Govde = rapor };
 
-            string oturum = (istek.Baslik("Cookie") ?? "").Split(';').Select(c => c.Trim()).Where(c => c.StartsWith("JSESSIONID=")).Select(c => c.Substring(11)).FirstOrDefault();
+            string oturum = istek.Cerez("JSESSIONID");
             if (yol == "servlet/login")
             {
                 if (istek.Yontem == "POST")

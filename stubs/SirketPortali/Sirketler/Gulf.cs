@@ -19,7 +19,7 @@ namespace SirketPortali.Sirketler
         public Yanit Cevapla(Istek istek, Veri veri)
         {
             XElement sirket = veri.Sirket("Gulf");
-            string oturum = (istek.Baslik("Cookie") ?? "").Split(';').Select(c => c.Trim()).Where(c => c.StartsWith("JSESSIONID=")).Select(c => c.Substring(11)).FirstOrDefault();
+            string oturum = istek.Cerez("JSESSIONID");
             string yol = "/" + istek.Yol.TrimStart('/');
             if (yol == "/wps/portal" && istek.Yontem == "GET" && oturum == null)
             {

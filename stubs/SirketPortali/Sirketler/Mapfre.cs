@@ -28,7 +28,7 @@ namespace SirketPortali.Sirketler
         {
             XElement sirket = veri.Sirket("Mapfre");
             var f = istek.Form;
-            string oturum = (istek.Baslik("Cookie") ?? "").Split(';').Select(c => c.Trim()).Where(c => c.StartsWith("ASP.NET_SessionId=")).Select(c => c.Substring(18)).FirstOrDefault();
+            string oturum = istek.Cerez("ASP.NET_SessionId");
             switch (istek.Yol)
             {
                 case "/ws/poliinq.asmx/RetrieveXML":

@@ -23,7 +23,7 @@ namespace SirketPortali.Sirketler
             if (istek.Host == sirket.A("SfsHost"))
                 return istek.Yol.StartsWith("/Account/") || istek.Yol.StartsWith("/Cart/") || istek.Yol.StartsWith("/Product/")
                     ? Yanit.Metin("<html><body><script>var cartId = 1;</script></body></html>") : Yanit.bulunamadi;
-            string oturum = (istek.Baslik("Cookie") ?? "").Split(';').Select(c => c.Trim()).Where(c => c.StartsWith("NSOTURUM=")).Select(c => c.Substring(9)).FirstOrDefault();
+            string oturum = istek.Cerez("NSOTURUM");
             if (oturum == null || !oturumlar.ContainsKey(oturum))
                 oturumlar[oturum = Guid.NewGuid().ToString("N")] = false;
             Yanit y;

@@ -22,7 +22,7 @@ namespace SirketPortali.Sirketler
         public Yanit Cevapla(Istek istek, Veri veri)
         {
             XElement sirket = veri.Sirket("Orient");
-            string oturum = (istek.Baslik("Cookie") ?? "").Split(';').Select(c => c.Trim()).Where(c => c.StartsWith("ORSESSION=")).Select(c => c.Substring(10)).FirstOrDefault();
+            string oturum = istek.Cerez("ORSESSION");
             string form = Gizli("__VIEWSTATE") + Gizli("__VIEWSTATEGENERATOR") + Gizli("__EVENTVALIDATION");
             if (istek.Yol == "/trkweb/login.aspx")
             {

@@ -24,7 +24,7 @@ namespace SirketPortali.Sirketler
         public Yanit Cevapla(Istek istek, Veri veri)
         {
             XElement sirket = veri.Sirket("Tmt");
-            string oturum = (istek.Baslik("Cookie") ?? "").Split(';').Select(c => c.Trim()).Where(c => c.StartsWith("ASP.NET_SessionId=")).Select(c => c.Substring(18)).FirstOrDefault();
+            string oturum = istek.Cerez("ASP.NET_SessionId");
             string form = "<form>" + Gizli("__VIEWSTATE") + Gizli("__EVENTTARGET") + Gizli("__EVENTVALIDATION") + "</form>";
             switch (istek.Yol)
             {

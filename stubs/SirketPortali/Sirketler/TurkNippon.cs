@@ -22,7 +22,7 @@ namespace SirketPortali.Sirketler
         public Yanit Cevapla(Istek istek, Veri veri)
         {
             XElement sirket = veri.Sirket("TurkNippon");
-            string oturum = (istek.Baslik("Cookie") ?? "").Split(';').Select(c => c.Trim()).Where(c => c.StartsWith("JSESSIONID=")).Select(c => c.Substring(11)).FirstOrDefault();
+            string oturum = istek.Cerez("JSESSIONID");
             string form = "<input name='alan1' value='" + Guid.NewGuid().ToString("N") + "'/><input name='LOK' value='TR'/>";
             Yanit y;
             if (istek.Yol == Kok + "/login.do")
