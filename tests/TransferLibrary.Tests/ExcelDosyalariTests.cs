@@ -19,20 +19,31 @@ namespace TransferLibrary.Tests
             return s;
         }
 
-        [Fact]
-        public void tArex_excelOku_reads_the_report_and_deletes_it()
+        // Two policies, an endorsement and a cancellation: every row is read and mapped, but the one the pool check
+        // list names.
+        private static object[][] Satirlar()
         {
-            string dosya = Xlsx.Yaz("arex.xlsx", new object[45],
-                Satir("310", "A-100", "0", "0", "YENİ İŞ", "AHMET CAN YILDIZ", "14141414141", "02.12.2026", "02.12.2026", "02.12.2027", "100,50", "110,25", "10,00"),
-                Satir("310", "A-100", "0", "1", "DEĞİŞİKLİK", "AHMET CAN YILDIZ", "14141414141", "05.12.2026", "05.12.2026", "02.12.2027", "-20,00", "-21,00", "-2,00"),
-                Satir("310", " ", "0", "0", "YENİ İŞ", "BOŞ KAYIT", "15151515151", "06.12.2026", "06.12.2026", "06.12.2027", "1,00", "1,00", "0,10"));
+            var iptal = Satir("320", "P-3", "0", "1", "İPTAL", "EMRE TAN", "19191919191", "07.12.2026", "08.12.2026", "07.12.2027", "-50,00", "-52,50", "-5,00");
+            iptal[28] = "01.01.2026"; // a cancellation's dates stand in columns 31 and 32
+            return new[] { new object[45],
+                Satir("310", "P-1", "0", "0", "YENİ İŞ", "AHMET CAN YILDIZ", "14141414141", "02.12.2026", "02.12.2026", "02.12.2027", "100,50", "110,25", "10,00"),
+                Satir("310", "P-1", "0", "1", "DEĞİŞİKLİK", "AHMET CAN YILDIZ", "14141414141", "05.12.2026", "05.12.2026", "02.12.2027", "-20,00", "-21,00", "-2,00"),
+                Satir("320", "P-2", "1", "0", "YENİ İŞ", "ASLI BAL", "18181818181", "03.12.2026", "03.12.2026", "03.12.2027", "300,00", "315,00", "30,00"),
+                iptal };
+        }
+
+        [Fact]
+        public void tArex_excelOku_reads_every_row_but_the_pools_and_deletes_the_report()
+        {
+            string dosya = Xlsx.Yaz("arex.xlsx", Satirlar());
             using (var havuz = new Havuz())
             {
-                string cikti = havuz.Baslat("tArex", "excelOku", "--", dosya);
+                string cikti = havuz.Baslat("tArex", "excelOku", "kontrol=P-2/0", "--", dosya);
 
-                Assert.Contains("transferListesi:\nA-100 zeyil 0 yenileme 0 | AHMET CAN YILDIZ | 2026-12-02 - 2027-12-02 | tanzim 2026-12-02 | brüt 110.25 TL", cikti);
-                Assert.Contains("A-100 zeyil 1 yenileme 0 | AHMET CAN YILDIZ | 2026-12-05 - 2027-12-02 | tanzim 2026-12-05 | brüt -21.00 TL", cikti);
-                Assert.Contains("2 returned", cikti);
+                Assert.Contains("transferListesi:\nP-1 zeyil 0 yenileme 0 | AHMET CAN YILDIZ | 2026-12-02 - 2027-12-02 | tanzim 2026-12-02 | brüt 110.25 TL | tAnadolu 310\n"
+                    + "P-1 zeyil 1 yenileme 0 | AHMET CAN YILDIZ | 2026-12-05 - 2027-12-02 | tanzim 2026-12-05 | brüt -21.00 TL | tAnadolu 310\n"
+                    + "P-3 zeyil 1 yenileme 0 | EMRE TAN | 2026-12-08 - 2027-12-07 | tanzim 2026-12-07 | brüt -52.50 TL", cikti);
+                Assert.Contains("3 returned\nIsOkunan: 4\nIsTransfer: 3\nIsKayitli: 1", cikti);
                 Assert.False(File.Exists(dosya));
                 // Excel's COM object is released last; the stand-in is none, so that step refuses it.
                 Assert.Contains("job failed: System.ArgumentException", cikti);
@@ -40,19 +51,17 @@ namespace TransferLibrary.Tests
         }
 
         [Fact]
-        public void tAcnTurk_excelOku_reads_the_report_and_hands_it_to_the_pool()
+        public void tAcnTurk_excelOku_hands_every_row_to_the_pool()
         {
-            string dosya = Xlsx.Yaz("acn.xlsx", new object[45],
-                Satir("310", "C-7", "1", "0", "YENİ", "ASLI BAL", "18181818181", "01.12.2026", "01.12.2026", "01.12.2027", "300,00", "315,00", "30,00"),
-                Satir("310", null, "0", "0", "YENİ", "ADSIZ KAYIT", "19191919191", "02.12.2026", "02.12.2026", "02.12.2027", "1,00", "1,00", "0,10"));
+            string dosya = Xlsx.Yaz("acn.xlsx", Satirlar());
             using (var havuz = new Havuz())
             {
                 string cikti = havuz.Baslat("tAcnTurk", "excelOku", "--", dosya);
 
-                Assert.Contains("C-7 zeyil 0 yenileme 1 | ASLI BAL | 2026-12-01 - 2027-12-01 | tanzim 2026-12-01 | brüt 315.00 TL | 13177 310", cikti);
-                Assert.Contains("1 returned", cikti);
-                Assert.Equal("C-7", havuz.Servis.Policeler.Single().PoliceNo);
-                Assert.Contains(havuz.Servis.Loglar, l => l.TabloAdi == "13177" && l.LogAciklama == "1) Havuz'a Transfer Edilecek (1)");
+                Assert.Contains("P-2 zeyil 0 yenileme 1 | ASLI BAL | 2026-12-03 - 2027-12-03 | tanzim 2026-12-03 | brüt 315.00 TL | 13177 320", cikti);
+                Assert.Contains("P-3 zeyil 1 yenileme 0 | EMRE TAN | 2026-12-08 - 2027-12-07 | tanzim 2026-12-07 | brüt -52.50 TL", cikti);
+                Assert.Equal(new[] { "P-1/0", "P-1/1", "P-2/0", "P-3/1" }, havuz.Servis.Policeler.Select(p => p.PoliceNo + "/" + p.ZeyilNo));
+                Assert.Contains(havuz.Servis.Loglar, l => l.TabloAdi == "13177" && l.LogAciklama == "4) Havuz'a Transfer Edilecek (4)");
                 Assert.False(File.Exists(dosya));
             }
         }

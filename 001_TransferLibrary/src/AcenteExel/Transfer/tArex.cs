@@ -44,11 +44,11 @@ namespace TransferLibrary
 				{
 					try
 					{
-						bool isTransferGuncel = this.kontrol.Where(f => ilkSayfa.Cells[i, 15].Value.Trim() != null).Count<HavuzKontrol>() > 0;
+						bool isTransferGuncel = this.kontrol.Where(f => f.PoliceNo == ilkSayfa.Cells[i, 9].Value.Trim() && (f.ZeyilNo == ilkSayfa.Cells[i, 12].Value.Trim() || f.ZeyilNo == null)).Count<HavuzKontrol>() > 0;
 						bool flag = (!isTransferGuncel && !this.isKosullu) || (isTransferGuncel && this.isKosullu);
 						if (flag)
 						{
-							if (this.transferListesi.Where(f => ilkSayfa.Cells[i, 15].Value.Trim() != ZeylFSec.DEGISIKLIK).Count<PoliceSurrogate>() == 0)
+							if (this.transferListesi.Where(f => f.PoliceNo == ilkSayfa.Cells[i, 9].Value.Trim() && (f.ZeyilNo == ilkSayfa.Cells[i, 12].Value.Trim() || f.ZeyilNo == null)).Count<PoliceSurrogate>() == 0)
 							{
 								PoliceSurrogate PS = new PoliceSurrogate();
 								if (ilkSayfa.Cells[i, 15].Value != null)

@@ -55,16 +55,16 @@ namespace TransferLibrary
                 {
                     try
                     {
-                        bool havuzda = kontrol.Where(l => l.isAktif == true).Count() > 0;
+                        bool havuzda = kontrol.Where(l => l.PoliceNo == range.Cells[i, 9].Value2.ToString() && (l.ZeyilNo == range.Cells[i, 12].Value2.ToString() || l.ZeyilNo == null)).Count() > 0;
                         if ((havuzda == false && isKosullu == false) || (havuzda == true && isKosullu == true))
                         {
-                            if (fvt.Where(l => l.isSirket == false).Count() == 0)
+                            if (fvt.Where(l => l.PoliceNo == range.Cells[i, 9].Value2.ToString() && (l.ZeyilNo == range.Cells[i, 12].Value2.ToString() || l.ZeyilNo == null)).Count() == 0)
                             {
                                 PoliceSurrogate pol = new PoliceSurrogate();
 
                                 if (range.Cells[i, 15].Value2 != null)
                                 {
-                                    if (range.Cells[i, 15].Value2 != "PLACEHOLDER")
+                                    if (range.Cells[i, 15].Value2 != "İPTAL")
                                     {
                                         pol.BaslangicTarihi = DateTime.Parse(range.Cells[i, 29].Value2.ToString());
                                         pol.BitisTarihi = DateTime.Parse(range.Cells[i, 30].Value2.ToString());
