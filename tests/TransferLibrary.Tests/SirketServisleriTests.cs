@@ -37,7 +37,7 @@ namespace TransferLibrary.Tests
                 Assert.Contains("7100002 zeyil 1 yenileme 0 | BURAK ARSLAN", cikti);
                 Assert.DoesNotContain("7099999", cikti);
                 var p = havuz.Servis.Policeler.Single(x => x.PoliceNo == "7100001");
-                Assert.Equal(new[] { 1100m, 1100m }, p.Taksit.Select(t => t.Tutar));
+                Assert.Equal(new[] { 1000m, 1200m }, p.Taksit.Select(t => t.Tutar));
                 Assert.Equal("34ABC123", p.Plaka);
                 Assert.Contains(havuz.Servis.Loglar, l => l.LogAciklama == "2 KAYIT OKUNDU\n2 HAVUZA YAZILDI");
             }
@@ -78,6 +78,8 @@ namespace TransferLibrary.Tests
                 Assert.Contains("8900002 zeyil 1 yenileme 0 | KEMAL ER", aveon);
                 Assert.Equal(4, havuz.Servis.Policeler.Count);
                 Assert.Equal(-42m, havuz.Servis.Policeler.Single(x => x.PoliceNo == "7200003").Taksit.Single().Tutar);
+                Assert.Equal(new[] { 95m, 10m }, havuz.Servis.Policeler.Single(x => x.PoliceNo == "7200001").Taksit.Select(t => t.Tutar));
+                Assert.Equal(new[] { 110m, 100m }, havuz.Servis.Policeler.Single(x => x.PoliceNo == "8900002").Taksit.Select(t => t.Tutar));
             }
         }
 
@@ -87,7 +89,7 @@ namespace TransferLibrary.Tests
     <SigortaEttirenAdi>ECE</SigortaEttirenAdi><SigortaEttirenSoyadi>YAZ</SigortaEttirenSoyadi><SigortaEttirenTCKimlikNo>12121212121</SigortaEttirenTCKimlikNo><SigortaEttirenVergiNo></SigortaEttirenVergiNo>
     <SigortaliTCKimlikNo>12121212121</SigortaliTCKimlikNo><SigortaliVergiNo></SigortaliVergiNo><SigortaliAd>ECE</SigortaliAd><SigortaliSoyad>YAZ</SigortaliSoyad>
     <NetPrim>100,00</NetPrim><BrutPrim>105,00</BrutPrim><Komisyon>10,00</Komisyon><KurTL>1</KurTL><DovizTipi>0</DovizTipi></Police>
-    <TaksitPrimi><Taksit><Tarih>02.12.2026</Tarih><Tutar>105,00</Tutar></Taksit></TaksitPrimi></polices>
+    <TaksitPrimi><Taksit><Tarih>02.12.2026</Tarih><Tutar>105,00</Tutar></Taksit><Taksit><Tarih>02.01.2027</Tarih><Tutar>10,00</Tutar></Taksit></TaksitPrimi></polices>
   <polices><Police><PoliceNo>7200003</PoliceNo><ZeyilNo>2</ZeyilNo><ZeyilKodu>KS024</ZeyilKodu><YenilemeNo>0</YenilemeNo><AcenteKodu>KC7</AcenteKodu><UrunKodu>K10</UrunKodu>
     <TanzimTarihi>04.12.2026</TanzimTarihi><BaslangicTarihi>04.12.2026</BaslangicTarihi><BitisTarihi>02.12.2027</BitisTarihi><IptalTarihi>04.12.2026</IptalTarihi>
     <SigortaEttirenAdi>ECE</SigortaEttirenAdi><SigortaEttirenSoyadi>YAZ</SigortaEttirenSoyadi><SigortaEttirenTCKimlikNo>12121212121</SigortaEttirenTCKimlikNo>
@@ -105,7 +107,7 @@ namespace TransferLibrary.Tests
   <v1><SIGORTALI><PL>8900002</PL><ZNL>1</ZNL><ZYTP>32</ZYTP><YNL>0</YNL><KAYNAK_ACENTE>A900</KAYNAK_ACENTE><UR_KD>310</UR_KD><TNZ_TRH>05.12.2026</TNZ_TRH><BS_TRH>05.12.2026</BS_TRH><BTS_TRH>03.12.2027</BTS_TRH>
     <SEADI>KEMAL</SEADI><SESOYADI>ER</SESOYADI><SEKMLK_NO>13131313131</SEKMLK_NO><SLKMLK_NO>13131313131</SLKMLK_NO><SLADI>KEMAL</SLADI><SLSOYADI>ER</SLSOYADI>
     <NET_PRM>-200,00</NET_PRM><GRS_PRM>-210,00</GRS_PRM><KMYN_TTR>-20,00</KMYN_TTR><SLHSPLBTND_DVZTP>45</SLHSPLBTND_DVZTP></SIGORTALI>
-    <DKRESULTLIST><Taksit><VadeTarihi>05.12.2026</VadeTarihi><VadeTeferruatBorcTutari>210,00</VadeTeferruatBorcTutari></Taksit></DKRESULTLIST></v1>
+    <TAKSITLER><TAKSIT><VD_TRH>05.12.2026</VD_TRH><BRT_PRM>110,00</BRT_PRM></TAKSIT><TAKSIT><VD_TRH>05.01.2027</VD_TRH><BRT_PRM>100,00</BRT_PRM></TAKSIT></TAKSITLER></v1>
 </Liste>
 ";
 

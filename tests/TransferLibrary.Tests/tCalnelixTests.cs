@@ -5,7 +5,7 @@ namespace TransferLibrary.Tests
 {
     public class tCalnelixTests
     {
-        private const string Hesap = "ip=2020 kullaniciAdi=etskullanici sifre=ets#123 baslangicTarihi=01.12.2026 bitisTarihi=10.12.2026";
+        private const string Hesap = "ip=2020 kullaniciAdi=etskullanici sifre=ets+&123 baslangicTarihi=01.12.2026 bitisTarihi=10.12.2026";
 
         private static string[] Is(Havuz havuz, string sinifIs, params string[] ek) =>
             (sinifIs + " " + Hesap + " isProxy=true proxy=" + havuz.Proxy).Split(' ').Concat(ek).ToArray();
@@ -37,7 +37,7 @@ namespace TransferLibrary.Tests
                 + "<policeBaslangic>2026-12-03</policeBaslangic><policeBitis>2027-12-03</policeBitis><daskHesaplamaKodu></daskHesaplamaKodu>"
                 + "<beyanOncekiPoliceNumarasi></beyanOncekiPoliceNumarasi><netPrimi>10.00</netPrimi><brutPrimi>10.50</brutPrimi><komisyonOrani>1.00</komisyonOrani>"
                 + "<netPrimiTL>10.00</netPrimiTL><brutPrimiTL>10.50</brutPrimiTL><komisyonuTL>1.00</komisyonuTL><policeDisDovizCinsi>TL</policeDisDovizCinsi>"
-                + "</policeBilgileri></sigortaliEkBilgiler></police>"
+                + "</policeBilgileri></sigortaliEkBilgiler><riskBilgiler><arac kod=\"200000011\">06ETS06</arac></riskBilgiler></police>"
                 + "<police><sigortaliEkBilgiler><policeBilgileri><policeNumarasi>4500002</policeNumarasi></policeBilgileri></sigortaliEkBilgiler></police></policeler>";
             using (var havuz = new Havuz())
             {
@@ -45,6 +45,7 @@ namespace TransferLibrary.Tests
 
                 Assert.Contains("4500001 zeyil 0 yenileme 0 |   | 2026-12-03 - 2027-12-03 | tanzim 2026-12-03 | brüt 10.50 TL | 0020 DSK1", cikti);
                 Assert.Contains("1 returned", cikti);
+                Assert.Equal("06ETS06", havuz.Servis.Policeler.Single().Plaka);
                 Assert.Contains(havuz.Servis.Loglar, l => l.LogAciklama == "2 ADET VERİ OKUNDU.1 ADET KAYIT TRANSFERE HAZIRLANDI.");
             }
         }

@@ -23,7 +23,9 @@ namespace TransferLibrary.Tests
                 var p = havuz.Servis.Policeler.Single(x => x.PoliceNo == "61000001");
                 Assert.Equal(0.5m, p.YSV);
                 Assert.Equal("HUSUSİ", p.AracKullanimTarzi);
-                Assert.False(havuz.Servis.Policeler.Single(x => x.PoliceNo == "61000002").isAktif);
+                var iptal = havuz.Servis.Policeler.Single(x => x.PoliceNo == "61000002");
+                Assert.False(iptal.isAktif);
+                Assert.Equal(-1.50m, iptal.YSV);
                 Assert.Contains("0 returned\nlog: Hata oluştu.", yanlis);
             }
         }
@@ -45,9 +47,9 @@ namespace TransferLibrary.Tests
             var satirlar = new object[11][];
             for (int i = 0; i < 8; i++)
                 satirlar[i] = new object[0];
-            satirlar[8] = new object[] { "Doya No", "Branş", "Sigortalı", "Poliçe No", "Etihbar Tarihi UTC", "Hasar Tarihi", "Durum", "Hasar Nedeni", "Eksper", "Ödenen", "Tamirhane", "Ödeme Tarihi UTC", "-" };
-            satirlar[9] = new object[] { "AH-777", "KASKO", "EMİNE TAŞ", "61000003", "02.12.2026", "01.12.2026", "3 Kapandı", "11 Çarpışma", "E", "99,50", "T", "03.12.2026", "" };
-            satirlar[10] = new object[] { "AH-778", "KASKO", "BOZUK KAYIT", "61000004", "tarih yok", "01.12.2026", "3 Kapandı", "11 Çarpışma", "E", "1", "T", "03.12.2026", "" };
+            satirlar[8] = new object[] { "Doya No", "Branş", "Sigortalı", "Poliçe No", "Etihbar Tarihi UTC", "Hasar Tarihi", "Durum", "Hasar Nedeni", "Eksper", "Ödenen", "Tamirhane", "Ödeme Tarihi UTC" };
+            satirlar[9] = new object[] { "AH-777", "KASKO", "EMİNE TAŞ", "61000003", "02.12.2026", "01.12.2026", "3 Kapandı", "11 Çarpışma", "E", "99,50", "T", "03.12.2026" };
+            satirlar[10] = new object[] { "AH-778", "KASKO", "BOZUK KAYIT", "61000004", "tarih yok", "01.12.2026", "3 Kapandı", "11 Çarpışma", "E", "1", "T", "03.12.2026" };
             using (var havuz = new Havuz())
             {
                 havuz.Baslat(Is(havuz, "tGenerali hasarAl"));

@@ -36,14 +36,18 @@ namespace TransferLibrary.Tests
                     + " NetPrim='10' BrutPrim='10.5' Komisyon='1' GiderVergisi='0.5' SigortaliAdi='EDA' SigortaliSoyadi='KAR' SigortaliTC='46464646464' SigortaliAdres='MERKEZ ORDU'"
                     + " SEAdi='EDA' SESoyadi='KAR' SETC='46464646464' Plaka=''><Taksit Tarih='2026-12-05' Tutar='10.5'/></Police>")),
                 new XElement("policy", new XElement("policy_info", new XElement("doc_ref_no", "5200002"))));
-            dosya.Elements().First().Add(new XElement("extra_list", new XElement("extra", new XElement("code", "yenileme_no"), new XElement("value", "2"), new XElement("text", ""))));
+            dosya.Elements().First().Add(new XElement("extra_list", new XElement("extra", new XElement("code", "yenileme_no"), new XElement("value", "2"), new XElement("text", "")),
+                new XElement("extra", new XElement("code", "il_kodu"), new XElement("value", "52"), new XElement("text", ""))));
             using (var havuz = new Havuz())
             {
                 string cikti = havuz.Baslat("tMapfre", "xmlOku", "--", Havuz.Dosya("mapfre.xml", dosya.ToString()));
 
                 Assert.Contains("5200001 zeyil 0 yenileme 2 | EDA KAR | 2026-12-05 - 2027-12-05 | tanzim 2026-12-05 | brüt 10.5 TL | MAPFRE 340", cikti);
                 Assert.Contains("1 returned", cikti);
-                Assert.Equal("5200001", havuz.Servis.Policeler.Single().PoliceNo);
+                var p = havuz.Servis.Policeler.Single();
+                Assert.Equal("5200001", p.PoliceNo);
+                Assert.Equal(0.5m, p.GiderVergisi);
+                Assert.Equal("52", p.SigortaEttirenIlKodu);
             }
         }
 
@@ -59,6 +63,7 @@ namespace TransferLibrary.Tests
                 Assert.Contains("7700002 zeyil 0 yenileme 1 | NİL DERE", cikti);
                 Assert.Equal(2, havuz.Servis.Policeler.Count);
                 Assert.Equal("Y", havuz.Servis.Policeler.First().ZeyilKodu);
+                Assert.Equal("SOY", havuz.Servis.Policeler.First().SigortaEttirenSoyadi);
             }
         }
 

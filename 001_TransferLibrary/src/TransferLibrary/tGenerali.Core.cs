@@ -589,18 +589,18 @@ namespace TransferLibrary
             gun = baslangicTarihi.Substring(0, 2);
             if (gun.IndexOf(@".") == -1)
             {
-                gun = gun.Replace(@"0", string.Empty);
+                gun = gun.TrimStart('0');
                 ay = baslangicTarihi.Substring(3, 2);
-                ay = ay.Replace(@"0", string.Empty);
+                ay = ay.TrimStart('0');
                 yil = baslangicTarihi.Substring(6, 4);
                 baslangicTarihiTmp = gun + @"." + ay + @"." + yil;
             }
             gun = bitisTarihi.Substring(0, 2);
             if (gun.IndexOf(@".") == -1)
             {
-                gun = gun.Replace(@"0", string.Empty);
+                gun = gun.TrimStart('0');
                 ay = bitisTarihi.Substring(3, 2);
-                ay = ay.Replace(@"0", string.Empty);
+                ay = ay.TrimStart('0');
                 yil = bitisTarihi.Substring(6, 4);
                 bitisTarihiTmp = gun + @"." + ay + @"." + yil;
             }
@@ -868,7 +868,7 @@ namespace TransferLibrary
                                 }
                                 else
                                 {
-                                    PS.YSV = decimal.Parse(pol.YSV) * -1;
+                                    PS.YSV = decimal.Parse(pol.YSV.Replace('.', ',')) * -1;
                                 }
 
                             }
@@ -1440,7 +1440,7 @@ namespace TransferLibrary
                         {
                             if (HB.SatirNo == 0)
                             {
-                                for (int y = 1; y < sutunSayisi; y++)
+                                for (int y = 1; y <= sutunSayisi; y++)
                                 {
                                     string baslik = kullanilanAlan.Cells[i, y].Value2 as string;
                                     if (baslik != null)

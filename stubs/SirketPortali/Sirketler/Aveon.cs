@@ -1,6 +1,7 @@
 // STAND-IN of the trmws policy service that tAveon reads (company "Allianz", ALZ). POST /trmws/trmws.asp with
 // kullaniciAdi, sifre, acenteKodu and either bastar/siptar (the list of records issued in the range: v1 with PL,
-// ZNL, YNL, UR_KD) or policeNo/yenilemeNo/zeyilNo (one record: v1/SIGORTALI and its DKRESULTLIST instalments).
+// ZNL, YNL, UR_KD) or policeNo/yenilemeNo/zeyilNo (one record: v1/SIGORTALI and its instalments,
+// DKRESULTLIST for a card plan, else TAKSITLER).
 // A wrong account gets 401.
 using System.Linq;
 using System.Xml.Linq;
@@ -43,7 +44,9 @@ namespace SirketPortali.Sirketler
                         new XElement("NET_PRM", Veri.Tr(Veri.Tutar(p, "NetPrim"))), new XElement("GRS_PRM", Veri.Tr(Veri.Tutar(p, "BrutPrim"))),
                         new XElement("KMYN_TTR", Veri.Tr(Veri.Tutar(p, "Komisyon"))), new XElement("Exchangerate", "1"),
                         new XElement("SLHSPLBTND_DVZTP", "45")),
-                    new XElement("DKRESULTLIST", p.Elements("Taksit").Select(t => new XElement("Taksit",
+                    p.A("UcretTipi") == "" ? new XElement("TAKSITLER", p.Elements("Taksit").Select(t => new XElement("TAKSIT",
+                        new XElement("VD_TRH", Veri.Tarih(t, "Tarih").ToString("dd.MM.yyyy")), new XElement("BRT_PRM", Veri.Tr(Veri.Tutar(t, "Tutar"))))))
+                    : new XElement("DKRESULTLIST", p.Elements("Taksit").Select(t => new XElement("Taksit",
                         new XElement("VadeTarihi", Veri.Tarih(t, "Tarih").ToString("dd.MM.yyyy")),
                         new XElement("VadeTeferruatBorcTutari", Veri.Tr(Veri.Tutar(t, "Tutar"))),
                         new XElement("UCRET_TIP", p.A("UcretTipi")))))))));

@@ -69,7 +69,7 @@ namespace SirketPortali.Sirketler
                     + "<option value=\"241257;LokasyonALZACENTE " + acente + "00\">Acente</option></select></body></html>");
             if (yol == "servlet/ALZUI_Controller" && govde.StartsWith("ListRecordsRequest="))
             {
-                Match m = Regex.Match(govde, @"x98Z([0-9.]+)x99x98Y([0-9.]+)x99");
+                Match m = Regex.Match(govde, @"x00x09x98Z([0-9.]+)x99x98Y([0-9.]+)x99");
                 if (!govde.Contains("x98S" + acente + "x00"))
                     return Yanit.Metin("<html><body>Acente bulunamadı</body></html>");
                 string ad = "reports/CSGREP2_" + Guid.NewGuid().ToString("N") + ".xml";
@@ -125,9 +125,9 @@ namespace SirketPortali.Sirketler
             var satirlar = new List<object[]> { new object[] { "HASAR LİSTESİ" } };
             for (int i = 2; i <= 8; i++)
                 satirlar.Add(new object[0]);
-            satirlar.Add(new object[] { "Doya No", "Branş", "Sigortalı", "Poliçe No", "Etihbar Tarihi UTC", "Hasar Tarihi", "Durum", "Hasar Nedeni", "Eksper", "Ödenen", "Tamirhane", "Ödeme Tarihi UTC", "Not" });
+            satirlar.Add(new object[] { "Doya No", "Branş", "Sigortalı", "Poliçe No", "Etihbar Tarihi UTC", "Hasar Tarihi", "Durum", "Hasar Nedeni", "Eksper", "Ödenen", "Tamirhane", "Ödeme Tarihi UTC" });
             satirlar.AddRange(hasarlar.Select(h => new object[] { h.A("DosyaNo"), h.A("Brans"), h.A("Sigortali"), h.A("PoliceNo"), Veri.Tarih(h, "Ihbar").ToString("dd.MM.yyyy"),
-                Veri.Tarih(h, "Tarih").ToString("dd.MM.yyyy"), h.A("Durum"), h.A("Neden"), h.A("Eksper"), h.A("Odenen"), h.A("Tamirhane"), Veri.Tarih(h, "Odeme").ToString("dd.MM.yyyy"), "" }));
+                Veri.Tarih(h, "Tarih").ToString("dd.MM.yyyy"), h.A("Durum"), h.A("Neden"), h.A("Eksper"), h.A("Odenen"), h.A("Tamirhane"), Veri.Tarih(h, "Odeme").ToString("dd.MM.yyyy") }));
             return Xlsx.Yaz("hasar.xlsx", satirlar.ToArray());
         }
     }

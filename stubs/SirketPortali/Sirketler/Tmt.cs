@@ -84,7 +84,7 @@ namespace SirketPortali.Sirketler
                 new XElement("TanzimTarihi", Veri.Tarih(p, "Tanzim").ToString("yyyyMMdd")), new XElement("PolBasTarihi", Veri.Tarih(p, "Baslangic").ToString("yyyyMMdd")),
                 new XElement("PolBitTarihi", Veri.Tarih(p, "Bitis").ToString("yyyyMMdd")), new XElement("IptalMi", p.A("Iptal") == "" ? "HAYIR" : "EVET"),
                 new[] { "NetPrim", "BrutPrim", "Komisyon", "GiderVergisi", "TrafikGelistirmeFonu", "YSV", "GuvenceHesapPayi" }.Select(e => new XElement(e, Veri.Tutar(p, e).ToString("0.00", CultureInfo.InvariantCulture))),
-                new XElement("DovizCinsi", ""), new XElement("Kur", "1"),
+                new XElement("DovizCinsi", p.A("Doviz")), new XElement("Kur", (string)p.Attribute("Kur") ?? "1"),
                 new XElement("TaksitBilgisi", p.Elements("Taksit").Select(t => new XElement("Taksit", new XElement("Tutar", Veri.Tutar(t, "Tutar").ToString("0.00", CultureInfo.InvariantCulture)),
                     new XElement("VadeTarihi", Veri.Tarih(t, "Tarih").ToString("dd/MM/yyyy")))))))));
     }

@@ -159,7 +159,7 @@ namespace TransferLibrary
                                         KoyAdi = i.Element("RizikoAdresiDevamKoyAdi")?.Value ?? string.Empty,
                                         MahalleAdi = i.Element("RizikoAdresiDevamMahalleAdi")?.Value ?? string.Empty
                                     },
-                           KrediKartiTaksitleri = from d in o.Descendants("DKRESULTLIST")
+                           KrediKartiTaksitleri = o.Element("DKRESULTLIST") == null ? null : from d in o.Descendants("DKRESULTLIST")
                                                   select new
                                                   {
                                                       Taksitler = from hhh in d.Elements()
@@ -946,7 +946,7 @@ namespace TransferLibrary
                                                        KoyAdi = o.Element("RizikoAdresiDevamKoyAdi")?.Value ?? string.Empty,
                                                        MahalleAdi = o.Element("RizikoAdresiDevamMahalleAdi")?.Value ?? string.Empty
                                                    },
-                                KrediKartiTaksitleri = from d in SourceList.Descendants("DKRESULTLIST")
+                                KrediKartiTaksitleri = SourceList.Element("DKRESULTLIST") == null ? null : from d in SourceList.Descendants("DKRESULTLIST")
                                                        select new
                                                        {
                                                            Taksitler = from kk2 in d.Elements()

@@ -153,7 +153,7 @@ namespace TransferLibrary
         }
         public string transferAl()
         {
-            string payload = "uyeNo=" + ip + "&kullaniciAdi=" + HttpUtility.UrlEncode(kullaniciAdi) + "&parola=" + sifre + "&baslangicTarihi=" + baslangicTarihi + "&bitisTarihi=" + bitisTarihi;
+            string payload = "uyeNo=" + ip + "&kullaniciAdi=" + HttpUtility.UrlEncode(kullaniciAdi) + "&parola=" + HttpUtility.UrlEncode(sifre) + "&baslangicTarihi=" + baslangicTarihi + "&bitisTarihi=" + bitisTarihi;
 
             byte[] data = UTF8Encoding.UTF8.GetBytes(payload);
 
@@ -370,7 +370,7 @@ namespace TransferLibrary
 
                                 try
                                 {
-                                    foreach (var g in c.dongu.Descendants("police"))
+                                    foreach (var g in c.dongu.DescendantsAndSelf("police"))
                                     {
                                         foreach (var d1 in g.Descendants("riskBilgiler"))
                                         {
@@ -860,7 +860,7 @@ namespace TransferLibrary
                 cookieContainer.Add(new System.Uri(@"https://portal.insurer.example/servis/portal/index"), new Cookie(Kuki.Name, Kuki.Value, "/"));
             }
             kullaniciAdi = HttpUtility.UrlEncode(kullaniciAdi);
-            string payload = "sifre=" + flowExecutionKey + "&_eventId=" + eventId + "&CSRFToken=" + csrfToken + "&lang=tr&uyeNo=&kullaniciAdi=" + kullaniciAdi + "&parola=" + sifre + "&btnGiris=";
+            string payload = "sifre=" + flowExecutionKey + "&_eventId=" + eventId + "&CSRFToken=" + csrfToken + "&lang=tr&uyeNo=&kullaniciAdi=" + kullaniciAdi + "&parola=" + HttpUtility.UrlEncode(sifre) + "&btnGiris=";
             byte[] data = UTF8Encoding.UTF8.GetBytes(payload);
 
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(@"https://portal.insurer.example/servis/portal/index");

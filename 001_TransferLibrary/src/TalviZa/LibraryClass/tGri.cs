@@ -656,7 +656,7 @@ namespace TransferLibrary
                                             }
                                         }
                                         if (ps.Taksit.Sum(tk => tk.Tutar) != ps.BrutPrim && ps.Taksit.Count > 0)
-                                            ps.Taksit.First().Tutar += ps.Taksit.Sum(tk => tk.Tutar) - ps.BrutPrim;
+                                            ps.Taksit.First().Tutar += ps.BrutPrim - ps.Taksit.Sum(tk => tk.Tutar);
                                         ps.isPolice = false;
                                         ps.DisAcente = isDisAcente;
                                         policeler.Add(ps);
@@ -1045,7 +1045,7 @@ namespace TransferLibrary
                         }
                     }
                     if (ps.Taksit.Sum(tk => tk.Tutar) != ps.BrutPrim && ps.Taksit.Count > 0)
-                        ps.Taksit.First().Tutar += ps.Taksit.Sum(tk => tk.Tutar) - ps.BrutPrim;
+                        ps.Taksit.First().Tutar += ps.BrutPrim - ps.Taksit.Sum(tk => tk.Tutar);
                     try
                     {
                         var brn = Branslar.branslar.Find(ih => ih.BransAdi == ps.BransAdi);

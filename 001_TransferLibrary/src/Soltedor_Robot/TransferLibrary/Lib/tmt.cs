@@ -961,7 +961,7 @@ namespace TransferLibrary
                                 T.TrafikGelistirmeFonu = decimal.Parse(P.TrafikGelistirmeFonu.Replace('.', ',')) * -1;
                                 T.YSV = decimal.Parse(P.YSV.Replace('.', ',')) * -1;
                             }
-                            T.Kur = float.Parse(P.Kur);
+                            T.Kur = float.Parse(P.Kur.Replace('.', ','));
 
                             T.DovizTipi = P.DovizCinsi;
 

@@ -78,7 +78,7 @@ namespace TransferLibrary
                 }
                 else if (s.IndexOf("<PAR-VALUE>") > -1)
                 {
-                    int start = s.IndexOf("<PAR-VALUE>") + 7;
+                    int start = s.IndexOf("<PAR-VALUE>") + 11;
                     int end = s.IndexOf("</PAR-VALUE>", start);
                     token = s.Substring(start, end - start);
                 }
@@ -739,6 +739,7 @@ namespace TransferLibrary
                                 pol.NetPrim = (decimal)detay.NetPrim;
                                 pol.BrutPrim = (decimal)detay.BrutPrim;
                                 pol.Komisyon = (decimal)detay.Komisyon;
+                                pol.GiderVergisi = (decimal)detay.GiderVergisi;
                                 pol.DKomisyon = 0;
                                 pol.SirketID = SirketSifre;
                                 pol.YSV = 0;
@@ -829,7 +830,7 @@ namespace TransferLibrary
                                         if (bilgi.Deger != String.Empty)
                                         {
                                             if (bilgi.Kod == "adres_no") pol.SigortaEttirenAdresNo = bilgi.Deger;
-                                            if (bilgi.Kod == "il_kodu") pol.SigortaEttirenIlKodu = bilgi.Deger;
+                                            if (bilgi.Kod == "il_kodu") pol.SigortaliIlKodu = bilgi.Deger;
                                             if (bilgi.Kod == "ilce_kodu") pol.SigortaliIlceKodu = bilgi.Deger;
                                             if (bilgi.Kod == "yenileme_no" && bilgi.Deger != String.Empty) pol.YenilemeNo = bilgi.Deger;
                                         }
@@ -1891,7 +1892,7 @@ namespace TransferLibrary
                                     else
                                     {
                                         ad = pol.SigortaEttirenAdi.Trim();
-                                        pol_ekle.SigortaEttirenSoyadi = ad.Substring(ad.LastIndexOf(' '), ad.Length - ad.LastIndexOf(' '));
+                                        pol_ekle.SigortaEttirenSoyadi = ad.Substring(ad.LastIndexOf(' ') + 1, ad.Length - ad.LastIndexOf(' ') - 1);
                                         pol_ekle.SigortaEttirenAdi = ad.Substring(0, ad.LastIndexOf(' '));
                                     }
                                     pol_ekle.TanzimTarihi = DateTime.Parse(pol.TanzimTarihi.Replace("T00:00:00", string.Empty));
