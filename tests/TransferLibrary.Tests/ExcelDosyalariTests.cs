@@ -20,7 +20,7 @@ namespace TransferLibrary.Tests
         }
 
         // Two policies, an endorsement and a cancellation: every row is read and mapped, but the one the pool check
-        // list names.
+        // list names and a row without a policy number.
         private static object[][] Satirlar()
         {
             var iptal = Satir("320", "P-3", "0", "1", "İPTAL", "EMRE TAN", "19191919191", "07.12.2026", "08.12.2026", "07.12.2027", "-50,00", "-52,50", "-5,00");
@@ -29,7 +29,8 @@ namespace TransferLibrary.Tests
                 Satir("310", "P-1", "0", "0", "YENİ İŞ", "AHMET CAN YILDIZ", "14141414141", "02.12.2026", "02.12.2026", "02.12.2027", "100,50", "110,25", "10,00"),
                 Satir("310", "P-1", "0", "1", "DEĞİŞİKLİK", "AHMET CAN YILDIZ", "14141414141", "05.12.2026", "05.12.2026", "02.12.2027", "-20,00", "-21,00", "-2,00"),
                 Satir("320", "P-2", "1", "0", "YENİ İŞ", "ASLI BAL", "18181818181", "03.12.2026", "03.12.2026", "03.12.2027", "300,00", "315,00", "30,00"),
-                iptal };
+                iptal,
+                Satir("310", null, "0", "0", "YENİ İŞ", "ADSIZ KAYIT", "15151515151", "06.12.2026", "06.12.2026", "06.12.2027", "1,00", "1,00", "0,10") };
         }
 
         [Fact]

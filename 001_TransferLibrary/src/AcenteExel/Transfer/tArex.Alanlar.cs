@@ -15,10 +15,4 @@ namespace TransferLibrary
         Microsoft.Office.Interop.Excel.Application excelApp = new Microsoft.Office.Interop.Excel.Application();
         List<tAcnTurk.Police> policeler = new List<tAcnTurk.Police>();
     }
-
-    // The status of a row (column 15) that marks an endorsement ("değişiklik").
-    public static class ZeylFSec
-    {
-        public const string DEGISIKLIK = "DEĞİŞİKLİK";
-    }
 }
