@@ -158,7 +158,7 @@ namespace TransferLibrary
 									}
 									else if (liste.Count<string>() == 4)
 									{
-										PS.SigortaliAdi = liste[0];
+										PS.SigortaliAdi = liste[0] + " " + liste[1];
 										PS.SigortaliSoyadi = liste[2] + " " + liste[3];
 									}
 									else
