@@ -39,7 +39,10 @@ namespace TransferLibrary
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                LogEkle(ex.Message, string.Empty);
+            }
         }
         void LogEkle(string aciklama, string tanim)
         {
@@ -154,8 +157,8 @@ namespace TransferLibrary
                         if (tsrTaraf.TARAF_TIPI == dz.ctf(-1751888696) || tsrTaraf.TARAF_TIPI == dz.ctf(-1751888859))
                         {
                             string ad = tsrTaraf.MUSTERI_AD.Trim();
-                            police.SigortaEttirenSoyadi = ad.Substring(ad.LastIndexOf(' '), ad.Length - ad.LastIndexOf(' ')).Trim();
-                            police.SigortaEttirenAdi = ad.Substring(0, ad.LastIndexOf(' '));
+                            police.SigortaEttirenSoyadi = ad.Substring(ad.LastIndexOf(' ') < 0 ? ad.Length : ad.LastIndexOf(' ')).Trim();
+                            police.SigortaEttirenAdi = ad.Substring(0, ad.LastIndexOf(' ') < 0 ? ad.Length : ad.LastIndexOf(' '));
                             police.SigortaEttirenAdresi = tsrTaraf.ADRES;
                             police.SigortaEttirenTCVergi = tsrTaraf.TCK_NO.ToString().Length != 11 ? tsrTaraf.VKN_NO.ToString() : tsrTaraf.TCK_NO.ToString();
                             police.SEKimlikTipi = tsrTaraf.OZEL_TUZEL == dz.ctf(-1751888881) ? 0 : 1;
@@ -164,8 +167,8 @@ namespace TransferLibrary
                         else if (tsrTaraf.TARAF_TIPI == dz.ctf(-1751888894) || tsrTaraf.TARAF_TIPI == dz.ctf(-1751888789))
                         {
                             string ad = tsrTaraf.MUSTERI_AD.Trim();
-                            police.SigortaliSoyadi = ad.Substring(ad.LastIndexOf(' '), ad.Length - ad.LastIndexOf(' ')).Trim();
-                            police.SigortaliAdi = ad.Substring(0, ad.LastIndexOf(' '));
+                            police.SigortaliSoyadi = ad.Substring(ad.LastIndexOf(' ') < 0 ? ad.Length : ad.LastIndexOf(' ')).Trim();
+                            police.SigortaliAdi = ad.Substring(0, ad.LastIndexOf(' ') < 0 ? ad.Length : ad.LastIndexOf(' '));
                             police.SigortaliAdres = tsrTaraf.ADRES;
 
                             police.TCVergiNo = tsrTaraf.TCK_NO.ToString().Length != 11 ? tsrTaraf.VKN_NO.ToString() : tsrTaraf.TCK_NO.ToString();
@@ -287,7 +290,11 @@ namespace TransferLibrary
                     police.SigortaliUnvan = police.SigortaliAdi + dz.ctf(-1751816141) + police.SigortaliSoyadi;
                 }
                 else
+                {
                     IsKayitli++;
+                    barDurum.Durum++;
+                    return;
+                }
                 barDurum.Durum++;
                 police.isPolice = false;
                 police.DisAcente = isDisAcente;
