@@ -634,17 +634,18 @@ namespace TransferLibrary
 
                     DateTime baslangic = t1;
 
-                    for (int i = 0; i < Fark.TotalDays; i = i + Limit)
+                    for (int i = 0; i <= Fark.Days; i = i + Limit)
                     {
-                        if (Fark.Days < i + Limit)
+                        int parca = Limit;
+                        if (Fark.Days + 1 < i + Limit)
                         {
-                            Limit = Fark.Days - i;
+                            parca = Fark.Days + 1 - i;
                         }
-                        if (Limit <= 0)
+                        if (parca <= 0)
                             break;
 
                         t1 = baslangic.AddDays(i);
-                        t2 = t1.AddDays(Limit - 1);
+                        t2 = t1.AddDays(parca - 1);
 
                         policeleriAl();
                     }
@@ -743,8 +744,9 @@ namespace TransferLibrary
 
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                logEkle(ex.Message, "Hata");
             }
         }
 
@@ -972,10 +974,10 @@ namespace TransferLibrary
                                             }
                             });
 
-                            ServicePolice.PoliceSurrogate pole = new ServicePolice.PoliceSurrogate();
-
                             foreach (var i in pol)
                             {
+                                ServicePolice.PoliceSurrogate pole = new ServicePolice.PoliceSurrogate();
+
                                 try
                                 {
                                     bool ck = false;
