@@ -202,11 +202,15 @@ namespace TransferLibrary
             {
                 System.IO.Compression.ZipFile.ExtractToDirectory(System.IO.Path.GetTempPath() + "zip.zip", System.IO.Path.GetTempPath());
                 string[] XMLFoldName = Directory.GetDirectories(System.IO.Path.GetTempPath() + "ETS");
+                if (Directory.Exists(System.IO.Path.GetTempPath() + "TEMP"))
+                    Directory.Delete(System.IO.Path.GetTempPath() + "TEMP", true);
                 Directory.Move(XMLFoldName[0], System.IO.Path.GetTempPath() + "TEMP");
                 XMLFoldName[0] = System.IO.Path.GetTempPath() + "TEMP";
                 if (XMLFoldName.Count() > 0)
                 {
                     string[] Dosyalar = Directory.GetFiles(XMLFoldName[0]);
+                    if (File.Exists(System.IO.Path.GetTempPath() + "POLICELER.xml"))
+                        File.Delete(System.IO.Path.GetTempPath() + "POLICELER.xml");
                     File.Move(Dosyalar[0], System.IO.Path.GetTempPath() + "POLICELER.xml");
                     Dosyalar[0] = System.IO.Path.GetTempPath() + "POLICELER.xml";
                     Destination = Dosyalar[0];
@@ -529,8 +533,9 @@ namespace TransferLibrary
                                         if (d1.Element("rol").Value == "SIGORTALI")
                                         {
                                             var sigortaliVeren = d1.Element("ad").Value.Trim();
-                                            polSurrogate.SigortaliSoyadi = sigortaliVeren.Substring(sigortaliVeren.LastIndexOf(' '), sigortaliVeren.Length - sigortaliVeren.LastIndexOf(' ')).Trim();
-                                            polSurrogate.SigortaliAdi = sigortaliVeren.Substring(0, sigortaliVeren.LastIndexOf(' '));
+                                            int bosluk = sigortaliVeren.LastIndexOf(' ');
+                                            polSurrogate.SigortaliSoyadi = bosluk < 0 ? String.Empty : sigortaliVeren.Substring(bosluk, sigortaliVeren.Length - bosluk).Trim();
+                                            polSurrogate.SigortaliAdi = bosluk < 0 ? sigortaliVeren : sigortaliVeren.Substring(0, bosluk);
                                             polSurrogate.SigortaliAdres = d1.Element("adres").Value;
                                             polSurrogate.isTC = d1.Element("turu").Value == "T";
                                             polSurrogate.TCVergiNo = d1.Element("kimlikNo").Value;
@@ -547,8 +552,9 @@ namespace TransferLibrary
                                         if (d1.Element("rol").Value == "SIGORTAETTIREN")
                                         {
                                             var sigortaliAlan = d1.Element("ad").Value.Trim();
-                                            polSurrogate.SigortaEttirenSoyadi = sigortaliAlan.Substring(sigortaliAlan.LastIndexOf(' '), sigortaliAlan.Length - sigortaliAlan.LastIndexOf(' ')).Trim();
-                                            polSurrogate.SigortaEttirenAdi = sigortaliAlan.Substring(0, sigortaliAlan.LastIndexOf(' '));
+                                            int bosluk = sigortaliAlan.LastIndexOf(' ');
+                                            polSurrogate.SigortaEttirenSoyadi = bosluk < 0 ? String.Empty : sigortaliAlan.Substring(bosluk, sigortaliAlan.Length - bosluk).Trim();
+                                            polSurrogate.SigortaEttirenAdi = bosluk < 0 ? sigortaliAlan : sigortaliAlan.Substring(0, bosluk);
                                             polSurrogate.SigortaEttirenAdresi = d1.Element("adres").Value;
                                             polSurrogate.SigortaEttirenisTC = d1.Element("turu").Value == "T";
                                             polSurrogate.SigortaEttirenTCVergi = d1.Element("kimlikNo").Value;
@@ -670,7 +676,7 @@ namespace TransferLibrary
             }
             catch (Exception ex)
             {
-                ex.ToString();
+                logEkle("XML OKUMA HATASI : " + ex.Message, String.Empty);
             }
         }
         private void havuzaEkle()
@@ -699,8 +705,10 @@ namespace TransferLibrary
                         logEkle(IsKaydedilen + " Adet Veri Okundu. " + cv.Where(c => c.isPolice == false).Count() + " Hatalı Poliçe Yüklendi.", "https://portal.insurer.example/portal/pages/produce#!/policelist");
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                logEkle(ex.Message, String.Empty);
+            }
         }
         private void logEkle(string KayitLog, string Description)
         {
@@ -1517,7 +1525,10 @@ namespace TransferLibrary
             {
                 var cv = e.Result;
             }
-            catch { }
+            catch (Exception ex)
+            {
+                logEkle(ex.Message, String.Empty);
+            }
         }
         public void HasarDosyalarim()                                    //Hasar Alma
         {
@@ -1614,7 +1625,7 @@ namespace TransferLibrary
                     doc.LoadHtml(html);
                     try
                     {
-                        foreach (HtmlNode hdNode in doc.DocumentNode.SelectNodes("//section[@id='section-son']").Cast<HtmlNode>().SelectMany(itm => itm.SelectNodes("//tr[@class='pol2']")).Cast<HtmlNode>().SelectMany(itm => itm.SelectSingleNode("//table[@id='dgRes']").SelectNodes("//tbody").Cast<HtmlNode>()))
+                        foreach (HtmlNode hdNode in doc.DocumentNode.SelectNodes("//section[@id='section-son']").Cast<HtmlNode>().SelectMany(itm => itm.SelectNodes("//tr[@class='pol2']")).Cast<HtmlNode>().SelectMany(itm => itm.SelectSingleNode("//table[@id='dgRes']").SelectNodes("//tbody").Cast<HtmlNode>()).Distinct())
                         {
                             string[] innerText = hdNode.InnerText.Replace("\n", String.Empty).Replace("\r", String.Empty).Trim().Split(new String[] { "        " }, StringSplitOptions.RemoveEmptyEntries);
 
@@ -1667,6 +1678,8 @@ namespace TransferLibrary
                                 Hasar.OdenenTutar = decimal.Parse(degerler[8].Replace('.', ','));
                                 Hasar.HasarTarihi = DateTime.Parse(degerler[9]);
                             }
+                            else
+                                continue;
 
 
 
