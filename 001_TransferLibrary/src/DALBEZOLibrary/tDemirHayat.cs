@@ -104,7 +104,10 @@ namespace TransferLibrary
                         PoliceLogEkle(IsKaydedilen + " adet kayıt okundu, " + kaydedilenler.Where(a => a.Acente == false).Count() + " adet sahipsiz tespit edildi.", Durum.Log(5));
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                PoliceLogEkle(Durum.Log(5), ex.Message);
+            }
         }
 
         private void PoliceLogEkle(string Aciklama, string Tanim)
@@ -220,9 +223,10 @@ namespace TransferLibrary
 
                             foreach (var item2 in item.Element("SIGORTALILAR").Elements("SIGORTALI"))
                             {
-                                string[] adi = item2.Element("ADI").Value.Split(' ');
-                                police.SigortaliSoyadi = adi[1];
-                                police.SigortaliAdi = adi[0];
+                                string adi = item2.Element("ADI").Value.Trim();
+                                int bosluk = adi.LastIndexOf(' ');
+                                police.SigortaliSoyadi = bosluk > 0 ? adi.Substring(bosluk + 1) : string.Empty;
+                                police.SigortaliAdi = bosluk > 0 ? adi.Substring(0, bosluk).Trim() : adi;
                                 police.SigortaliAdres = item2.Element("ADRESI").Value;
                                 police.SigortaliIlAdi = item2.Element("IL").Value;
                                 police.SigortaliIlceAdi = item2.Element("ILCE").Value;
@@ -233,9 +237,10 @@ namespace TransferLibrary
 
                             police.Kur = 1.0f;
                             police.DovizTipi = "TL";
-                            string[] adlar = item.Element("SETTEN_ADI").Value.Split(' ');
-                            police.SigortaEttirenSoyadi = adlar[1];
-                            police.SigortaEttirenAdi = adlar[0];
+                            string adlar = item.Element("SETTEN_ADI").Value.Trim();
+                            int ayrac = adlar.LastIndexOf(' ');
+                            police.SigortaEttirenSoyadi = ayrac > 0 ? adlar.Substring(ayrac + 1) : string.Empty;
+                            police.SigortaEttirenAdi = ayrac > 0 ? adlar.Substring(0, ayrac).Trim() : adlar;
                             if (item.Element("SETTEN_T_C_KIMLIK_NO").Value != null && item.Element("SETTEN_T_C_KIMLIK_NO").Value != string.Empty)
                             {
                                 police.SigortaEttirenTCVergi = item.Element("SETTEN_T_C_KIMLIK_NO").Value;
@@ -311,9 +316,9 @@ namespace TransferLibrary
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                PoliceLogEkle(Durum.Log(5), ex.Message);
             }
         }
     }
