@@ -454,7 +454,7 @@ namespace TransferLibrary
                                         police.Taksit = new List<TaksitlerSurregate>();
                                         int taksitNo = 1;
 
-                                        if (pl.Taksitler != null)
+                                        if (pl.Taksitler.Any())
                                         {
                                             foreach (var taksitler in pl.Taksitler)
                                             {
@@ -507,7 +507,7 @@ namespace TransferLibrary
 
                                         if (police.Taksit.Sum(x => x.Tutar) != police.BrutPrim && police.Taksit.Count > 0)
                                         {
-                                            police.Taksit.First().Tutar += police.Taksit.Sum(x => x.Tutar) - police.BrutPrim;
+                                            police.Taksit.First().Tutar += police.BrutPrim - police.Taksit.Sum(x => x.Tutar);
                                         }
 
                                         police.isPolice = false;
