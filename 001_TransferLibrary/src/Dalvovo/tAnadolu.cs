@@ -547,7 +547,7 @@ namespace TransferLibrary
                         string.Concat(
                             k.SirketKodu +
                             k.Tarih.Year +
-                            string.Format("{0:00}", k.Ay) + k.UrunKodu + police.PoliceNo +
+                            string.Format("{0:00}", k.Ay) + k.UrunKodu + k.PoliceNo +
                             k.YenilemeNo + k.ZeyilNo) ==
                         string.Concat(police.SirketKodu +
                                       police.Yil +
@@ -568,6 +568,8 @@ namespace TransferLibrary
             }
             catch (Exception)
             {
+                IsHatali++;
+                barDurum.Durum++;
             }
         }
 
@@ -679,7 +681,7 @@ namespace TransferLibrary
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 var headers = response.Headers;
                 cevap = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
-                var baslangic = cevap.IndexOf("<listeCount>0");
+                var baslangic = cevap.IndexOf("<listeCount>");
                 var bitis = cevap.IndexOf("</listeCount>", baslangic) + 13;
                 var listeCount = cevap.Substring(baslangic, bitis - baslangic);
                 dalvovoTransferXmlOku(cevap);
