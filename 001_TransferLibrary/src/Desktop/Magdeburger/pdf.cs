@@ -582,7 +582,7 @@ namespace TransferLibrary
                 {
                     indis = lxq.IndexOf(@"<div class='wbox' id='dokumanlar' />");
                     int indis1 = lxq.IndexOf(@"</div>");
-                    lxq = Path.GetTempPath() + @"files" + lxq.Substring(indis, indis1 - indis) + @".PDF";
+                    lxq = Path.GetTempPath() + @"files" + (indis >= 0 && indis1 > indis ? lxq.Substring(indis, indis1 - indis) : Path.GetFileNameWithoutExtension(lxq)) + @".PDF";
                     CopyStreamFile(firstRes, lxq);
                     currentPolicy.Dokuman = lxq;
 
@@ -613,6 +613,7 @@ namespace TransferLibrary
                 {
                 }
             }
+            wb.Close();
         }
     }
 }
