@@ -106,7 +106,7 @@ namespace TransferLibrary
                     {
                         try
                         {
-                            string zeyilNo = dz.ctf(-1751815979);
+                            string zeyilNo = Donus.ZeyilNo.IndexOf(DateTime.Now.Year.ToString()) > -1 ? Donus.ZeyilNo.Replace(DateTime.Now.Year.ToString(), String.Empty) : Donus.ZeyilNo;
                             bool kayitli = kontrol.Where(cp => cp.PoliceNo == Donus.PoliceNo && cp.ZeyilNo == zeyilNo).Count() > 0;
 
                             if ((!kayitli && !isKosullu) || (kayitli && isKosullu))
@@ -137,9 +137,9 @@ namespace TransferLibrary
                                 PoliceS.AcenteNo = Donus.Acente.IndexOf(dz.ctf(-1751816087)) > -1 ? Donus.Acente.Substring(0, Donus.Acente.IndexOf(dz.ctf(-1751816087))) : Donus.Acente;
 
                                 PoliceS.SirketKullanici = Donus.Acente;
-                                PoliceS.NetPrimTL = Decimal.Parse(Donus.NetPrim);
-                                PoliceS.BrutPrimTL = Decimal.Parse(Donus.BrutPrim);
-                                PoliceS.KomisyonTL = Decimal.Parse(Donus.Komisyon);
+                                PoliceS.NetPrimTL = Decimal.Parse(Donus.NetPrim, new CultureInfo(dz.ctf(-1751812496)));
+                                PoliceS.BrutPrimTL = Decimal.Parse(Donus.BrutPrim, new CultureInfo(dz.ctf(-1751812496)));
+                                PoliceS.KomisyonTL = Decimal.Parse(Donus.Komisyon, new CultureInfo(dz.ctf(-1751812496)));
                                 PoliceS.DKomisyon = 0m;
 
                                 PoliceS.NetPrim = PoliceS.NetPrimTL;
@@ -174,10 +174,10 @@ namespace TransferLibrary
                                                 PoliceS.SigortaliAdi = AdSoyad[0].ToString();
                                                 PoliceS.SigortaliSoyadi = AdSoyad[1].ToString();
                                             }
-                                            else
+                                            else if (AdSoyad.Count() > 2)
                                             {
-                                                PoliceS.SigortaliAdi = AdSoyad[0].ToString() + dz.ctf(-1751816141) + AdSoyad[1].ToString();
-                                                PoliceS.SigortaliSoyadi = AdSoyad[2].ToString();
+                                                PoliceS.SigortaliAdi = String.Join(dz.ctf(-1751816141), AdSoyad, 0, AdSoyad.Length - 1);
+                                                PoliceS.SigortaliSoyadi = AdSoyad[AdSoyad.Length - 1].ToString();
                                             }
                                         }
                                         break;
@@ -198,7 +198,7 @@ namespace TransferLibrary
                                 {
                                     PoliceS.SigortaEttirenAdi = Donus.SigortaEttirenAdi;
 
-                                    if (PoliceS.isTC)
+                                    if (Donus.SigortaEttirenTC != String.Empty)
                                     {
                                         String[] AdSoyad = PoliceS.SigortaEttirenAdi.Split(' ');
                                         if (AdSoyad.Count() == 2)
@@ -206,10 +206,10 @@ namespace TransferLibrary
                                             PoliceS.SigortaEttirenAdi = AdSoyad[0].ToString();
                                             PoliceS.SigortaEttirenSoyadi = AdSoyad[1].ToString();
                                         }
-                                        else
+                                        else if (AdSoyad.Count() > 2)
                                         {
-                                            PoliceS.SigortaEttirenAdi = AdSoyad[0].ToString() + dz.ctf(-1751816141) + AdSoyad[1].ToString();
-                                            PoliceS.SigortaEttirenSoyadi = AdSoyad[2].ToString();
+                                            PoliceS.SigortaEttirenAdi = String.Join(dz.ctf(-1751816141), AdSoyad, 0, AdSoyad.Length - 1);
+                                            PoliceS.SigortaEttirenSoyadi = AdSoyad[AdSoyad.Length - 1].ToString();
                                         }
                                     }
 
@@ -218,7 +218,7 @@ namespace TransferLibrary
                                 {
                                     PoliceS.SigortaEttirenAdi = Donus.UnvanAdi;
 
-                                    if (PoliceS.isTC)
+                                    if (Donus.SigortaEttirenTC != String.Empty)
                                     {
                                         String[] AdSoyad = PoliceS.SigortaEttirenAdi.Split(' ');
                                         if (AdSoyad.Count() == 2)
@@ -226,10 +226,10 @@ namespace TransferLibrary
                                             PoliceS.SigortaEttirenAdi = AdSoyad[0].ToString();
                                             PoliceS.SigortaEttirenSoyadi = AdSoyad[1].ToString();
                                         }
-                                        else
+                                        else if (AdSoyad.Count() > 2)
                                         {
-                                            PoliceS.SigortaEttirenAdi = AdSoyad[0].ToString() + dz.ctf(-1751816141) + AdSoyad[1].ToString();
-                                            PoliceS.SigortaEttirenSoyadi = AdSoyad[2].ToString();
+                                            PoliceS.SigortaEttirenAdi = String.Join(dz.ctf(-1751816141), AdSoyad, 0, AdSoyad.Length - 1);
+                                            PoliceS.SigortaEttirenSoyadi = AdSoyad[AdSoyad.Length - 1].ToString();
                                         }
                                     }
                                 }
