@@ -47,8 +47,9 @@ namespace TransferLibrary
                         LogEkle(IsKaydedilen.ToString() + Dil.Get(87) + list.Where(i => i.Kaydedildi == false).Count().ToString() + Dil.Get(355), Dil.Get(332));
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                LogEkle(ex.Message, Dil.Get(332));
             }
         }
         public partial class kuki
@@ -103,7 +104,7 @@ namespace TransferLibrary
                     Log20(Dil.Get(340) + naw + Dil.Get(346) + pol.YenilemeNo + Dil.Get(343));
                     Log20(Dil.Get(340) + naw + Dil.Get(347));
                     Log20(Dil.Get(342));
-                    while (Log38()) ;
+                    while (!Log38()) ;
                     Log21();
                     Log22();
                     Log23();
