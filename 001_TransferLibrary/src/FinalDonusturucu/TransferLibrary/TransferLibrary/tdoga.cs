@@ -68,8 +68,12 @@ namespace TransferLibrary
             Stream stream = req.GetRequestStream();
             stream.Write(pdf, 0, pdf.Length);
             stream.Close();
-            WebResponse kt = req.GetResponse();
-            string end = new StreamReader(kt.GetResponseStream()).ReadToEnd();
+            string end;
+            using (WebResponse kt = req.GetResponse())
+            using (StreamReader sr = new StreamReader(kt.GetResponseStream()))
+            {
+                end = sr.ReadToEnd();
+            }
             try
             {
                 end = end.Replace(dz.ctf(-1751754113), string.Empty);
