@@ -302,9 +302,9 @@ namespace TransferLibrary
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                Kaydet(ex.Message, "Transfer Aşamasında Hata Var!");
             }
         }
 
@@ -473,7 +473,7 @@ namespace TransferLibrary
         {
             string postData = "__EVENTTARGET=&__EVENTARGUMENT=&__LASTFOCUS=&__VIEWSTATE=" + __VIEWSTATE + "" +
                                   "&__VIEWSTATEGENERATOR=" + __VIEWSTATEGENERATOR + "&__VIEWSTATEENCRYPTED=&__EVENTVALIDATION=" + __EVENTVALIDATION + "" +
-                                  "&ctl00$ContentPlaceHolder1$HKullaniciAdi=" + Kullanici + "&ctl00$ContentPlaceHolder1$HSifre=" + Sifre + "" +
+                                  "&ctl00$ContentPlaceHolder1$HKullaniciAdi=" + HttpUtility.UrlEncode(Kullanici) + "&ctl00$ContentPlaceHolder1$HSifre=" + HttpUtility.UrlEncode(Sifre) + "" +
                                   "&recaptcha_challenge_field=" + cappaTxt + "&recaptcha_response_field=manual_challenge&ctl00$ContentPlaceHolder1$BtnGiris=Giri%C5%9F";
 
             byte[] dataStream = Encoding.UTF8.GetBytes(postData);
@@ -556,7 +556,7 @@ namespace TransferLibrary
         {
             string postData = "__EVENTTARGET=&__EVENTARGUMENT=&__LASTFOCUS=&__VIEWSTATE=" + __VIEWSTATE + "" +
                                   "&__VIEWSTATEGENERATOR=" + __VIEWSTATEGENERATOR + "&__VIEWSTATEENCRYPTED=&__EVENTVALIDATION=" + __EVENTVALIDATION + "" +
-                                  "&ctl00$ContentPlaceHolder1$HKullaniciAdi=" + Kullanici + "&ctl00$ContentPlaceHolder1$HSifre=" + Sifre + "" +
+                                  "&ctl00$ContentPlaceHolder1$HKullaniciAdi=" + HttpUtility.UrlEncode(Kullanici) + "&ctl00$ContentPlaceHolder1$HSifre=" + HttpUtility.UrlEncode(Sifre) + "" +
                                   "&recaptcha_challenge_field=" + cappaTxt + "&recaptcha_response_field=manual_challenge&ctl00$ContentPlaceHolder1$BtnGiris=Giri%C5%9F" + authCode;
 
             byte[] dataStream = Encoding.UTF8.GetBytes(postData);
@@ -782,8 +782,8 @@ namespace TransferLibrary
         public string loginOl()
         {
             string postData = "__EVENTTARGET=&__EVENTARGUMENT=&__LASTFOCUS=&__VIEWSTATE=" + __VIEWSTATE + "&__VIEWSTATEGENERATOR=" + __VIEWSTATEGENERATOR + "" +
-                                  "&__VIEWSTATEENCRYPTED=&__EVENTVALIDATION=" + __EVENTVALIDATION + "&ctl00%24ContentPlaceHolder1%24HKullaniciAdi=" + Kullanici + "" +
-                                  "&ctl00$ContentPlaceHolder1$HSifre=" + Sifre;
+                                  "&__VIEWSTATEENCRYPTED=&__EVENTVALIDATION=" + __EVENTVALIDATION + "&ctl00%24ContentPlaceHolder1%24HKullaniciAdi=" + HttpUtility.UrlEncode(Kullanici) + "" +
+                                  "&ctl00$ContentPlaceHolder1$HSifre=" + HttpUtility.UrlEncode(Sifre);
 
             byte[] dataStream = Encoding.UTF8.GetBytes(postData);
 
