@@ -227,7 +227,7 @@ namespace TransferLibrary
                         LogEkle(this.IsKaydedilen + " KayÄ±t Okundu " + tcs.Where(tcr => tcr.HataMesaj == "300").Count() + " KayÄ±t Hata AldÄ± Hata Nedeni:", "HATA");
                 }
             }
-            catch { }
+            catch (Exception ex) { LogEkle(ex.Message, "HATA"); }
         }
 
         private void LogEkle(String aciklama, String tanim)
@@ -518,7 +518,7 @@ namespace TransferLibrary
             string txtResp = reader.ReadToEnd();
             if (txtResp.IndexOf("InsurancePeriod: DateInput1@wps.portlets") > 1)
             {
-                int headerName = txtResp.IndexOf("InsurancePeriod: DateInput1@wps.portlets") + 13;
+                int headerName = txtResp.IndexOf("InsurancePeriod: DateInput1@wps.portlets") + "InsurancePeriod: DateInput1@wps.portlets".Length;
                 int headerEnd = txtResp.IndexOf("\"", headerName);
                 svId = txtResp.Substring(headerName, headerEnd - headerName);
             }
