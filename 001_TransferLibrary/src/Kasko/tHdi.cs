@@ -330,10 +330,10 @@ namespace TransferLibrary
                                                     pol.SigortaliAdi = strArray[0].ToString();
                                                     pol.SigortaliSoyadi = strArray[1].ToString();
                                                 }
-                                                else
+                                                else if (strArray.Count<string>() > 2)
                                                 {
-                                                    pol.SigortaliAdi = strArray[0].ToString() + ProjectData.Decode(-1751816141) + strArray[1].ToString();
-                                                    pol.SigortaliSoyadi = strArray[2].ToString();
+                                                    pol.SigortaliAdi = string.Join(ProjectData.Decode(-1751816141), strArray, 0, strArray.Length - 1);
+                                                    pol.SigortaliSoyadi = strArray[strArray.Length - 1].ToString();
                                                 }
                                             }
                                         }
@@ -605,6 +605,7 @@ namespace TransferLibrary
                                     }
                                     catch
                                     {
+                                        throw;
                                     }
                                     this.lei.Add(pol);
                                     this.IsTransfer++;
@@ -984,7 +985,10 @@ namespace TransferLibrary
                                             {
                                                 strArray = dask.SigortaEttirenAdi.Split(new char[] { ' ' });
                                                 dask.SigortaEttirenAdi = strArray[0].ToString();
-                                                dask.SigortaEttirenSoyadi = strArray[1].ToString();
+                                                if (strArray.Count<string>() > 1)
+                                                {
+                                                    dask.SigortaEttirenSoyadi = strArray[1].ToString();
+                                                }
                                             }
                                         }
                                         if ((dask.TCVergiNo == null) || (dask.TCVergiNo == string.Empty))
@@ -1204,6 +1208,7 @@ namespace TransferLibrary
                                     }
                                     catch
                                     {
+                                        throw;
                                     }
                                     this.lei.Add(dask);
                                     this.IsTransfer++;
@@ -1281,6 +1286,7 @@ namespace TransferLibrary
             }
             catch
             {
+                this.yaz(Durum.Log(5), ProjectData.Decode(-1751787449));
             }
         }
 
