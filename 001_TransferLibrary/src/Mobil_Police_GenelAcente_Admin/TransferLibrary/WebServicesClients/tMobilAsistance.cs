@@ -117,8 +117,9 @@ namespace TransferLibrary
                         ps.GuvenceHesapPayi = decimal.Zero;
                         ps.DovizTipi = "TL";
                         var isimsoyisim = trans1.Element("MUSTERI_ADI").Value.ToString();
-                        ps.SigortaliSoyadi = (isimsoyisim.Substring(isimsoyisim.LastIndexOf(' '), isimsoyisim.Length - isimsoyisim.LastIndexOf(' '))).Trim();
-                        ps.SigortaliAdi = isimsoyisim.Substring(0, isimsoyisim.LastIndexOf(' '));
+                        var bosluk = isimsoyisim.LastIndexOf(' ');
+                        ps.SigortaliSoyadi = bosluk < 0 ? string.Empty : (isimsoyisim.Substring(bosluk, isimsoyisim.Length - bosluk)).Trim();
+                        ps.SigortaliAdi = bosluk < 0 ? isimsoyisim : isimsoyisim.Substring(0, bosluk);
                         ps.TCVergiNo = trans1.Element("TC_NO").Value.ToString();
                         ps.isTC = ps.TCVergiNo.Length == 11 ? true : false;
                         ps.SigortaEttirenAdi = ps.SigortaliAdi;
@@ -148,7 +149,7 @@ namespace TransferLibrary
                         ts.Tutar = ps.BrutPrim;
                         ts.OdenenTutar = decimal.Zero;
                         ts.AlinanTutar = decimal.Zero;
-                        ts.SanalPos = ps.SanalPos;
+                        ts.SanalPos = SanalPos;
                         ts.isPolice = false;
                         ts.isSirket = true;
                         ps.Taksit.Add(ts);
@@ -170,8 +171,9 @@ namespace TransferLibrary
                     barDurum.Durum++;
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                LogEkle(ex.Message, "TRANSFER HATASI");
             }
             log = Durum.Log(10);
             barDurum.Durum += 1;
@@ -209,8 +211,9 @@ namespace TransferLibrary
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                LogEkle(ex.Message, "KAYIT KAYDEDİLEMEDİ");
             }
         }
 
