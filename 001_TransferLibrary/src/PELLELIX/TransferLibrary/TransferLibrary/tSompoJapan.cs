@@ -231,7 +231,10 @@ namespace TransferLibrary
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                logYaz(ex.Message, "HATA!");
+            }
         }
         private void logYaz(string aciklama, string tanim)
         {
@@ -475,12 +478,14 @@ namespace TransferLibrary
             doc.LoadHtml(output);
             try
             {
-                int i = output.IndexOf("KesiĢim") + 14;
+                int i = output.IndexOf("KesiĢim");
+                if (i == -1) { return false; }
+                i += 14;
                 int j = output.IndexOf("'", i);
                 link = output.Substring(i, j - i);
                 if (output.IndexOf("=\"session_id\" value=\"") > -1)
                 {
-                    i = output.IndexOf("=\"session_id\" value=\"") + 16;
+                    i = output.IndexOf("=\"session_id\" value=\"") + 21;
                     j = output.IndexOf("\"", i);
                     guid = output.Substring(i, j - i);
                 }
@@ -523,8 +528,9 @@ namespace TransferLibrary
             Stream sw = request.GetRequestStream();
             sw.Write(byte1, 0, byte1.Length);
             sw.Close();
-            string output = new StreamReader(request.GetResponse().GetResponseStream()).ReadToEnd();
-            string generatedHeaders = allRequestHeader.ToString() + Environment.NewLine + Environment.NewLine;
+            WebResponse response = request.GetResponse();
+            string output = new StreamReader(response.GetResponseStream()).ReadToEnd();
+            string generatedHeaders = response.Headers.ToString() + Environment.NewLine + Environment.NewLine;
 
             //========= Parse Cookies ==========
             Regex regx = new Regex("Set-Cookie:(.*)", RegexOptions.IgnoreCase);
