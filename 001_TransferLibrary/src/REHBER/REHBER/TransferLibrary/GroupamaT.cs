@@ -227,7 +227,7 @@ namespace TransferLibrary
 
 
 
-                            if (value.Kur.ToString() == "0")
+                            if (value.Kur == 0)
                             {
                                 police.Kur = 1;
                                 police.DovizTipi = "0";
