@@ -54,7 +54,7 @@ namespace TransferLibrary
             int xc, cx;
 
             xc = vl.IndexOf("AbsF?ALU=") + 9;
-            cx = vl.IndexOf("\",false") + 3;
+            cx = vl.IndexOf("\",false");
             muw = vl.Substring(xc, cx - xc);
             vj.Close();
 
@@ -317,15 +317,15 @@ namespace TransferLibrary
                             {
                                 if (arac.branskod == "3090")
                                 {
-                                    pol.Plaka = arac.deger;
+                                    pol.AracSasiNo = arac.deger;
                                 }
                                 else if (arac.branskod == "3088")
                                 {
-                                    pol.Plaka = arac.deger;
+                                    pol.AracMarkaTipi = arac.deger;
                                 }
                                 else if (arac.branskod == "TRF")
                                 {
-                                    pol.Plaka = arac.deger;
+                                    pol.AracMotorNo = arac.deger;
                                 }
                                 else if (arac.branskod == "3011")
                                 {
