@@ -240,6 +240,7 @@ namespace TransferLibrary {
             }
             catch (Exception)
             {
+                log = Durum.Log(5);
             }
             return tahsilat;
         }
