@@ -137,7 +137,10 @@ namespace TransferLibrary
 
                 }
             }
-            catch { }
+            catch
+            {
+                logEkle(IsOkunan + " adet veri okundu, veri tabanına kayıt edilirken hata oluştu.", "catch");
+            }
         }
         void logEkle(string c, string e)
         {
@@ -215,6 +218,7 @@ namespace TransferLibrary
             req.Accept = "text/html, application/xhtml+xml, */*";
             req.UserAgent = "Mozilla/5.0 (compatible; MSIE 10.0; Windows NT 6.3; WOW64; Trident/7.0; .NET4.0C; .NET4.0E)";
             req.Host = "www.mtmsigorta.com.tr";
+            req.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
             req.Headers.Add("Accept-Encoding: gzip, deflate");
             WebResponse res; StreamReader sr; string code = string.Empty;
             try
@@ -259,6 +263,7 @@ namespace TransferLibrary
             req.Accept = "text/html, application/xhtml+xml, */*";
             req.UserAgent = "Mozilla/5.0 (compatible; MSIE 10.0; Windows NT 6.3; WOW64; Trident/7.0; .NET4.0C; .NET4.0E)";
             req.Host = "www.mtmsigorta.com.tr";
+            req.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
             req.Headers.Add("Accept-Encoding: gzip, deflate");
             WebResponse res;
             StreamReader sr;
@@ -294,6 +299,7 @@ namespace TransferLibrary
             }
 
             req.AllowAutoRedirect = false;
+            req.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
             req.Method = "GET";
             req.Accept = "text/xml, text/html, application/xhtml+xml, */*";
             req.UserAgent = "Mozilla/5.0 (compatible; MSIE 10.0; Windows NT 6.3; WOW64; Trident/7.0; .NET4.0C; .NET4.0E)";
@@ -336,7 +342,7 @@ namespace TransferLibrary
         public string loginOl()
         {
             log = "Login Olunuyor.";
-            string param = "__VIEWSTATE=" + viewState + "&__EVENTVALIDATION=" + eventValidation + "&__EVENTTARGET=" + eventTarget + "&ctl00$cphMain$TextBox_Username=" + kullanici + "&ctl00$cphMain$TextBox_Password=" + HttpUtility.UrlEncode(Sifre);
+            string param = "__VIEWSTATE=" + HttpUtility.UrlEncode(viewState) + "&__EVENTVALIDATION=" + HttpUtility.UrlEncode(eventValidation) + "&__EVENTTARGET=" + HttpUtility.UrlEncode(eventTarget) + "&ctl00$cphMain$TextBox_Username=" + HttpUtility.UrlEncode(kullanici) + "&ctl00$cphMain$TextBox_Password=" + HttpUtility.UrlEncode(Sifre);
             byte[] dataStream = Encoding.UTF8.GetBytes(param);
 
             HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create("https://www.mtmsigorta.com.tr/Public/Login.aspx");
@@ -365,6 +371,7 @@ namespace TransferLibrary
             req.Host = "www.mtmsigorta.com.tr";
 
             req.Headers.Add("Accept-Language: tr,en-US;q=0.5");
+            req.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
             req.Headers.Add("Accept-Encoding: gzip, deflate");
             Stream newStream = req.GetRequestStream();
             newStream.Write(dataStream, 0, dataStream.Length);
@@ -427,6 +434,7 @@ namespace TransferLibrary
             req.Referer = "https://www.mtmsigorta.com.tr/Public/Login.aspx";
             req.UserAgent = "Mozilla/5.0 (compatible; MSIE 10.0; Windows NT 6.3; WOW64; Trident/7.0; .NET4.0C; .NET4.0E)";
             req.Host = "www.mtmsigorta.com.tr";
+            req.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
             req.Headers.Add("Accept-Encoding: gzip, deflate");
             WebResponse res = req.GetResponse();
             var headerCookeis = res.Headers;
@@ -875,6 +883,8 @@ namespace TransferLibrary
 
                     foreach (var P in item.Policeler.ToList())
                     {
+                        try
+                        {
                         PoliceSurrogate T = new PoliceSurrogate();
 
                         bool v = kontrol.Where(k => k.PoliceNo == P.PoliceNo & k.YenilemeNo == P.YenilemeNo & k.ZeyilNo == P.ZeyilNo).Count() > 0;
@@ -1087,6 +1097,12 @@ namespace TransferLibrary
                             IsKayitli++;
                         }
                         barDurum.Durum++;
+                        }
+                        catch
+                        {
+                            IsHatali++;
+                            barDurum.Durum++;
+                        }
                     }
                 }
                 catch
