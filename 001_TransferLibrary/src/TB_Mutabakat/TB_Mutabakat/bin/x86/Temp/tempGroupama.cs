@@ -292,7 +292,7 @@ namespace TransferLibrary
                             police.SigortaliIlAdi = sigortali.SigortaliIlAdi;
                             police.SigortaliIlceAdi = sigortali.SigortaliIlceAdi;
                             police.SigortaliSoyadi = sigortali.SigortaliSoyadi;
-                            if (sigortali.SigortaliTCNo != null)
+                            if (!string.IsNullOrEmpty(sigortali.SigortaliTCNo))
                             {
                                 police.TCVergiNo = sigortali.SigortaliTCNo;
                                 police.isTC = sigortali.SigortaliTCNo.Length == 11;
