@@ -109,6 +109,8 @@ namespace TransferLibrary
                         var x = item.IndexOf("=");
                         t.Name = item.Substring(0, x);
                         var y = item.IndexOf(";Expires");
+                        if (y < 0) y = item.IndexOf(";");
+                        if (y < 0) y = item.Length;
                         t.Value = item.Substring(x + 1, y - x - 1);
 
                         var r = kukiler.Where(k => k.Name == t.Name).FirstOrDefault();
@@ -167,7 +169,9 @@ namespace TransferLibrary
             }
             catch
             {
-
+                this.dur = true;
+                this.log = Durum.Log(Transfer_Types.Transfer_Message.Giris_Hata);
+                barDurum.Durum++;
             }
         }
 
@@ -203,6 +207,9 @@ namespace TransferLibrary
                         if (Fark.Days > Limit)
                         {
                             DateTime basla = DateTime.Parse(baslangicTarihi);
+                            int eskiLimit = this.Limit;
+                            string eskiBaslangic = this.baslangicTarihi;
+                            string eskiBitis = this.bitisTarihi;
                             for (int i = 0; i < Fark.TotalDays; i += Limit)
                             {
                                 if (Fark.Days < (i + (Limit)))
@@ -214,6 +221,9 @@ namespace TransferLibrary
                                 this.bitisTarihi = DateTime.Parse(baslangicTarihi).AddDays(Limit - 1).ToShortDateString();
                                 customReport2(item.isim, item.deger);
                             }
+                            this.Limit = eskiLimit;
+                            this.baslangicTarihi = eskiBaslangic;
+                            this.bitisTarihi = eskiBitis;
                         }
                         else
                         {
@@ -278,7 +288,11 @@ namespace TransferLibrary
                     }
                 }
             }
-            catch { }
+            catch
+            {
+                log = Durum.Log(Transfer_Types.Transfer_Message.Hata);
+                LogKaydet("Poliçeler havuza kaydedilemedi.", "HATA");
+            }
         }
 
 
