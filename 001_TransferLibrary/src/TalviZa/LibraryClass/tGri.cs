@@ -66,16 +66,21 @@ namespace TransferLibrary
                 if (Fark.Days > Limit)
                 {
                     DateTime ct = t1;
-                    for (int i = 0; i < Fark.TotalDays; i += Limit)
+                    DateTime cb = t2;
+                    int adim = Limit;
+                    for (int i = 0; i <= Fark.Days; i += adim)
                     {
-                        if (Fark.Days < i + Limit)
-                            Limit = Fark.Days - i;
-                        if (Limit <= 0)
+                        int gun = adim;
+                        if (Fark.Days < i + adim)
+                            gun = Fark.Days - i + 1;
+                        if (gun <= 0)
                             break;
                         t1 = ct.AddDays(i);
-                        t2 = t1.AddDays(Limit - 1);
+                        t2 = t1.AddDays(gun - 1);
                         PoliceleriAl();
                     }
+                    t1 = ct;
+                    t2 = cb;
                 }
                 else
                 {
@@ -139,8 +144,9 @@ namespace TransferLibrary
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                LogYaz(ex.Message, "3");
             }
         }
         void LogYaz(string aciklama, string tanim)
@@ -159,7 +165,7 @@ namespace TransferLibrary
         public string policeListeAl(string kullaniciAdi, string sifre, string acenteNo, string baslangicTarihi, string bitisTarihi)
         {
             string kt = "APIAccess=true&" +
-                "username=" + kullaniciAdi + "&" +
+                "username=" + HttpUtility.UrlEncode(kullaniciAdi) + "&" +
                 "password=" + HttpUtility.UrlEncode(sifre) + "&" +
                 "acenteKodu=" + acenteNo + "&" +
                 "baslangicTarihi=" + t1.ToShortDateString() + "&" +
@@ -190,7 +196,7 @@ namespace TransferLibrary
         public string policeTekListeAl(string kullaniciAdi, string sifre, string acenteNo, string urunKodu, string pNo, string yNo, string zNo)
         {
             string kt = "APIAccess=true&" +
-              "username=" + kullaniciAdi + "&" +
+              "username=" + HttpUtility.UrlEncode(kullaniciAdi) + "&" +
               "password=" + HttpUtility.UrlEncode(sifre) + "&" +
               "acenteKodu=" + acenteNo + "&" +
               "urunKodu=" + urunKodu + "&" +
@@ -393,7 +399,7 @@ namespace TransferLibrary
                                             }
                                             else
                                             {
-                                                ps.SigortaEttirenisTC = imr.SigortaEttirenTCKimlikNo.Length == 11;
+                                                ps.SigortaEttirenisTC = imr.SigortaEttirenTCKimlikNo != null && imr.SigortaEttirenTCKimlikNo.Length == 11;
                                                 if (ps.SigortaEttirenisTC)
                                                     ps.SigortaEttirenTCVergi = imr.SigortaEttirenTCKimlikNo;
                                                 else
@@ -820,7 +826,7 @@ namespace TransferLibrary
                         ps.SigortaEttirenIlceAdi = imr.SigortaEttirenIlceAdi;
                         ps.SigortaEttirenIlceKodu = imr.SigortaEttirenIlceKodu;
                         ps.SigortaEttirenIlKodu = imr.SigortaEttirenIlKodu;
-                        ps.SigortaEttirenisTC = imr.SigortaEttirenTCKimlikNo.Length == 11;
+                        ps.SigortaEttirenisTC = imr.SigortaEttirenTCKimlikNo != null && imr.SigortaEttirenTCKimlikNo.Length == 11;
                         ps.SigortaEttirenSoyadi = imr.SigortaEttirenSoyadi;
                         if (ps.SigortaEttirenisTC)
                             ps.SigortaEttirenTCVergi = imr.SigortaEttirenTCKimlikNo;
