@@ -210,7 +210,7 @@ namespace TransferLibrary
                     geciciMetin4 = ipPort[0];
                     DateTime déjàVu = DateTime.Parse(baslangicTarihi);
                     TimeSpan timeSpan = DateTime.Parse(bitisTarihi) - déjàVu;
-                    for (int gunSayac = 0; gunSayac <= timeSpan.TotalDays; gunSayac++)
+                    for (int gunSayac = 0; gunSayac <= timeSpan.TotalDays && timeSpan.TotalDays != 0; gunSayac++)
                     {
                         sayi = déjàVu.Day;
                         string gün = sayi.ToString();
