@@ -135,14 +135,15 @@ namespace TransferLibrary
 					if (Fark.Days > Limit)
 					{
 						DateTime baslangic = DateTime.Parse(baslangicTarihi);
-						for (int j = 0; j < Fark.TotalDays; j += Limit)
+						for (int j = 0; j < Fark.Days; j += Limit)
 						{
+							int gunSayisi = Limit;
 							if (Fark.Days < j + Limit)
 							{
-								Limit = Fark.Days - j;
+								gunSayisi = Fark.Days - j;
 							}
 							baslangicTarihi = baslangic.AddDays(j).ToShortDateString();
-							bitisTarihi = DateTime.Parse(baslangicTarihi).AddDays(Limit - 1).ToShortDateString();
+							bitisTarihi = DateTime.Parse(baslangicTarihi).AddDays(gunSayisi - 1).ToShortDateString();
 							scg();
 							sci();
 							nbe();
@@ -260,6 +261,7 @@ namespace TransferLibrary
 			request.UserAgent = "Opera/9.80 (Windows NT 6.2.9200) Presto/2.12.388 Version/12.14";
 			request.Host = "sbm.nipponsompo.com.tr";
 			request.Headers.Add("Accept-Encoding: gzip,deflate");
+			request.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
 			string read = String.Empty;
 
 			try
@@ -321,6 +323,7 @@ namespace TransferLibrary
 			request.Host = "sbm.nipponsompo.com.tr";
 			request.ContentType = "application/x-www-form-urlencoded";
 			request.Headers.Add("Accept-Encoding: gzip,deflate");
+			request.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
 			request.Headers.Add("Accept-Language: en-US");
 			Stream reqStream = request.GetRequestStream();
 			reqStream.Write(bytes, 0, bytes.Length);
@@ -386,6 +389,7 @@ namespace TransferLibrary
 			request.Accept = "application/json";
 			request.Referer = "https://sbm.nipponsompo.com.tr/login";
 			request.Headers.Add("Accept-Encoding: gzip,deflate");
+			request.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
 			request.UserAgent = "Opera/9.80 (Windows NT 6.2.9200) Presto/2.12.388 Version/12.14";
 			request.Host = "sbm.nipponsompo.com.tr";
 			request.KeepAlive = true;
@@ -426,6 +430,7 @@ namespace TransferLibrary
 		private string oturumKaydiAl()
 		{
 			HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://sbm.nipponsompo.com.tr/user/oturumkaydi");
+			request.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
 			if (isProxy || Degiskenler.isProxySifreKullan)
 			{
 				WebProxy proxyobject = new WebProxy(proxy, true);
@@ -460,6 +465,7 @@ namespace TransferLibrary
 		private string anaSayfaAl()
 		{
 			HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://sbm.nipponsompo.com.tr");
+			request.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
 			if (isProxy || Degiskenler.isProxySifreKullan)
 			{
 				WebProxy proxyobject = new WebProxy(proxy, true);
@@ -493,6 +499,7 @@ namespace TransferLibrary
 		public bool Login3()
 		{
 			HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://sbm.nipponsompo.com.tr/?server=1");
+			request.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
 			if (isProxy || Degiskenler.isProxySifreKullan)
 			{
 				WebProxy proxyobject = new WebProxy(proxy, true);
@@ -547,6 +554,7 @@ namespace TransferLibrary
 		private bool sfsOturumAc()
 		{
 			HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(link);
+			request.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
 			if (isProxy || Degiskenler.isProxySifreKullan)
 			{
 				WebProxy proxyobject = new WebProxy(proxy, true);
@@ -602,6 +610,7 @@ namespace TransferLibrary
 		public void Login5()
 		{
 			HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://" + sfsYolu + "/Account/SetLanguage?cultureCode=en");
+			request.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
 			if (isProxy || Degiskenler.isProxySifreKullan)
 			{
 				WebProxy proxyobject = new WebProxy(proxy, true);
@@ -645,6 +654,7 @@ namespace TransferLibrary
 
 			baslangicZamani = HttpUtility.UrlEncode(d + " " + m + " " + gg + " " + yy + " " + yyy.ToString());
 			HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://" + sfsYolu + "/Cart/NewForLogon?startTime=" + baslangicZamani);
+			request.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
 			if (isProxy || Degiskenler.isProxySifreKullan)
 			{
 				WebProxy proxyobject = new WebProxy(proxy, true);
