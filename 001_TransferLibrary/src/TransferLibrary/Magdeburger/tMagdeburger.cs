@@ -273,8 +273,9 @@ namespace TransferLibrary
 					}
 				}
 			}
-			catch
+			catch (Exception ex)
 			{
+				WriteLog(ex.Message, dz.ctf(-1751787449));
 			}
 		}
 
@@ -331,7 +332,7 @@ namespace TransferLibrary
 		public void login2()
 		{
 			log = dz.ctf(-1751769881);
-			string text = dz.ctf(-1752097165) + kullaniciAdi + dz.ctf(-1752096834) + sifre + dz.ctf(-1752096888);
+			string text = dz.ctf(-1752097165) + HttpUtility.UrlEncode(kullaniciAdi) + dz.ctf(-1752096834) + HttpUtility.UrlEncode(sifre) + dz.ctf(-1752096888);
 			byte[] bytes = Encoding.UTF8.GetBytes(text);
 			HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(dz.ctf(-1752090068));
 			if (isProxy || Degiskenler.isProxySifreKullan)
