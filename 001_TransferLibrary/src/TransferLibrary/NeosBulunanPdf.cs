@@ -45,8 +45,9 @@ namespace TransferLibrary
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                this.LogEkle(ex.Message, "Detayları Hatalı Poliçeler sekmesinden görebilirsiniz...");
             }
         }
 
@@ -460,25 +461,25 @@ namespace TransferLibrary
             {
                 int num = this.geciciMetin6.IndexOf("ASSPOLISLAYIHA_POL.jsp");
                 int num1 = this.geciciMetin6.IndexOf("?app=Guidewire");
-                this.geciciMetin6 = string.Concat(Path.Combine(new string[] { Path.GetTempPath() }), "\\PolicePdf\\", this.geciciMetin6.Substring(num, num1 - num), ".pdf");
-                CopyStreamFile(responseStream, this.geciciMetin6);
-                this.okunanPolice.Dokuman = this.geciciMetin6;
+                string dosyaYolu = string.Concat(Path.Combine(new string[] { Path.GetTempPath() }), "\\PolicePdf\\", this.geciciMetin6.Substring(num, num1 - num), ".pdf");
+                CopyStreamFile(responseStream, dosyaYolu);
+                this.okunanPolice.Dokuman = dosyaYolu;
                 policeEklerSurregate = new PoliceEklerSurregate()
                 {
                     PoliceID = this.okunanPolice.PolId,
-                    Aciklama = this.geciciMetin6,
+                    Aciklama = dosyaYolu,
                     PoliceNo = this.okunanPolice.PoliceNo,
                     ZeyilNo = this.okunanPolice.ZeyilNo,
                     MusID = this.okunanPolice.MusID
                 };
-                FileStream fileStream = new FileStream(this.geciciMetin6, FileMode.Open, FileAccess.Read);
+                FileStream fileStream = new FileStream(dosyaYolu, FileMode.Open, FileAccess.Read);
                 BinaryReader binaryReader = new BinaryReader(fileStream);
                 str = binaryReader.ReadBytes((int)fileStream.Length);
                 binaryReader.Close();
                 fileStream.Close();
                 policeEklerSurregate.Dosya = str;
-                policeEklerSurregate.DosyaAdi = Path.GetFileName(this.geciciMetin6);
-                policeEklerSurregate.DosyaUzanti = Path.GetExtension(this.geciciMetin6);
+                policeEklerSurregate.DosyaAdi = Path.GetFileName(dosyaYolu);
+                policeEklerSurregate.DosyaUzanti = Path.GetExtension(dosyaYolu);
                 this.ekler.Add(policeEklerSurregate);
             }
             catch
