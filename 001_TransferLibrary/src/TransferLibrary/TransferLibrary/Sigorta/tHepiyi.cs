@@ -212,7 +212,7 @@ namespace TransferLibrary
                                 }
                                 else if (h.Count() == 4)
                                 {
-                                    sgg.SigortaliAdi = h[0];
+                                    sgg.SigortaliAdi = h[0] + " " + h[1];
                                     sgg.SigortaliSoyadi = h[2] + " " + h[3];
                                 }
                                 else
