@@ -168,14 +168,14 @@ namespace TransferLibrary
         + "Content-Disposition: form-data; name=\"ctl00$ctl00$ContentPlaceHolder1$ContentPlaceHolder1$fdTC\""
         + Environment.NewLine
         + Environment.NewLine
-        + __VIEWSTATEGENERATOR
+        + ""
         + Environment.NewLine
         + "------WebKitFormBoundarylEvYqCKS9fjuEYoa"
         + Environment.NewLine
         + "Content-Disposition: form-data; name=\"ctl00$ctl00$ContentPlaceHolder1$ContentPlaceHolder1$fdPOLNO\""
         + Environment.NewLine
         + Environment.NewLine
-        + __VIEWSTATE
+        + ""
         + Environment.NewLine
         + "------WebKitFormBoundarylEvYqCKS9fjuEYoa"
         + Environment.NewLine
@@ -191,7 +191,14 @@ namespace TransferLibrary
         + "Content-Disposition: form-data; name=\"__VIEWSTATE\""
         + Environment.NewLine
         + Environment.NewLine
-        + ""
+        + __VIEWSTATE
+        + Environment.NewLine
+        + "------WebKitFormBoundarylEvYqCKS9fjuEYoa"
+        + Environment.NewLine
+        + "Content-Disposition: form-data; name=\"__VIEWSTATEGENERATOR\""
+        + Environment.NewLine
+        + Environment.NewLine
+        + __VIEWSTATEGENERATOR
         + Environment.NewLine
         + "------WebKitFormBoundarylEvYqCKS9fjuEYoa"
         + Environment.NewLine
@@ -261,7 +268,7 @@ namespace TransferLibrary
             CookieContainer cookies = new CookieContainer();
             foreach (var kuki in kukiler)
             {
-                cookies.Add(new Uri("http://www.itcbasaksigorta.com.tr"), new Cookie(kuki.Name, kuki.Value));
+                cookies.Add(new Uri("http://www.turklandsigorta.com.tr/yeni/kullanici/default.aspx"), new Cookie(kuki.Name, kuki.Value));
             }
 
             
@@ -302,7 +309,7 @@ namespace TransferLibrary
             {
                 if (respHtml.IndexOf("function openNav() {") == -1 || respHtml.IndexOf("--WebKitFormBoundary--") == -1)
                 {
-                    int baslangic = respHtml.IndexOf("Content-Transfer-Encoding: binary\r\n") + 2;
+                    int baslangic = respHtml.IndexOf("Content-Transfer-Encoding: binary\r\n") + "Content-Transfer-Encoding: binary\r\n".Length;
                     int bitis = respHtml.IndexOf("\r\n------------WebKitFormBoundary--", baslangic) - 1;
                     link = respHtml.Substring(baslangic, bitis - baslangic);
 
