@@ -98,6 +98,7 @@ namespace TransferLibrary
             var vf = Environment.NewLine;
             var ss = Environment.NewLine;
             new StreamReader(cevap.GetResponseStream()).ReadToEnd();
+            cevap.Close();
         }
         private void PoliceAnaSayfa()
         {
@@ -127,6 +128,7 @@ namespace TransferLibrary
             var vf = Environment.NewLine;
             var ss = Environment.NewLine;
             new StreamReader(cevap.GetResponseStream()).ReadToEnd();
+            cevap.Close();
         }
         private void TarifeleriAl()
         {
@@ -189,12 +191,14 @@ namespace TransferLibrary
             var vf = Environment.NewLine;
             var ss = Environment.NewLine;
             gelen = new StreamReader(cevap.GetResponseStream()).ReadToEnd();
+            cevap.Close();
             {
                 if (gelen.IndexOf("Oturumunuz sonland")>1)
                 {
-                    basla = gelen.IndexOf("Oturumunuz sonland") + 13;
+                    basla = gelen.IndexOf("Oturumunuz sonland") + "Oturumunuz sonland".Length;
                     son = gelen.IndexOf("\");", basla);
-                    nyo = gelen.Substring(basla, son - basla);
+                    if (son > -1)
+                        nyo = gelen.Substring(basla, son - basla);
                 }
             }
         }
@@ -226,6 +230,7 @@ namespace TransferLibrary
             var vf = Environment.NewLine;
             var ss = Environment.NewLine;
             new StreamReader(cevap.GetResponseStream()).ReadToEnd();
+            cevap.Close();
         }
         private void KaskoPoliceSayfasi()
         {
@@ -255,6 +260,7 @@ namespace TransferLibrary
             var vf = Environment.NewLine;
             var ss = Environment.NewLine;
             new StreamReader(cevap.GetResponseStream()).ReadToEnd();
+            cevap.Close();
         }
         private string MesajGonder(string mesaj)
         {
@@ -307,6 +313,7 @@ namespace TransferLibrary
             WebResponse response = stil.GetResponse();
             WebHeaderCollection header = response.Headers;
             var decode = new StreamReader(response.GetResponseStream(), System.Text.Encoding.GetEncoding("Windows-1254")).ReadToEnd();
+            response.Close();
             return decode;
 
 
@@ -376,6 +383,7 @@ namespace TransferLibrary
             var ss = Environment.NewLine;
 
             gelen = new StreamReader(cevap.GetResponseStream()).ReadToEnd();
+            cevap.Close();
             bool sonuc = gelen.IndexOf("\"Sonuc\":true") > -1;
 
 
@@ -383,10 +391,11 @@ namespace TransferLibrary
                 {
                     if (gelen.IndexOf("\"TarifeKonu\"") > 0)
                     {
-                        basla = gelen.IndexOf("\"Alternatifler\"") + 13;
-                        son = gelen.IndexOf("\":\"", basla) + 3;
-                        bitis = gelen.IndexOf("\"TarifeKonu\"", son) + 3;
-                        nyr = gelen.Substring(son, bitis - son);
+                        basla = gelen.IndexOf("\"Alternatifler\"");
+                        son = basla > -1 ? gelen.IndexOf("\":\"", basla + 13) : -1;
+                        bitis = son > -1 ? gelen.IndexOf("\"TarifeKonu\"", son + 3) : -1;
+                        if (bitis > -1)
+                            nyr = gelen.Substring(son + 3, bitis - son);
                     }
                     return sonuc;
                    
@@ -455,6 +464,7 @@ namespace TransferLibrary
             var ss = Environment.NewLine;
 
             new StreamReader(cevap.GetResponseStream()).ReadToEnd();
+            cevap.Close();
         }
         private void TeklifGonder()
         {
@@ -462,7 +472,7 @@ namespace TransferLibrary
             byte[] bayt;
             CookieContainer cookieContainer;
             WebProxy usingProxy;
-            string veri = "\"TeklifNo\":\"" + nyo + "\"";
+            string veri = "{\"TeklifNo\":\"" + nyo + "\"}";
 
             bayt = System.Text.Encoding.UTF8.GetBytes(veri);
 
@@ -507,6 +517,7 @@ namespace TransferLibrary
             WebResponse response = stil.GetResponse();
             WebHeaderCollection header = response.Headers;
             var decode = new StreamReader(response.GetResponseStream(), System.Text.Encoding.GetEncoding("Windows-1254")).ReadToEnd();
+            response.Close();
         }
         private void DokumanIndir()
         {
@@ -541,7 +552,7 @@ namespace TransferLibrary
 
             link2 = HttpUtility.UrlEncode(datebit + "+" + datebas + "+" + gunString + "+" + dates + "+" + yıl.ToString());
 
-            istek = (HttpWebRequest)WebRequest.Create("http://acente.aksigorta.com.tr/WPProduction/PoliceUretim/SigortaUretimServis.svc/" + nyo + "\"/tarifedegis?tkonu=" + nyr + "&aracTipi=2&otoTipi=2&tarih=%27");
+            istek = (HttpWebRequest)WebRequest.Create("http://acente.aksigorta.com.tr/WPProduction/PoliceUretim/SigortaUretimServis.svc/\"" + nyo + "\"/tarifedegis?tkonu=" + nyr + "&aracTipi=2&otoTipi=2&tarih=%27" + link2);
             if (isProxy == true || Degiskenler.isProxySifreKullan == true)
             {
                 usingProxy = new WebProxy(proxy, true);
@@ -581,34 +592,39 @@ namespace TransferLibrary
                     try
                     { 
 
-                    basla = nyr.IndexOf("\"Files\":"); 
-                    son = nyr.IndexOf("],\"URL");
-                    nyr = Path.Combine(new string[] { Path.GetTempPath() }) + @"\Poliçe" + nyr.Substring(basla, son - basla) + "]}";
+                    MemoryStream yanitAkisi = new MemoryStream();
+                    gelenn.CopyTo(yanitAkisi);
+                    cevap.Close();
+                    yanitAkisi.Position = 0;
+                    string yanit = System.Text.Encoding.UTF8.GetString(yanitAkisi.ToArray());
+                    basla = yanit.IndexOf("\"Files\":"); 
+                    son = yanit.IndexOf("],\"URL");
+                    string dosyaYolu = Path.Combine(new string[] { Path.GetTempPath() }) + @"\Poliçe" + yanit.Substring(basla, son - basla) + "]}";
                         string tempKlasor = Path.GetFullPath(Path.GetTempPath());
                         if (!tempKlasor.EndsWith(Path.DirectorySeparatorChar.ToString()))
                         {
                             tempKlasor += Path.DirectorySeparatorChar;
                         }
-                        if (!Path.GetFullPath(nyr).StartsWith(tempKlasor, StringComparison.OrdinalIgnoreCase))
+                        if (!Path.GetFullPath(dosyaYolu).StartsWith(tempKlasor, StringComparison.OrdinalIgnoreCase))
                         {
                             throw new IOException("Dosya yolu geçici klasörün dışında.");
                         }
-                        CopyStreamFile(gelenn,nyr);
-                        kont.Dokuman = nyr;
+                        CopyStreamFile(yanitAkisi,dosyaYolu);
+                        kont.Dokuman = dosyaYolu;
                         var ekl = new PoliceEklerSurregate();
                         ekl.PoliceID = kont.PolId;
-                        ekl.Aciklama = nyr;
+                        ekl.Aciklama = dosyaYolu;
                         ekl.PoliceNo = kont.PoliceNo;
                         ekl.ZeyilNo = kont.ZeyilNo;
                         ekl.MusID = kont.MusID;
-                        FileStream fs = new FileStream(nyr, FileMode.Open, FileAccess.Read);
+                        FileStream fs = new FileStream(dosyaYolu, FileMode.Open, FileAccess.Read);
                         BinaryReader br = new BinaryReader(fs);
                         Byte[] bytes = br.ReadBytes((Int32)fs.Length);
                         br.Close();
                         fs.Close();
                         ekl.Dosya = bytes;
-                        ekl.DosyaAdi = Path.GetFileName(nyr);
-                        ekl.DosyaUzanti = Path.GetExtension(nyr);
+                        ekl.DosyaAdi = Path.GetFileName(dosyaYolu);
+                        ekl.DosyaUzanti = Path.GetExtension(dosyaYolu);
                         ekler.Add(ekl);
                     }
                     catch
