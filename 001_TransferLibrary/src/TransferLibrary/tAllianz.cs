@@ -14,7 +14,7 @@ namespace TransferLibrary
         {
          
                 var pdf =
-          from c1 in (c.IndexOf("xml") > -1 ? XDocument.Parse(c) : XDocument.Load(c)).Descendants("TrafikKaraceriBrans")
+          from c1 in (c.TrimStart().StartsWith("<") ? XDocument.Parse(c) : XDocument.Load(c)).Descendants("TrafikKaraceriBrans")
           select new
           {
               PoliceSatirlari =
@@ -203,8 +203,8 @@ namespace TransferLibrary
                                     }
                                     else
                                     {
-                                        surrogate.SigortaliAdi = ad[0].ToString() + " " + ad[1].ToString();
-                                        surrogate.SigortaliSoyadi = ad[2].ToString();
+                                        surrogate.SigortaliAdi = string.Join(" ", ad, 0, Math.Max(ad.Length - 1, 1));
+                                        surrogate.SigortaliSoyadi = ad.Length > 1 ? ad[ad.Length - 1] : string.Empty;
                                     }
                                     break;
                                 }
@@ -306,6 +306,7 @@ namespace TransferLibrary
                                     catch { }
                                     try
                                     {
+                                        surrogate.YuzOlcumu = int.Parse(str.YuzolcumuTipi);
                                         surrogate.YapiTarzi = str.YapiTarzi;
                                         surrogate.ToplatKat = str.ToplamKat;
                                         surrogate.KKullanimSekli = str.KullanimSekli;
@@ -314,7 +315,6 @@ namespace TransferLibrary
                                         surrogate.SayfaNo = str.SayfaNo;
                                         surrogate.Parsel = str.Parsel;
                                         surrogate.Ada = str.Ada;
-                                        surrogate.YuzOlcumu = int.Parse(str.YuzolcumuTipi);
                                         surrogate.YapiTarzi = str.YapiTarzi;
                                         surrogate.RizikoAdres = str.RizikoAdresi;
                                     }
