@@ -267,7 +267,7 @@ namespace TransferLibrary
 
                             string adiveri = p.sigAdi.Trim();
 
-                            if (p.sigKimlik != null)
+                            if (p.sigKimlik != null && adiveri.LastIndexOf(' ') > 0)
                             {
                                 police.SigortaliSoyadi = adiveri.Substring(adiveri.LastIndexOf(' '), adiveri.Length - adiveri.LastIndexOf(' ')).Trim();
 
@@ -364,7 +364,7 @@ namespace TransferLibrary
                             for (int t = 0; t < tkst; t++)
                             {
                                 TaksitlerSurregate tkl = new TaksitlerSurregate();
-                                tkl.TaksitNo = 1;
+                                tkl.TaksitNo = t + 1;
                                 tkl.Tarih = (t == 0) ? police.BaslangicTarihi : police.BaslangicTarihi.AddMonths(t);
                                 tkl.Tutar = taksit;
                                 tkl.OdenenTutar = (police.SanalPos == true) ? taksit : 0;
@@ -392,8 +392,8 @@ namespace TransferLibrary
                                     }
 
                                     police.Taksit[0].Tutar = tks.Tutar;
-                                    police.Taksit[0].OdenenTutar = tks.Tutar;
-                                    police.Taksit[0].AlinanTutar = tks.Tutar;
+                                    police.Taksit[0].OdenenTutar = (police.SanalPos == true) ? tks.Tutar : 0;
+                                    police.Taksit[0].AlinanTutar = (police.SanalPos == true) ? tks.Tutar : 0;
                                 }
                             }
 
@@ -517,9 +517,9 @@ namespace TransferLibrary
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                ProcessMessage(ex.Message, dz.ctf(-1751787449));
             }
         }
 
@@ -1390,6 +1390,7 @@ namespace TransferLibrary
                 if (strhtml != dz.ctf(-1751765308) || s >= 10)
                     break;
 
+                myResponse.Close();
                 s++;
 
             } while (true);
