@@ -771,6 +771,7 @@ namespace TransferLibrary
                 {
                     log = dz.ctf(-1751875872);
                     dur = true;
+                    return str1;
                 }
             }
             catch
