@@ -477,7 +477,7 @@ namespace TransferLibrary
                         { }
                         try
                         {
-                            Branslar.Brans brns = Branslar.branslar.Find(x => yeniPolice.Brans.ToUpper().Contains(x.KisaAd.ToUpper()));
+                            Branslar.Brans brns = yeniPolice.Brans == null ? null : Branslar.branslar.Find(x => yeniPolice.Brans.ToUpper().Contains(x.KisaAd.ToUpper()));
                             if (brns != null)
                             {
                                 yeniPolice.Brans = brns.BransAdi;
@@ -536,7 +536,10 @@ namespace TransferLibrary
                     }
                 }
             }
-            catch { }
+            catch
+            {
+                logYaz("Kayıtlar sisteme yazılamadı!", "HATA");
+            }
         }
         void logYaz(string c, string e)
         {
@@ -634,6 +637,7 @@ namespace TransferLibrary
             request.UserAgent = "Mozilla/4.0 (compatible; MSIE 7.0; Windows NT 5.0;)";
             request.ContentType = "application/x-www-form-urlencoded";
             request.Host = "portal.on-katilim.com.tr";
+            request.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
             request.Headers.Add("Accept-Encoding: gzip, deflate");
             Stream stream = request.GetRequestStream();
             stream.Write(data, 0, data.Length);
@@ -842,6 +846,12 @@ namespace TransferLibrary
         void liste_halka()
         {
             var request = (HttpWebRequest)WebRequest.Create("https://portal.on-katilim.com.tr" + parametreAnahtari);
+            CookieContainer myContainer = new CookieContainer();
+            foreach (CookieBilgisi c in kukiler)
+            {
+                myContainer.Add(new Uri("https://portal.on-katilim.com.tr"), new Cookie(c.Name, c.Value));
+            }
+            request.CookieContainer = myContainer;
             var denek="";
             HtmlDocument document;
             if (isProxy || Degiskenler.isProxySifreKullan)
@@ -930,6 +940,7 @@ namespace TransferLibrary
             request.UserAgent = "Mozilla/4.0 (compatible; MSIE 7.0; Windows NT 5.0;)";
             request.ContentType = "application/x-www-form-urlencoded; charset=UTF-8";
             request.Host = "portal.on-katilim.com.tr";
+            request.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
             request.Headers.Add("Accept-Encoding: gzip, deflate");
             Stream myStream = request.GetRequestStream();
             myStream.Write(data, 0, data.Length);
