@@ -155,8 +155,9 @@ namespace TransferLibrary
                 }
 
             }
-            catch
+            catch (Exception ex)
             {
+                logKaydet(ex.Message, "Dosya Format h. Oluşması ");
             }
 
         }
@@ -1284,8 +1285,9 @@ namespace TransferLibrary
             {
                 List<TransferLibrary.ServicePolice.HasarSurregate> sonuc = e.Result;
             }
-            catch
+            catch (Exception ex)
             {
+                logKaydet(ex.Message, "Dosya Format h. Oluşması ");
             }
         }
         public string HasarMenu()
@@ -1532,7 +1534,8 @@ namespace TransferLibrary
                                         HS.PoliceNo = (string)(kullanilanAlan.Cells[i, HB.PoliceNo].Value == null ? string.Empty : kullanilanAlan.Cells[i, HB.PoliceNo].Value.ToString());
                                         HS.HasarTarihi = DateTime.Parse(kullanilanAlan.Cells[i, HB.HasarTarihi].Value.ToString());
                                         HS.IhbarTarihi = DateTime.Parse(kullanilanAlan.Cells[i, HB.IhbarTarihi].Value.ToString());
-                                        HS.OdemeTarihi = DateTime.Parse(kullanilanAlan.Cells[i, HB.OdemeTarihi].Value.ToString());
+                                        if (kullanilanAlan.Cells[i, HB.OdemeTarihi].Value != null)
+                                            HS.OdemeTarihi = DateTime.Parse(kullanilanAlan.Cells[i, HB.OdemeTarihi].Value.ToString());
                                         HS.EksperAdi = (string)(kullanilanAlan.Cells[i, HB.EksperAdi].Value == null ? string.Empty : kullanilanAlan.Cells[i, HB.EksperAdi].Value.ToString());
 
                                         string hasarNedeni = (string)kullanilanAlan.Cells[i, HB.HasarNedeni].Value.ToString();
