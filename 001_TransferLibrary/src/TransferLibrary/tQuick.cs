@@ -212,6 +212,10 @@ namespace TransferLibrary
                                 {
                                     this.Limit = this.Fark.Days - num;
                                 }
+                                if (this.Limit < 1)
+                                {
+                                    this.Limit = 1;
+                                }
                                 TransferLibrary.tQuick quick = this;
                                 DateTime dateTime = parse.AddDays((double)num);
                                 quick.baslangicTarihi = dateTime.ToShortDateString();
@@ -316,8 +320,10 @@ namespace TransferLibrary
                     }
                 }
             }
-            catch
+            catch (Exception exception)
             {
+                this.IsHatali = this.IsHatali + 1;
+                this.logEkle(exception.Message, "HATA");
             }
         }
 
@@ -435,8 +441,12 @@ namespace TransferLibrary
             }
             string headers = response.Headers.ToString() + Environment.NewLine + Environment.NewLine;
             Regex regex = new Regex("Set-Cookie:.*", RegexOptions.IgnoreCase);
-            string cookie = regex.Match(headers).Value.Substring(12);
-            this.cookieOlustur(cookie, request.Host);
+            Match cookieMatch = regex.Match(headers);
+            if (cookieMatch.Success)
+            {
+                string cookie = cookieMatch.Value.Substring(12);
+                this.cookieOlustur(cookie, request.Host);
+            }
 
             try
             {
