@@ -61,7 +61,7 @@ namespace TransferLibrary
                     {
                         DateTime dt = DateTime.Parse(baslangicTarihi);
                         int ds = 0;
-                        while (ds < Fark.TotalDays)
+                        while (ds < Fark.Days)
                         {
                             if (Fark.Days < (ds + Limit))
                             {
@@ -146,9 +146,9 @@ namespace TransferLibrary
                     }
                 }
             }
-            catch
+            catch (Exception)
             {
-
+                LogEkle(Durum.Log(5), dz.ctf(-1751787449));
             }
         }
         void LogEkle(string log, string log2)
@@ -193,9 +193,9 @@ namespace TransferLibrary
 
                 xmlOku1(resultString);
             }
-            catch
+            catch (Exception)
             {
-
+                LogEkle(Durum.Log(5), dz.ctf(-1751787449));
             }
         }
         #endregion
@@ -301,6 +301,7 @@ namespace TransferLibrary
 
                             policeSurrogate.UrunKodu = kayit.urunKodu;
                             policeSurrogate.ZeyilNo = kayit.zeyilNo;
+                            policeSurrogate.ZeyilKodu = kayit.zeyilKodu;
                             policeSurrogate.YenilemeNo = yenilemeNo;
                             policeSurrogate.SirketAdi = dz.ctf(-1751814291);
                             policeSurrogate.SirketKodu = dz.ctf(-1751823841);
@@ -309,6 +310,7 @@ namespace TransferLibrary
                             policeSurrogate.SirketID = SirketSifre;
                             policeSurrogate.SigortaEttirenAdi = kayit.sigortaEttirenAdi;
                             policeSurrogate.SigortaEttirenSoyadi = kayit.sigortaettirenSoyadi;
+                            policeSurrogate.SanalPos = SanalPos;
 
                             if (kayit.sigortaEttirenBireysel != null)
                             {
