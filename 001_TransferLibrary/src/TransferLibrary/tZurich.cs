@@ -58,7 +58,7 @@ namespace TransferLibrary
                     ConnectionInfo ci;
                     if (isProxy)
                     {
-                        ci = new ConnectionInfo(host, 22, ftpUserName, ProxyTypes.None, rp[0], int.Parse(rp[1]), string.Empty, string.Empty,
+                        ci = new ConnectionInfo(host, 22, ftpUserName, ProxyTypes.Http, rp[0], int.Parse(rp[1]), string.Empty, string.Empty,
                             new PasswordAuthenticationMethod(ftpUserName, ftpPassword));
                     }
                     else ci = new ConnectionInfo(host, 22, ftpUserName, new PasswordAuthenticationMethod(ftpUserName, ftpPassword));
@@ -138,7 +138,7 @@ namespace TransferLibrary
                     Adi = e.Attributes().Where(a => a.Name == "EttenAdi" && a.Value != string.Empty).Any() ? e.Attribute("EttenAdi").Value : string.Empty,
                     Soyadi = e.Attributes().Where(a => a.Name == "EttenSoyadi" && a.Value != string.Empty).Any() ? e.Attribute("EttenSoyadi").Value : string.Empty,
                     TCVergiNo = e.Attributes().Where(a => a.Name == "TCVergiNo" && a.Value != "NotDefined").Any() ? e.Attribute("TCVergiNo").Value : string.Empty,
-                    DigerTCVergiNo = e.Attributes().Where(a => a.Name == "NKAdresTipi" && a.Value != "MK-01" && a.Value != "NotDefined").Any() ? e.Attribute("TCVergiNo").Value : "NKAdresTipi: " + e.Attribute("NKAdresTipi").Value + " TCVergiNo: " + e.Attribute("TCVergiNo").Value,
+                    DigerTCVergiNo = e.Attributes().Where(a => a.Name == "NKAdresTipi" && a.Value != "MK-01" && a.Value != "NotDefined").Any() ? e.Attribute("TCVergiNo").Value : "NKAdresTipi: " + (string)e.Attribute("NKAdresTipi") + " TCVergiNo: " + e.Attribute("TCVergiNo").Value,
                     Adres = e.Descendants("Etten_Adres").Select(ea => new
                     {
                         adi = ea.Attribute("Adres").Value,
@@ -252,13 +252,13 @@ namespace TransferLibrary
                                     ds.YSVTL = ds.YSV;
                                     ds.TrafikGelistirmeFonuTL = ds.TrafikGelistirmeFonu;
                                     ds.GuvenceHesapPayiTL = ds.GuvenceHesapPayi;
-                                    ds.BrutPrimTL = ds.NetPrim + ds.GiderVergisi;
+                                    ds.BrutPrimTL = ds.NetPrim + ds.GiderVergisi + ds.YSV;
                                 }
                                 else
                                 {
-                                    ds.NetPrimTL = c.Parsal;
+                                    ds.NetPrimTL = ds.isAktif ? c.Parsal : c.Parsal * -1;
                                     ds.Komisyon = Math.Round(Convert.ToDecimal((float)ds.Komisyon / ds.Kur), 2);
-                                    ds.KomisyonTL = c.Komisyon;
+                                    ds.KomisyonTL = ds.isAktif ? c.Komisyon : c.Komisyon * -1;
                                     ds.GiderVergisiTL = ds.GiderVergisi;
                                     ds.YSVTL = ds.YSV;
                                     ds.TrafikGelistirmeFonuTL = ds.TrafikGelistirmeFonu;
@@ -445,9 +445,9 @@ namespace TransferLibrary
                     else if (dt.Where(p => p.isKayitliDegil == false).Count() > 0)
                         logYaz(IsKaydedilen + " Kaydedildi, " + dt.Where(p => p.isKayitliDegil == false).Count() + " Hatalı...", "Calvatorsigorta".ToString());
             }
-            catch
+            catch (Exception ex)
             {
-
+                logYaz(ex.Message, "Calvatorsigorta");
             }
         }
 
