@@ -58,10 +58,10 @@ namespace TransferLibrary
                 {
                     DateTime baslangic = t1;
                     int gun = 0;
-                    while (gun < Fark.TotalDays)
+                    while (gun <= Fark.Days)
                     {
-                        if (Fark.Days < gun + Limit)
-                            Limit = Fark.Days - gun;
+                        if (Fark.Days + 1 < gun + Limit)
+                            Limit = Fark.Days + 1 - gun;
                         t1 = baslangic.AddDays(gun);
                         t2 = t1.AddDays(Limit - 1);
                         PoliceleriAl();
@@ -131,7 +131,10 @@ namespace TransferLibrary
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                LogEkle(ex.Message, dz.ctf(-1751787449));
+            }
         }
         void LogEkle(string aciklama, string tanim)
         {
@@ -340,7 +343,7 @@ namespace TransferLibrary
                                     {
                                         pol.ZeyilNo = kayit.ZeyilNo != string.Empty ? int.Parse(kayit.ZeyilNo).ToString() : dz.ctf(-1751815979);
                                         pol.YenilemeNo = kayit.YenilemeNo == string.Empty ? dz.ctf(-1751815979) : kayit.YenilemeNo;
-                                        No = kontrol.Where(k => k.sGrNo == 2 && k.Police == pol.PoliceNo && k.PoliceDet == kayit.YenilemeNo).Count() > 0;
+                                        No = kontrol.Where(k => k.sGrNo == 2 && k.Police == kayit.PoliceNo && k.PoliceDet == kayit.YenilemeNo).Count() > 0;
 
                                         if ((No == false && !isKosullu) || (No == true && isKosullu))
                                         {
@@ -375,7 +378,7 @@ namespace TransferLibrary
                                             }
                                             else
                                             {
-                                                pol.SigortaEttirenisTC = kayit.SigortaEttirenTcKimlikNo.Length == 11;
+                                                pol.SigortaEttirenisTC = kayit.SigortaEttirenTcKimlikNo != null && kayit.SigortaEttirenTcKimlikNo.Length == 11;
                                                 if (pol.SigortaEttirenisTC)
                                                     pol.SigortaEttirenTCVergi = kayit.SigortaEttirenTcKimlikNo;
                                                 else
@@ -401,8 +404,8 @@ namespace TransferLibrary
                                             }
                                             else
                                             {
-                                                pol.TCVergiNo = kayit.SigortaliTcKimlikNo;
-                                                pol.isTC = kayit.SigortaliTcKimlikNo.Length == 11;
+                                                pol.TCVergiNo = string.IsNullOrEmpty(kayit.SigortaliTcKimlikNo) ? kayit.SigortaliVergiNo : kayit.SigortaliTcKimlikNo;
+                                                pol.isTC = kayit.SigortaliTcKimlikNo != null && kayit.SigortaliTcKimlikNo.Length == 11;
                                                 pol.SKimlikTipi = pol.TCVergiNo.Length == 11 ? 0 : 1;
                                                 if (pol.isTC)
                                                     pol.TCVergiNo = kayit.SigortaliTcKimlikNo;
@@ -792,7 +795,7 @@ namespace TransferLibrary
                 {
                     pol.ZeyilNo = kayit.ZeyilNo != string.Empty ? int.Parse(kayit.ZeyilNo).ToString() : dz.ctf(-1751815979);
                     pol.YenilemeNo = kayit.YenilemeNo == string.Empty ? dz.ctf(-1751815979) : kayit.YenilemeNo;
-                    No = kontrol.Where(k => k.sGrNo == 2 && k.Police == pol.PoliceNo && k.PoliceDet == kayit.YenilemeNo).Count() > 0;
+                    No = kontrol.Where(k => k.sGrNo == 2 && k.Police == kayit.PoliceNo && k.PoliceDet == kayit.YenilemeNo).Count() > 0;
 
                     if ((No == false && !isKosullu) || (No == true && isKosullu))
                     {
@@ -815,7 +818,7 @@ namespace TransferLibrary
                         pol.SigortaEttirenIlceAdi = kayit.SigortaEttirenIlceAdi;
                         pol.SigortaEttirenIlceKodu = kayit.SigortaEttirenIlceKodu;
                         pol.SigortaEttirenIlKodu = kayit.SigortaEttirenIlKodu;
-                        pol.SigortaEttirenisTC = kayit.SigortaEttirenTcKimlikNo.Length == 11;
+                        pol.SigortaEttirenisTC = kayit.SigortaEttirenTcKimlikNo != null && kayit.SigortaEttirenTcKimlikNo.Length == 11;
                         pol.SigortaEttirenSoyadi = kayit.SigortaEttirenSoyadi;
                         if (pol.SigortaEttirenisTC)
                             pol.SigortaEttirenTCVergi = kayit.SigortaEttirenTcKimlikNo;
@@ -851,7 +854,7 @@ namespace TransferLibrary
                             pol.TCVergiNo = kayit.SigortaliTcKimlikNo;
                         else
                             pol.TCVergiNo = kayit.SigortaliVergiNo;
-                        if (kayit.SigortaStopaj != string.Empty)
+                        if (!string.IsNullOrEmpty(kayit.SigortaStopaj))
                             pol.TCVergiNo = kayit.SigortaStopaj;
 
                         if (!pol.isAktif && pol.ZeyilNo != dz.ctf(-1751815979) && (pol.ZeyilKodu != dz.ctf(-1751904065) && pol.ZeyilKodu != dz.ctf(-1751900273) && pol.ZeyilKodu != dz.ctf(-1751887782) && pol.ZeyilKodu != dz.ctf(-1751904076) && pol.ZeyilKodu != dz.ctf(-1751900596) && pol.ZeyilKodu != dz.ctf(-1751900381) && pol.ZeyilKodu != string.Empty))
