@@ -754,7 +754,7 @@ namespace TransferLibrary
                                     pol.SigortaEttirenTCVergi = detay.SigortaEttirenTCVergi;
                                 pol.SigortaEttirenisTC = detay.SigortaEttirenisTC == "1" ? true : false;
                                 pol.SigortaEttirenAdresi = detay.SigortaEttirenAdresi;
-                                pol.SigortaEttirenisTC = detay.SigortaEttirenTCVergi != "0";
+                                pol.SigortaEttirenisTC = detay.SigortaEttirenisTC == "1";
                                 pol.SigortaEttirenAdresi = detay.SigortaEttirenAdresi;
                                 pol.Kur = (float)detay.Kur;
                                 pol.Ay = pol.TanzimTarihi.Month;
@@ -871,7 +871,7 @@ namespace TransferLibrary
                                 pol.SanalPos = SanalPos;
                                 pol.TahsilatSekli = pol.SanalPos == true ? 1 : 0;
 
-                                if (pol.Taksit.Sum(x => x.Tutar) != pol.BrutPrim)
+                                if (pol.Taksit.Count > 0 && pol.Taksit.Sum(x => x.Tutar) != pol.BrutPrim)
                                 {
                                     pol.Taksit.First().Tutar += pol.BrutPrim - pol.Taksit.Sum(x => x.Tutar);
                                 }
@@ -983,8 +983,9 @@ namespace TransferLibrary
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                Log(ex.Message, "Error Hatası !!!");
             }
         }
 
@@ -1135,7 +1136,7 @@ namespace TransferLibrary
             foreach (CookieBilgisi c in kukiler)
                 cookies.Add(new Uri("https://prod.acentemapfre.com"), new Cookie(c.Name, c.Value));
 
-            string p = "__VIEWSTATE=" + utoken1 + "&txtK=" + kullaniciAdi + "&txtP=" + sifre;
+            string p = "__VIEWSTATE=" + HttpUtility.UrlEncode(utoken1) + "&txtK=" + HttpUtility.UrlEncode(kullaniciAdi) + "&txtP=" + HttpUtility.UrlEncode(sifre);
 
             byte[] b = Encoding.UTF8.GetBytes(p);
 
@@ -1245,7 +1246,7 @@ namespace TransferLibrary
             }
             catch
             {
-
+                dur = true;
             }
             return !dur;
         }
@@ -1806,11 +1807,11 @@ namespace TransferLibrary
                 {
                     try
                     {
-                        var pol_ekle = new PoliceSurrogate();
-                        pol_ekle.Sigortalilar = new List<PoliceSigortaliSurregate>();
-
                         foreach (var pol in rapor.Policeler)
                         {
+                            var pol_ekle = new PoliceSurrogate();
+                            pol_ekle.Sigortalilar = new List<PoliceSigortaliSurregate>();
+
                             if (!(KontrolList.Where(x => x.PoliceNo == pol.PoliceNo && x.ZeyilNo == pol.ZeyilNo && x.YenilemeNo == pol.YenilemeNo).Count() > 0))
                             {
                                 var mevcut = aktarilanPoliceler.Where(x => x.PoliceReferans == pol.ReferansNo && x.PoliceNo == pol.PoliceNo).FirstOrDefault();
@@ -2060,7 +2061,7 @@ namespace TransferLibrary
                                                                 TT = param[0] + "." + param[1].Substring(0, 2);
                                                             }
 
-                                                            tak.Tutar = decimal.Parse(TT);
+                                                            tak.Tutar = decimal.Parse(TT, CultureInfo.InvariantCulture);
                                                         }
 
                                                         if (pol_ekle.BrutPrim < 0 && tak.Tutar > 0)
