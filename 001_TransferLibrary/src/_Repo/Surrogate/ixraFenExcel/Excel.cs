@@ -270,8 +270,9 @@ namespace TransferLibrary
                 ((Microsoft.Office.Interop.Excel._Workbook)workBook).Close(Type.Missing, Type.Missing, Type.Missing);
                 System.IO.File.Delete(dosyaYolu);
             }
-            catch
+            catch (Exception ex)
             {
+                LogEkle(ex.Message, string.Empty);
             }
             //Excel uygulamasından çıkıyoruz.
             fvv.Quit();
