@@ -187,7 +187,11 @@ namespace TransferLibrary
                     }
                 }
             }
-            catch { }
+            catch
+            {
+                IsHatali += aktarilanlar.Count;
+                LogYaz(Durum.Log(5), dz.ctf(-1751787449));
+            }
         }
 
         void LogYaz(string aciklama, string tanim)
