@@ -133,7 +133,7 @@ namespace TransferLibrary
 
             System.Text.RegularExpressions.Regex regex2 = new System.Text.RegularExpressions.Regex(@"<a href=""(.*?)"" target=""_blank"">", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
             System.Text.RegularExpressions.Match match2 = regex2.Match(data);
-            urunLinki = "https://acente.dogasigorta.com" + match2.Value.Substring(23, match2.Value.Length - 27).Replace("&amp;", "%26amp%3b");
+            urunLinki = "https://acente.dogasigorta.com" + match2.Groups[1].Value.Replace("&amp;", "%26amp%3b");
 
             string dosyaYolu = Path.Combine(Path.GetTempPath()) + Path.GetFileNameWithoutExtension(urunLinki) + ".pdf";
 
