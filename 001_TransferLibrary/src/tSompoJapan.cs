@@ -49,7 +49,7 @@ namespace TransferLibrary
                 String responseHeader = myWebHeaderCollection.ToString() + Environment.NewLine + Environment.NewLine;
                 Regex r = new Regex(@"form=.* *?\r\n", RegexOptions.IgnoreCase);
                 Match m = r.Match(responseHeader);
-                if (m != null)
+                if (m.Success)
                 {
                     pjj = m.Value.Substring(9);
                     pjj = pjj.Replace("\r\n", string.Empty).Trim();
@@ -84,8 +84,9 @@ namespace TransferLibrary
                     veriGonder("sessionid=" + pjd + "&message=" + poleleveek.YenilemeNo + "#");
                     veriGonder("sessionid=" + pjd + "&message=");
                     veriGonder("sessionid=+");
-                    while (polGoster())
+                    if (polGoster())
                     {
+                        break;
                     }
                     cikisDonusum();
                     veriGonder2();
@@ -311,7 +312,7 @@ namespace TransferLibrary
             string asss = Environment.NewLine;
             string html = new StreamReader(response.GetResponseStream()).ReadToEnd();
             var loginmi = html.IndexOf("SP.OTP.WebController.SESSION_PrepareLoginLinkMenu") > -1;
-            if (html.IndexOf("\"") > 0)
+            if (html.IndexOf("form action=") > -1 && html.IndexOf("?compid", html.IndexOf("form action=")) > -1)
             {
                 int start_pos = html.IndexOf("form action=") + 13;
                 int end_pos = html.IndexOf("?compid", start_pos) + 3;
