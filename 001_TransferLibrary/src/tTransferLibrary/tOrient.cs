@@ -223,7 +223,7 @@ namespace TransferLibrary
               catch
               {
               }
-              nvb.Plaka = nvb.Brans == "KASKO" || nvb.Brans == "TRAFİK" ? nn["PlakasiPasaportNumarasi"].ToString() : string.Empty;
+              nvb.Plaka = nvb.Brans == "KASKO" || nvb.Brans == "TRAFİK" ? nvb.Plaka : string.Empty;
               nvb.isAktif = (Decimal) nvb.BrutPrim >= Decimal.Zero;
               try
               {
