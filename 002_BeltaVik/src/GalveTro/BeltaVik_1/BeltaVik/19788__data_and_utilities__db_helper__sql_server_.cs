@@ -88,8 +88,8 @@ namespace BeltaVik
             trafik.Add(new Teminat.TeminatBilgi { Teminat = Teminat.Teminatlar.KazaBaşınaMaddi, Name = "Kaza Başına Bedeni", Value = "45,000,000", KT = string.Empty, Rapor = "45.000.000 TL" });
             trafik.Add(new Teminat.TeminatBilgi { Teminat = Teminat.Teminatlar.AraçBaşınaMaddi, Name = "Kaza Başına Maddi", Value = "0", KT = string.Empty, Rapor = "0.000 TL" });
             trafik.Add(new Teminat.TeminatBilgi { Teminat = Teminat.Teminatlar.AraçBaşınaMaddi, Name = "Yolcu Başına Ölüm", Value = "30,000", KT = string.Empty, Rapor = "30.000 TL" });
-            trafik.Add(new Teminat.TeminatBilgi { Teminat = Teminat.Teminatlar.AraçBaşınaMaddi, Name = "Yolcu Başına Sürekli Sakatlık", Value = "30,000", KT = string.Empty, Rapor = "0.000 TL" });
-            trafik.Add(new Teminat.TeminatBilgi { Teminat = Teminat.Teminatlar.AraçBaşınaMaddi, Name = "Kaza Başına Tedavi", Value = "15,000", KT = string.Empty, Rapor = "30.000 TL" });
+            trafik.Add(new Teminat.TeminatBilgi { Teminat = Teminat.Teminatlar.AraçBaşınaMaddi, Name = "Yolcu Başına Sürekli Sakatlık", Value = "30,000", KT = string.Empty, Rapor = "30.000 TL" });
+            trafik.Add(new Teminat.TeminatBilgi { Teminat = Teminat.Teminatlar.AraçBaşınaMaddi, Name = "Kaza Başına Tedavi", Value = "15,000", KT = string.Empty, Rapor = "15.000 TL" });
 
             switch (sKodu)
             {
@@ -121,7 +121,7 @@ namespace BeltaVik
                     odemeplantem.Add(new Teminat.TeminatBilgi { Name = "Ödeme Seçeneği 4", Value = "4", KT = string.Empty, Rapor = "Ödeme Seçeneği 4" });
 
                     assiytem.Add(new Teminat.TeminatBilgi { Name = "Trafik ve Tamir Assistansı", Value = "321", KT = string.Empty, Rapor = "Trafik ve Tamir Assistansı" });
-                    assiytem.Add(new Teminat.TeminatBilgi { Name = "Çok Yönlü Acil Yardım", Value = "440", Default = true, KT = string.Empty, Rapor = "Assistans Seçeneği 3" });
+                    assiytem.Add(new Teminat.TeminatBilgi { Name = "Çok Yönlü Acil Yardım", Value = "440", Default = true, KT = string.Empty, Rapor = "Çok Yönlü Acil Yardım" });
                     assiytem.Add(new Teminat.TeminatBilgi { Name = "Assistans Seçeneği 3", Value = "0", KT = string.Empty, Rapor = "Assistans Seçeneği 3" });
                     assiytem.Add(new Teminat.TeminatBilgi { Name = "Assistans Seçeneği 4", Value = "30,000", KT = string.Empty, Rapor = "Assistans Seçeneği 4" });
                     assiytem.Add(new Teminat.TeminatBilgi { Name = "Assistans Seçeneği 5", Value = "15,000", KT = string.Empty, Rapor = "Assistans Seçeneği 5" });
