@@ -35,7 +35,7 @@ namespace BeltaVik
                 trafik.Add(new TeminatBilgi { Teminat = Teminatlar.KazaBaşınaMaddi, Name = "YÜKSEKLİĞİ", Value = "3,20", KT = string.Empty, Rapor = "3,20" });
                 trafik.Add(new TeminatBilgi { Teminat = Teminatlar.AraçBaşınaMaddi, Name = "UZUNLUĞU", Value = "6,10", KT = string.Empty, Rapor = "6,10" });
                 trafik.Add(new TeminatBilgi { Teminat = Teminatlar.AraçBaşınaMaddi, Name = "DİZEL/ELEKTRİK", Value = "1,98", KT = string.Empty, Rapor = "Benzin" });
-                trafik.Add(new TeminatBilgi { Teminat = Teminatlar.AraçBaşınaMaddi, Name = "TEKERLEK ÇAPI", Value = "252 EN/DIŞ", KT = string.Empty, Rapor = "Benzin" });
+                trafik.Add(new TeminatBilgi { Teminat = Teminatlar.AraçBaşınaMaddi, Name = "TEKERLEK ÇAPI", Value = "252 EN/DIŞ", KT = string.Empty, Rapor = "252 EN/DIŞ" });
                 trafik.Add(new TeminatBilgi { Teminat = Teminatlar.AraçBaşınaMaddi, Name = "TEHLİKELİ MADDE", Value = "Hayır", KT = string.Empty, Rapor = "Hayır" });
             }
 
