@@ -49,7 +49,10 @@ namespace TransferLibrary
                     jpz(IsOkunan + " Kadarı Okundu " + list.Count + " Kadarı Havuza Kaydedilemedi.", "HATA");
                 islemTamamlandi = true;
             }
-            catch { }
+            catch (Exception ex)
+            {
+                jpz(ex.Message, "HATA");
+            }
         }
 
         double rvy(string c)

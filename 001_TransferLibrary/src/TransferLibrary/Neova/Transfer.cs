@@ -247,8 +247,9 @@ namespace TransferLibrary
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                LogEkle(ex.Message, dz.ctf(-1751787449));
             }
         }
 
