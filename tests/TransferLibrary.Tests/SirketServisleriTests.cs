@@ -16,6 +16,7 @@ namespace TransferLibrary.Tests
 
                 Assert.Contains("MB-5001 zeyil 0 yenileme 0 | ZEYNEP NUR ÇELİK | 2026-12-01 - 2027-12-01", cikti);
                 Assert.Contains("MB-5002 zeyil 0 yenileme 0 | HASAN ÖZ", cikti);
+                Assert.Contains("MB-5003 zeyil 0 yenileme 0 | ACMETEKS ", cikti);
                 Assert.DoesNotContain("MB-4999", cikti);
                 var p = havuz.Servis.Policeler.Single(x => x.PoliceNo == "MB-5001");
                 Assert.Equal("ZEYNEP NUR", p.SigortaEttirenAdi);
@@ -48,12 +49,13 @@ namespace TransferLibrary.Tests
         {
             using (var havuz = new Havuz())
             {
-                // A range with a part day, read three days at a time.
+                // A range with a part day, read three days at a time up to its last day.
                 string cikti = havuz.Baslat("tAveon", "TransferAl", "kullaniciAdi=alzkullanici", "sifre=alz&123", "acentekodu=A900",
                     "t1=01.12.2026", "Fark=9.12:00:00", "Limit=3", "proxy=" + havuz.Proxy);
 
                 Assert.Contains("8800001 zeyil 0 yenileme 2 | SELİN AYDIN | 2026-12-02 - 2027-12-02 | tanzim 2026-12-02 | brüt 4200 TL", cikti);
                 Assert.Contains("8800002 zeyil 3 yenileme 0 | OĞUZ TUNA", cikti);
+                Assert.Contains("8800003 zeyil 0 yenileme 0 | İNCİ TAŞ", cikti);
                 Assert.DoesNotContain("8799999", cikti);
                 var iptal = havuz.Servis.Policeler.Single(x => x.PoliceNo == "8800002");
                 Assert.False(iptal.isAktif);

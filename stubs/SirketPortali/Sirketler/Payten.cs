@@ -32,7 +32,7 @@ namespace SirketPortali.Sirketler
                     new XElement("PREMIUM", Veri.Tr(Veri.Tutar(p, "BrutPrim"))),
                     new XElement("KOM_WITHOUT_OPER", Veri.Tr(Veri.Tutar(p, "Komisyon"))),
                     new XElement("GW_WITHOUT_OPER", Veri.Tr(Veri.Tutar(p, "GiderVergisi"))),
-                    new XElement("MUSTERI_ADI", p.A("SigortaliAdi") + " " + p.A("SigortaliSoyadi")),
+                    new XElement("MUSTERI_ADI", (p.A("SigortaliAdi") + " " + p.A("SigortaliSoyadi")).Trim()),
                     new XElement("TC_NO", p.A("SigortaliTC"))));
             return Yanit.Xml(new XElement("pasinfo", new XElement("KurumKayit", satirlar)));
         }
