@@ -5,7 +5,7 @@ using TransferLibrary.ServicePolice;
 
 namespace TransferLibrary
 {
-    // tUnico's fields (tUnico.1.cs holds only the PDF and collection parts; the types follow their use) and the
+    // tUnico's fields (tUnico.cs holds only the PDF and collection parts; the types follow their use) and the
     // steps that no file of the tree holds nor shows what they send or read: each one stops the job with its name
     // (the README's jobs table lists them).
     public partial class tUnico
