@@ -443,7 +443,7 @@ namespace TransferLibrary
                         logYaz(IsOkunan + " kayıttan " + IsKaydedilen + " Başarı ile Kaydedildi...", string.Empty);
                     }
                     else if (dt.Where(p => p.isKayitliDegil == false).Count() > 0)
-                        logYaz(IsKaydedilen + " Kaydedildi, " + dt.Where(p => p.isKayitliDegil == false).Count() + " Hatalı...", "Calvatorsigorta".ToString());
+                        logYaz(IsKaydedilen + " Kaydedildi, " + dt.Where(p => p.isKayitliDegil == false).Count() + " Hatalı...", "Calvatorsigorta");
             }
             catch (Exception ex)
             {

@@ -754,8 +754,6 @@ namespace TransferLibrary
                                     pol.SigortaEttirenTCVergi = detay.SigortaEttirenTCVergi;
                                 pol.SigortaEttirenisTC = detay.SigortaEttirenisTC == "1" ? true : false;
                                 pol.SigortaEttirenAdresi = detay.SigortaEttirenAdresi;
-                                pol.SigortaEttirenisTC = detay.SigortaEttirenisTC == "1";
-                                pol.SigortaEttirenAdresi = detay.SigortaEttirenAdresi;
                                 pol.Kur = (float)detay.Kur;
                                 pol.Ay = pol.TanzimTarihi.Month;
                                 pol.Yil = pol.TanzimTarihi.Year;
