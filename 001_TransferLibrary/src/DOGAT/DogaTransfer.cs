@@ -250,19 +250,19 @@ namespace TransferLibrary
                                                 && police.ZeyilKodu != dz.ctf(-1751900381)
                                                 && police.ZeyilKodu != string.Empty)
                                             {
-                                                police.NetPrim = (decimal)rvy(info.NetPrim) * -1;
-                                                police.BrutPrim = (decimal)rvy(info.BrutPrim) * -1;
-                                                police.Komisyon = (decimal)rvy(info.KomisyonTutari) * -1;
+                                                police.NetPrim = (decimal)SayiCevir(info.NetPrim) * -1;
+                                                police.BrutPrim = (decimal)SayiCevir(info.BrutPrim) * -1;
+                                                police.Komisyon = (decimal)SayiCevir(info.KomisyonTutari) * -1;
                                                 if (info.EkPrim != null)
-                                                    police.BrutPrim += (decimal)(rvy(info.EkPrim) * -1d);
+                                                    police.BrutPrim += (decimal)(SayiCevir(info.EkPrim) * -1d);
                                             }
                                             else
                                             {
-                                                police.NetPrim = (decimal)rvy(info.NetPrim);
-                                                police.Komisyon = (decimal)rvy(info.KomisyonTutari);
-                                                police.BrutPrim = (decimal)rvy(info.BrutPrim);
+                                                police.NetPrim = (decimal)SayiCevir(info.NetPrim);
+                                                police.Komisyon = (decimal)SayiCevir(info.KomisyonTutari);
+                                                police.BrutPrim = (decimal)SayiCevir(info.BrutPrim);
                                                 if (info.EkPrim != null)
-                                                    police.BrutPrim += (decimal)rvy(info.EkPrim);
+                                                    police.BrutPrim += (decimal)SayiCevir(info.EkPrim);
                                             }
 
                                             if (police.ZeyilNo != dz.ctf(-1751815979) && ((police.isAktif && police.NetPrim < 0) || (!police.isAktif && police.NetPrim > 0)))
@@ -466,7 +466,7 @@ namespace TransferLibrary
                                                     TaksitlerSurregate yeniTaksit = new TaksitlerSurregate();
                                                     yeniTaksit.TaksitNo = taksitNo;
                                                     yeniTaksit.Tarih = Convert.ToDateTime(taksit.Tarih);
-                                                    yeniTaksit.Tutar = (decimal)rvy(taksit.Tutar);
+                                                    yeniTaksit.Tutar = (decimal)SayiCevir(taksit.Tutar);
                                                     if (police.BrutPrim < 0 && yeniTaksit.Tutar > 0)
                                                         yeniTaksit.Tutar *= -1;
                                                     yeniTaksit.OdenenTutar = 0;
@@ -491,7 +491,7 @@ namespace TransferLibrary
                                                     TaksitlerSurregate yeniTaksit = new TaksitlerSurregate();
                                                     yeniTaksit.TaksitNo = taksitNo;
                                                     yeniTaksit.Tarih = Convert.ToDateTime(detay.Tarih);
-                                                    yeniTaksit.Tutar = (decimal)rvy(detay.Tutar);
+                                                    yeniTaksit.Tutar = (decimal)SayiCevir(detay.Tutar);
                                                     if (police.BrutPrim < 0 && yeniTaksit.Tutar > 0)
                                                         yeniTaksit.Tutar *= -1;
                                                     yeniTaksit.OdenenTutar = 0;
@@ -528,7 +528,7 @@ namespace TransferLibrary
                         {
                             log = Durum.Log(5);
                             barDurum.Durum += 1;
-                            jpz(log, dz.ctf(-1751787449));
+                            LogEkle(log, dz.ctf(-1751787449));
                         }
                     }
                 }
@@ -537,7 +537,7 @@ namespace TransferLibrary
             {
                 log = Durum.Log(5);
                 barDurum.Durum += 1;
-                jpz(log, dz.ctf(-1751787449));
+                LogEkle(log, dz.ctf(-1751787449));
             }
         }
     }

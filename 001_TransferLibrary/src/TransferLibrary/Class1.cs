@@ -228,25 +228,25 @@ namespace TransferLibrary
 
                         if ((policeSur.isAktif == false & policeSur.ZeyilNo != "0" & (policeSur.ZeyilKodu != "016" & policeSur.ZeyilKodu != "024" & policeSur.ZeyilKodu != "010" & policeSur.ZeyilKodu != "017" & policeSur.ZeyilKodu != "027" & policeSur.ZeyilKodu != "025" & policeSur.ZeyilKodu != "000" & policeSur.ZeyilKodu != String.Empty)))
                         {
-                            policeSur.NetPrim = (decimal)rvy(bilgi.NetPrim) * -1;
-                            policeSur.BrutPrim = (decimal)rvy(bilgi.BrutPrim) * -1;
-                            policeSur.Komisyon = (decimal)rvy(bilgi.Komisyon) * -1;
+                            policeSur.NetPrim = (decimal)SayiCevir(bilgi.NetPrim) * -1;
+                            policeSur.BrutPrim = (decimal)SayiCevir(bilgi.BrutPrim) * -1;
+                            policeSur.Komisyon = (decimal)SayiCevir(bilgi.Komisyon) * -1;
 
                             if (bilgi.EkPrim != null)
                             {
-                                policeSur.BrutPrim += (decimal)(rvy(bilgi.EkPrim) * -1);
+                                policeSur.BrutPrim += (decimal)(SayiCevir(bilgi.EkPrim) * -1);
                             }
 
                         }
                         else
                         {
-                            policeSur.NetPrim = (decimal)rvy(bilgi.NetPrim);
-                            policeSur.Komisyon = (decimal)rvy(bilgi.Komisyon);
-                            policeSur.BrutPrim = (decimal)rvy(bilgi.BrutPrim);
+                            policeSur.NetPrim = (decimal)SayiCevir(bilgi.NetPrim);
+                            policeSur.Komisyon = (decimal)SayiCevir(bilgi.Komisyon);
+                            policeSur.BrutPrim = (decimal)SayiCevir(bilgi.BrutPrim);
 
                             if (bilgi.EkPrim != null)
                             {
-                                policeSur.BrutPrim += (decimal)rvy(bilgi.EkPrim);
+                                policeSur.BrutPrim += (decimal)SayiCevir(bilgi.EkPrim);
                             }
 
                         }
@@ -433,7 +433,7 @@ namespace TransferLibrary
 
                                     taksitSurregate.TaksitNo = sayac;
                                     taksitSurregate.Tarih = Convert.ToDateTime(taksit.Tarih);
-                                    taksitSurregate.Tutar = (decimal)rvy(taksit.Tutar);
+                                    taksitSurregate.Tutar = (decimal)SayiCevir(taksit.Tutar);
 
                                     if (policeSur.BrutPrim < 0 & taksitSurregate.Tutar > 0)
                                     {
@@ -467,7 +467,7 @@ namespace TransferLibrary
 
                                 taksitSurregate.TaksitNo = sayac;
                                 taksitSurregate.Tarih = Convert.ToDateTime(taksit.Tarih);
-                                taksitSurregate.Tutar = (decimal)rvy(taksit.Tutar);
+                                taksitSurregate.Tutar = (decimal)SayiCevir(taksit.Tutar);
 
                                 if (policeSur.BrutPrim < 0 & taksitSurregate.Tutar > 0)
                                 {

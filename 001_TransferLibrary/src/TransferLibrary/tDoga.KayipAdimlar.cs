@@ -19,7 +19,7 @@ namespace TransferLibrary
             jpu = string.Empty, jpv = string.Empty, jpw = string.Empty, jpx = string.Empty, jpy = string.Empty;
 
         // The log (its table name is not shown for Doğa: "Police", as the other portal classes write it).
-        void jpz(string aciklama, string tanim)
+        void LogEkle(string aciklama, string tanim)
         {
             PoliceLogSurregate log = new PoliceLogSurregate();
             log.TabloAdi = "Police";
@@ -34,7 +34,7 @@ namespace TransferLibrary
         }
 
         // The pool's answer to havuzaAktar.
-        void jpz(object sender, HavuzEkleSPCompletedEventArgs e)
+        void HavuzEkleTamamlandi(object sender, HavuzEkleSPCompletedEventArgs e)
         {
             try
             {
@@ -43,19 +43,19 @@ namespace TransferLibrary
                 {
                     IsKaydedilen += list.Count(p => p.Kaydedildi);
                     barDurum.Durum++;
-                    jpz(IsOkunan + " Kadarı Okundu " + IsKaydedilen + " Kadarı Havuza Kaydedildi.", string.Empty);
+                    LogEkle(IsOkunan + " Kadarı Okundu " + IsKaydedilen + " Kadarı Havuza Kaydedildi.", string.Empty);
                 }
                 else if (list.Count > 0)
-                    jpz(IsOkunan + " Kadarı Okundu " + list.Count + " Kadarı Havuza Kaydedilemedi.", "HATA");
+                    LogEkle(IsOkunan + " Kadarı Okundu " + list.Count + " Kadarı Havuza Kaydedilemedi.", "HATA");
                 islemTamamlandi = true;
             }
             catch (Exception ex)
             {
-                jpz(ex.Message, "HATA");
+                LogEkle(ex.Message, "HATA");
             }
         }
 
-        double rvy(string c)
+        double SayiCevir(string c)
         {
             double value;
             NumberStyles styles = NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowCurrencySymbol;

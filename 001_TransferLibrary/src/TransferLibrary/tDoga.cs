@@ -277,7 +277,7 @@ namespace TransferLibrary
             {
                 log = Durum.Log(0);
                 barDurum.Durum++;
-                jpz(dz.ctf(-1751888187), string.Empty);
+                LogEkle(dz.ctf(-1751888187), string.Empty);
                 islemTamamlandi = false;
                 loginOl();
                 barDurum.Durum++;
@@ -296,7 +296,7 @@ namespace TransferLibrary
             {
                 log = Durum.Log(5);
                 barDurum.Durum++;
-                jpz(log, dz.ctf(-1751787449));
+                LogEkle(log, dz.ctf(-1751787449));
             }
             return flag;
         }
@@ -432,7 +432,7 @@ namespace TransferLibrary
                 }
                 else if (IsOkunan > 0)
                 {
-                    jpz(IsOkunan.ToString() + dz.ctf(-1751875816), string.Empty);
+                    LogEkle(IsOkunan.ToString() + dz.ctf(-1751875816), string.Empty);
                 }
             }
             catch
@@ -443,7 +443,7 @@ namespace TransferLibrary
 
         private void hasarGonder()
         {
-            jpz(IsOkunan.ToString() + dz.ctf(-1751879491) + IsTransfer.ToString() + dz.ctf(-1751879547), string.Empty);
+            LogEkle(IsOkunan.ToString() + dz.ctf(-1751879491) + IsTransfer.ToString() + dz.ctf(-1751879547), string.Empty);
             int num = hasar.Count / 100;
             int num1;
             if (num * 100 >= hasar.Count<HasarSurregate>())
@@ -519,7 +519,7 @@ namespace TransferLibrary
                 }
                 else if (IsOkunan > 0)
                 {
-                    jpz(IsOkunan.ToString() + dz.ctf(-1751851509), string.Empty);
+                    LogEkle(IsOkunan.ToString() + dz.ctf(-1751851509), string.Empty);
                 }
             }
             catch
@@ -530,7 +530,7 @@ namespace TransferLibrary
 
         private void tahsilatGonder()
         {
-            jpz(IsOkunan.ToString() + dz.ctf(-1751851098) + IsTransfer.ToString() + dz.ctf(-1751851123), string.Empty);
+            LogEkle(IsOkunan.ToString() + dz.ctf(-1751851098) + IsTransfer.ToString() + dz.ctf(-1751851123), string.Empty);
             int num = tahsilat.Count / 100;
             int num1;
             if (num * 100 >= tahsilat.Count<TahsilatHavuzuSurregate>())

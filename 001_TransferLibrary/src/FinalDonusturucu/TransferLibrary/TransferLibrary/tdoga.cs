@@ -446,7 +446,7 @@ namespace TransferLibrary
             }
             return end;
         }
-        string jpz(string ghn)
+        string TarihCevir(string ghn)
         {
 
             string[] aa = ghn.Split('T')[0].Split('-');

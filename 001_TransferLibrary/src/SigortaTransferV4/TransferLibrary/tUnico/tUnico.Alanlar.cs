@@ -29,7 +29,7 @@ namespace TransferLibrary
         void loginOl() => throw Kayip("loginOl");
         // Reads the collections report into tahsilat and IsOkunan.
         void qqj() => throw Kayip("qqj");
-        // The log writer and the collections' sending to the pool (tDoga's jpz and tahsilatGonder stand in the same
+        // The log writer and the collections' sending to the pool (tDoga's LogEkle and tahsilatGonder stand in the same
         // places); their table name and endpoint are not shown.
         void logtransferO(string aciklama, string tanim) => throw Kayip("logtransferO");
         void logtransferI() => throw Kayip("logtransferI");

@@ -341,33 +341,33 @@ namespace TransferLibrary
             sPos = data.IndexOf("netPrimHDNF");
             StartPos = data.IndexOf("value=\"", sPos) + 2;
             EndPos = data.IndexOf("\" class", StartPos);
-            p.NetPrim = (decimal)rvy(data.Substring(StartPos, EndPos - StartPos));
+            p.NetPrim = (decimal)SayiCevir(data.Substring(StartPos, EndPos - StartPos));
 
             sPos = data.IndexOf("brutPrimHDNF");
             StartPos = data.IndexOf("value=\"", sPos) + 2;
             EndPos = data.IndexOf("\" class", StartPos);
-            p.BrutPrim = (decimal)rvy(data.Substring(StartPos, EndPos - StartPos));
+            p.BrutPrim = (decimal)SayiCevir(data.Substring(StartPos, EndPos - StartPos));
 
             sPos = data.IndexOf("komisyonTutariHDNF") + 10;
             StartPos = data.IndexOf("value=\"", sPos) + 2;
             EndPos = data.IndexOf("\" class", StartPos);
-            p.Komisyon = (decimal)rvy(data.Substring(StartPos, EndPos - StartPos));
+            p.Komisyon = (decimal)SayiCevir(data.Substring(StartPos, EndPos - StartPos));
             try
             {
                 sPos = data.IndexOf("giderVergisiHDNF");
                 StartPos = data.IndexOf("value=\"", sPos) + 2;
                 EndPos = data.IndexOf("\" class", StartPos);
-                p.GiderVergisi = (decimal)rvy(data.Substring(StartPos, EndPos - StartPos));
+                p.GiderVergisi = (decimal)SayiCevir(data.Substring(StartPos, EndPos - StartPos));
 
                 sPos = data.IndexOf("guvenceHesapPayiHDNF");
                 StartPos = data.IndexOf("value=\"", sPos) + 2;
                 EndPos = data.IndexOf("\" class", StartPos);
-                p.GuvenceHesapPayi = (decimal)rvy(data.Substring(StartPos, EndPos - StartPos));
+                p.GuvenceHesapPayi = (decimal)SayiCevir(data.Substring(StartPos, EndPos - StartPos));
 
                 sPos = data.IndexOf("trafikGelistirmeFonuHDNF");
                 StartPos = data.IndexOf("value=\"", sPos) + 2;
                 EndPos = data.IndexOf("\" class", StartPos);
-                p.TrafikGelistirmeFonu = (decimal)rvy(data.Substring(StartPos, EndPos - StartPos));
+                p.TrafikGelistirmeFonu = (decimal)SayiCevir(data.Substring(StartPos, EndPos - StartPos));
             }
             catch { }
             if (p.ZeyilNo != "0" && (p.ZeyilKodu != "500" && p.ZeyilKodu != "204" && p.ZeyilKodu != "791" && p.ZeyilKodu != "503" && p.ZeyilKodu != "208"))
@@ -386,7 +386,7 @@ namespace TransferLibrary
             int sPos2 = data.IndexOf("disabled=\"disabled\"", sPos);
             StartPos = data.IndexOf("value=\"", sPos2) + 2;
             EndPos = data.IndexOf("\" class", StartPos);
-            p.Kur = (float)rvy(data.Substring(StartPos, EndPos - StartPos));
+            p.Kur = (float)SayiCevir(data.Substring(StartPos, EndPos - StartPos));
             try
             {
                 sPos = data.IndexOf("plakaNoHDNF");
@@ -464,7 +464,7 @@ namespace TransferLibrary
                 sPos = data.IndexOf("taksitTutariHDNF");
                 StartPos = data.IndexOf("value=\"", sPos) + 1;
                 EndPos = data.IndexOf("\">", StartPos);
-                t.Tutar = (decimal)rvy(data.Substring(StartPos, EndPos - StartPos));
+                t.Tutar = (decimal)SayiCevir(data.Substring(StartPos, EndPos - StartPos));
                 t.OdenenTutar = 0;
                 t.AlinanTutar = 0;
                 t.SanalPos = p.SanalPos;
@@ -517,7 +517,7 @@ namespace TransferLibrary
         {
             log = Durum.Log(0);
             barDurum.Durum++;
-            jpz("false", string.Empty);
+            LogEkle("false", string.Empty);
             #region ExceldenOku
             if (Klasor == string.Empty)
             {
@@ -541,7 +541,7 @@ namespace TransferLibrary
                     havuzaAktar();
                 else
                     if (IsOkunan > 0)
-                    jpz(IsOkunan + " Police Sonuçlarında Sistemde kayıtlı atama yok.", string.Empty);
+                    LogEkle(IsOkunan + " Police Sonuçlarında Sistemde kayıtlı atama yok.", string.Empty);
             }
             #endregion
             #region xmlOku
@@ -560,13 +560,13 @@ namespace TransferLibrary
                         havuzaAktar();
                     else
                         if (IsOkunan > 0)
-                        jpz(IsOkunan + " Police Sonuçlarında Sistemde kayıtlı atama yok.", string.Empty);
+                        LogEkle(IsOkunan + " Police Sonuçlarında Sistemde kayıtlı atama yok.", string.Empty);
                 }
                 catch
                 {
                     log = Durum.Log(5);
                     barDurum.Durum++;
-                    jpz(log, string.Empty);
+                    LogEkle(log, string.Empty);
                 }
             }
             #endregion
@@ -574,9 +574,9 @@ namespace TransferLibrary
         }
         private void havuzaAktar()
         {
-            jpz(IsOkunan + " Kadarı Okundu " + IsTransfer + " Kadarı Havuza Aktarıldı...", string.Empty);
+            LogEkle(IsOkunan + " Kadarı Okundu " + IsTransfer + " Kadarı Havuza Aktarıldı...", string.Empty);
             ServicePolice.PoliceServiceClient service = new ServicePolice.PoliceServiceClient("wsHttpBinding_IService_TumSigorta", epPolice);
-            service.HavuzEkleSPCompleted += new EventHandler<ServicePolice.HavuzEkleSPCompletedEventArgs>(jpz);
+            service.HavuzEkleSPCompleted += new EventHandler<ServicePolice.HavuzEkleSPCompletedEventArgs>(HavuzEkleTamamlandi);
             service.HavuzEkleSPAsync(perKullanici, perSifre, joz);
 
         }
