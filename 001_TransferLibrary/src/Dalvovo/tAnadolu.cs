@@ -79,13 +79,13 @@ namespace TransferLibrary
 
                 if (havuz.Count > 0)
                 {
-                    hqn();
+                    HavuzaEkle();
                 }
                 else
                 {
                     if (IsOkunan > 0)
                     {
-                        hqn(IsOkunan + " Kayıt Bulundu!", "");
+                        LogEkle(IsOkunan + " Kayıt Bulundu!", "");
                     }
                 }
             }

@@ -5,13 +5,13 @@ using TransferLibrary.ServicePolice;
 
 namespace TransferLibrary
 {
-    // hqn(): the policies read (havuz) to the pool; hqn(aciklama, tanim): a log row. The class calls them after
-    // reading, as tMagdeburger calls SendToPool() / WriteLog(...), whose twin lines they are.
+    // HavuzaEkle(): the policies read (havuz) to the pool; LogEkle(aciklama, tanim): a log row. The class calls them
+    // after reading, as tMagdeburger calls SendToPool() / WriteLog(...), whose twin lines they are.
     public partial class tAnadolu
     {
-        private void hqn()
+        private void HavuzaEkle()
         {
-            hqn(IsOkunan.ToString() + dz.ctf(-1751887191) + IsTransfer.ToString() + dz.ctf(-1751887218), string.Empty);
+            LogEkle(IsOkunan.ToString() + dz.ctf(-1751887191) + IsTransfer.ToString() + dz.ctf(-1751887218), string.Empty);
             PoliceServiceClient client = new PoliceServiceClient(dz.ctf(-1751816097), epPolice);
             client.HavuzEkleSPCompleted += (sender, e) =>
             {
@@ -25,7 +25,7 @@ namespace TransferLibrary
             client.HavuzEkleSPAsync(perKullanici, perSifre, havuz);
         }
 
-        private void hqn(string aciklama, string tanim)
+        private void LogEkle(string aciklama, string tanim)
         {
             PoliceLogSurregate log = new PoliceLogSurregate();
             log.TabloAdi = dz.ctf(-1751784218);

@@ -132,7 +132,7 @@ namespace TransferLibrary
             log = Durum.Log(0);
             barDurum.Durum++;
 
-            hqn(dz.ctf(-1751888187), string.Empty);
+            LogEkle(dz.ctf(-1751888187), string.Empty);
             //Pop3 protocol used retrieving email from mail server
 
             //Initializing Pop3 client
@@ -178,7 +178,7 @@ namespace TransferLibrary
             {
                 log = Durum.Log(5);
                 barDurum.Durum++;
-                hqn(log, dz.ctf(-1751787449));
+                LogEkle(log, dz.ctf(-1751787449));
             }
             finally
             {
@@ -193,11 +193,11 @@ namespace TransferLibrary
 
             if (havuz.Count > 0)
             {
-                hqn();
+                HavuzaEkle();
             }
             else if (IsOkunan > 0)
             {
-                hqn(IsOkunan.ToString() + dz.ctf(-1751877463), string.Empty);
+                LogEkle(IsOkunan.ToString() + dz.ctf(-1751877463), string.Empty);
             }
             return havuz;
             
