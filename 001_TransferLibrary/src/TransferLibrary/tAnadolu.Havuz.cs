@@ -20,7 +20,10 @@ namespace TransferLibrary
                     List<PoliceSurrogate> sonuc = e.Result;
                     IsKaydedilen += sonuc.Count(p => p.Result == 1);
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    LogEkle(ex.Message, dz.ctf(-1751787449));
+                }
             };
             client.HavuzEkleSPAsync(perKullanici, perSifre, havuz);
         }

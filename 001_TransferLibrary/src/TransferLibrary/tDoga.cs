@@ -471,8 +471,9 @@ namespace TransferLibrary
             {
                 _ = e.Result;
             }
-            catch
+            catch (Exception ex)
             {
+                LogEkle(ex.Message, dz.ctf(-1751787449));
             }
         }
 
