@@ -122,12 +122,6 @@ namespace TransferLibrary
                                 PoliceS.UrunKodu = Donus.UrunKodu;
                                 PoliceS.PoliceNo = Donus.PoliceNo;
 
-                                var kuran = Donus.ZeyilNo;
-                                if (kuran.IndexOf(DateTime.Now.Year.ToString()) > -1)
-                                    PoliceS.ZeyilNo = Donus.ZeyilNo.Replace(DateTime.Now.Year.ToString(), String.Empty);
-                                else
-                                    PoliceS.ZeyilNo = Donus.ZeyilNo;
-
                                 PoliceS.ZeyilNo = zeyilNo;
 
                                 PoliceS.YenilemeNo = Donus.YenilemeNo;
