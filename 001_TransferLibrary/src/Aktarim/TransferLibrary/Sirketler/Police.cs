@@ -157,8 +157,9 @@ namespace TransferLibrary
                         if (tsrTaraf.TARAF_TIPI == dz.ctf(-1751888696) || tsrTaraf.TARAF_TIPI == dz.ctf(-1751888859))
                         {
                             string ad = tsrTaraf.MUSTERI_AD.Trim();
-                            police.SigortaEttirenSoyadi = ad.Substring(ad.LastIndexOf(' ') < 0 ? ad.Length : ad.LastIndexOf(' ')).Trim();
-                            police.SigortaEttirenAdi = ad.Substring(0, ad.LastIndexOf(' ') < 0 ? ad.Length : ad.LastIndexOf(' '));
+                            int bosluk = ad.LastIndexOf(' ') < 0 ? ad.Length : ad.LastIndexOf(' ');
+                            police.SigortaEttirenSoyadi = ad.Substring(bosluk).Trim();
+                            police.SigortaEttirenAdi = ad.Substring(0, bosluk);
                             police.SigortaEttirenAdresi = tsrTaraf.ADRES;
                             police.SigortaEttirenTCVergi = tsrTaraf.TCK_NO.ToString().Length != 11 ? tsrTaraf.VKN_NO.ToString() : tsrTaraf.TCK_NO.ToString();
                             police.SEKimlikTipi = tsrTaraf.OZEL_TUZEL == dz.ctf(-1751888881) ? 0 : 1;
@@ -167,8 +168,9 @@ namespace TransferLibrary
                         else if (tsrTaraf.TARAF_TIPI == dz.ctf(-1751888894) || tsrTaraf.TARAF_TIPI == dz.ctf(-1751888789))
                         {
                             string ad = tsrTaraf.MUSTERI_AD.Trim();
-                            police.SigortaliSoyadi = ad.Substring(ad.LastIndexOf(' ') < 0 ? ad.Length : ad.LastIndexOf(' ')).Trim();
-                            police.SigortaliAdi = ad.Substring(0, ad.LastIndexOf(' ') < 0 ? ad.Length : ad.LastIndexOf(' '));
+                            int bosluk = ad.LastIndexOf(' ') < 0 ? ad.Length : ad.LastIndexOf(' ');
+                            police.SigortaliSoyadi = ad.Substring(bosluk).Trim();
+                            police.SigortaliAdi = ad.Substring(0, bosluk);
                             police.SigortaliAdres = tsrTaraf.ADRES;
 
                             police.TCVergiNo = tsrTaraf.TCK_NO.ToString().Length != 11 ? tsrTaraf.VKN_NO.ToString() : tsrTaraf.TCK_NO.ToString();
