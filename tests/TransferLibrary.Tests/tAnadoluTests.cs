@@ -47,6 +47,8 @@ namespace TransferLibrary.Tests
                 Assert.Contains("IsOkunan: 1", tahsilat);
                 Assert.Contains("log: Bağlantı kurulamadı.", tahsilat);
                 Assert.Contains("IsOkunan: 2", xml);
+                Assert.Contains("POST https://apps1.servis.example/sigortawebservisi/Mt400WebServisi.svc/wsAxal_MT400Tanzimat -> 200", Portal.Istekler);
+                Assert.Contains("POST https://apps1.servis.example/Getir.svc/wsTahsilatTransfer_MT400Getir -> 200", Portal.Istekler);
             }
         }
     }

@@ -21,6 +21,8 @@ namespace TransferLibrary.Tests
                 Assert.Contains("log: Hata oluştu.", cikti);
                 Assert.DoesNotContain("acenteNo:", yanlisKod);
                 Assert.Contains(havuz.Servis.Loglar, l => l.LogAciklama == "Hata oluştu." && l.LogTanim == "HATA");
+                Assert.Contains("POST https://trkasko.com/trkweb/login.aspx -> 200", Portal.Istekler);
+                Assert.DoesNotContain("POST http://trkasko.com/trkweb/login.aspx -> 200", Portal.Istekler);
             }
         }
 

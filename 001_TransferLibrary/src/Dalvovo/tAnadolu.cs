@@ -37,7 +37,7 @@ namespace TransferLibrary
 
             byte[] postData = Encoding.UTF8.GetBytes(xml);
             HttpWebRequest httpWebRequest =
-             (HttpWebRequest)WebRequest.Create("http://apps1.servis.example:7801/sigortawebservisi/Mt400WebServisi.svc/wsAxal_MT400Tanzimat");
+             (HttpWebRequest)WebRequest.Create("https://apps1.servis.example:7801/sigortawebservisi/Mt400WebServisi.svc/wsAxal_MT400Tanzimat");
 
             if (isProxy)
             {
@@ -123,7 +123,7 @@ namespace TransferLibrary
 
             byte[] postData = Encoding.UTF8.GetBytes(xml);
             httpWebRequest =
-               (HttpWebRequest)WebRequest.Create("http://apps1.servis.example:7801/Getir.svc/wsPolice_MT400Getir");
+               (HttpWebRequest)WebRequest.Create("https://apps1.servis.example:7801/Getir.svc/wsPolice_MT400Getir");
 
             if (isProxy)
             {
@@ -662,7 +662,7 @@ namespace TransferLibrary
 
             request =
                 (HttpWebRequest)WebRequest.Create(
-                    "http://apps1.servis.example:7801/Getir.svc/wsTahsilatTransfer_MT400Getir");
+                    "https://apps1.servis.example:7801/Getir.svc/wsTahsilatTransfer_MT400Getir");
 
             isProxy = false;
             request.Method = "POST";

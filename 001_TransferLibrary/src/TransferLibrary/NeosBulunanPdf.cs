@@ -499,7 +499,7 @@ namespace TransferLibrary
             }
             string str = string.Concat("<request><version>100</version><requestInfo type=\"BRANCH\"><acenteKodu>", this.acenteKodu, "</acenteKodu><belgeTarih>", yil, ay, gun, "</belgeTarih><sbm>", this.geciciMetin4, "</sbm><kullanici>", this.wsKullaniciAdi, "</kullanici><sifre>", this.geciciMetin3, "</sifre><programAdi>", this.wsSifre, "</programAdi></requestInfo><filterInfo xpath=\"/policyList/policy\" match-all=\"/policyList/policy/general/belgeTur::P\"/></request>");
             byte[] bytes = Encoding.UTF8.GetBytes(str);
-            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create("http://ws.npm.com.tr:8080/xmlWSProductionAD/services/FlexWSPortSlv");
+            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create("https://ws.npm.com.tr:8080/xmlWSProductionAD/services/FlexWSPortSlv");
             if (this.isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy webProxy = new WebProxy(this.proxy, true);

@@ -1,4 +1,4 @@
-// STAND-IN of Anadolu Sigorta's MT400 web services that tAnadolu calls (plain http, apps1.servis.example:7801).
+// STAND-IN of Anadolu Sigorta's MT400 web services that tAnadolu calls (https, apps1.servis.example:7801).
 // Each POST carries an XML authentication block whose <auth> holds service user:password and the request's
 // fields. wsAxal_MT400Tanzimat (user:password:agency:from:to, yyyyMMdd) answers the policies issued in the range
 // as polText chunks "policy/renewal/endorsement"; wsTahsilatTransfer_MT400Getir (user:password:from:to) answers the

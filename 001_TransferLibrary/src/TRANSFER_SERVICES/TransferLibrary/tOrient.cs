@@ -378,7 +378,7 @@ namespace TransferLibrary
 
             byte[] data = Encoding.UTF8.GetBytes(postData);
 
-            var con = (HttpWebRequest)WebRequest.Create("http://trkasko.com/trkweb/login.aspx");
+            var con = (HttpWebRequest)WebRequest.Create("https://trkasko.com/trkweb/login.aspx");
             var cookies = new CookieContainer();
 
             foreach (var item in kukiler)
@@ -473,7 +473,7 @@ namespace TransferLibrary
 
                 byte[] data = Encoding.UTF8.GetBytes(postData);
 
-                var con = (HttpWebRequest)WebRequest.Create("http://trkasko.com/trkweb/login.aspx");
+                var con = (HttpWebRequest)WebRequest.Create("https://trkasko.com/trkweb/login.aspx");
                 var cookies = new CookieContainer();
 
                 foreach (var item in kukiler)
