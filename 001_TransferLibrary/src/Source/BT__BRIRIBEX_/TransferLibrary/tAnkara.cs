@@ -111,7 +111,7 @@ namespace TransferLibrary
 
             int value = respBody.IndexOf("<OpenPageResponse>");
 
-            string content = respBody.Substring(value, respBody.IndexOf("</OpenPageResponse>") + 12 - value);
+            string content = respBody.Substring(value, respBody.IndexOf("</OpenPageResponse>") + 19 - value);
 
             var items = from arac in XDocument.Parse(content).Descendants("Arac")
                         select new
@@ -129,7 +129,7 @@ namespace TransferLibrary
                                                 ZeyilTuru = _arac.Element("ZeyilTuru").Value,
                                                 AcenteNo = _arac.Element("AcenteNo").Value,
                                                 DovizTipi = _arac.Element("DovizTipi").Value,
-                                                Kur = Convert.ToSingle(_arac.Element("Kur").Value),
+                                                Kur = (float)toDouble(_arac.Element("Kur").Value),
                                                 NetPrim = _arac.Element("NetPrim").Value,
                                                 NetPrimTL = _arac.Element("NetPrimTL").Value,
                                                 BrutPrim = _arac.Element("BrutPrim").Value,
@@ -187,211 +187,219 @@ namespace TransferLibrary
 
             foreach (var t in items)
             {
-                foreach (var _Arac in t.aracBilgileri)
+                try
                 {
-                    try
+                    foreach (var _Arac in t.aracBilgileri)
                     {
-                        string zeyilNo = _Arac.ZeyilNo.ToString() == string.Empty ? "0" : _Arac.ZeyilNo.ToString();
-                        bool var = kontrol.Where(kz => kz.PoliceNo == _Arac.PoliceNo && kz.TanzimTarihi == Convert.ToDateTime(_Arac.KayitTarihi) && kz.ZeyilNo == zeyilNo && kz.SirketKodu == "21").Count() > 0;
-
-
-                        if ((!var && !isKosullu) | (var && isKosullu))
+                        try
                         {
+                            string zeyilNo = _Arac.ZeyilNo.ToString() == string.Empty ? "0" : _Arac.ZeyilNo.ToString();
+                            bool var = kontrol.Where(kz => kz.PoliceNo == _Arac.PoliceNo && kz.TanzimTarihi == Convert.ToDateTime(_Arac.KayitTarihi) && kz.ZeyilNo == zeyilNo && kz.SirketKodu == "21").Count() > 0;
 
-                            pol = new PoliceSurrogate();
 
-                            pol.TanzimTarihi = Convert.ToDateTime(_Arac.KayitTarihi);
-                            pol.BaslangicTarihi = Convert.ToDateTime(_Arac.BaslangicTarihi);
-                            pol.BitisTarihi = Convert.ToDateTime(_Arac.BitisTarihi);
-                            pol.UrunKodu = _Arac.UrunKodu;
-                            pol.PoliceNo = _Arac.PoliceNo;
-                            pol.ZeyilNo = _Arac.ZeyilNo.ToString() == string.Empty ? "0" : _Arac.ZeyilNo.ToString();
-                            pol.YenilemeNo = _Arac.YenilemeNo;
-                            pol.SirketAdi = "ANKARA SİGORTA A.Ş.";
-                            pol.SirketKodu = "21";
-                            pol.AcenteNo = _Arac.AcenteNo;
-
-                            pol.DovizTipi = _Arac.DovizTipi == "TL" ? "TRL" : _Arac.DovizTipi;
-
-                            if (pol.DovizTipi != "TRL" & pol.UrunKodu == "1060505")
+                            if ((!var && !isKosullu) | (var && isKosullu))
                             {
-                                pol.DovizTipi = "TRL";
-                                pol.Kur = 1;
-                                pol.NetPrim = (decimal)toDouble(_Arac.NetPrimTL);
-                                pol.BrutPrim = (decimal)toDouble(_Arac.BrutPrimTL);
-                                pol.Komisyon = (decimal)toDouble(_Arac.KomisyonTL);
 
-                                pol.GiderVergisi = (decimal)toDouble(_Arac.VergiTL);
-                                pol.YSV = (decimal)toDouble(_Arac.YSVTL);
-                                pol.TrafikGelistirmeFonu = (decimal)toDouble(_Arac.TRAFONFONTL);
-                                pol.GuvenceHesapPayi = (decimal)toDouble(_Arac.GHTLTL);
-                            }
-                            else
-                            {
-                                pol.Kur = _Arac.Kur;
-                                pol.NetPrim = (decimal)toDouble(_Arac.NetPrim);
-                                pol.BrutPrim = (decimal)toDouble(_Arac.BrutPrim);
-                                pol.Komisyon = (decimal)toDouble(_Arac.Komisyon);
+                                pol = new PoliceSurrogate();
 
-                                pol.GiderVergisi = (decimal)toDouble(_Arac.Vergi);
-                                pol.YSV = (decimal)toDouble(_Arac.YSV);
-                                pol.TrafikGelistirmeFonu = (decimal)toDouble(_Arac.TRAFONFON);
-                                pol.GuvenceHesapPayi = (decimal)toDouble(_Arac.GHTL);
-                            }
+                                pol.TanzimTarihi = Convert.ToDateTime(_Arac.KayitTarihi);
+                                pol.BaslangicTarihi = Convert.ToDateTime(_Arac.BaslangicTarihi);
+                                pol.BitisTarihi = Convert.ToDateTime(_Arac.BitisTarihi);
+                                pol.UrunKodu = _Arac.UrunKodu;
+                                pol.PoliceNo = _Arac.PoliceNo;
+                                pol.ZeyilNo = _Arac.ZeyilNo.ToString() == string.Empty ? "0" : _Arac.ZeyilNo.ToString();
+                                pol.YenilemeNo = _Arac.YenilemeNo;
+                                pol.SirketAdi = "ANKARA SİGORTA A.Ş.";
+                                pol.SirketKodu = "21";
+                                pol.AcenteNo = _Arac.AcenteNo;
 
-                            pol.NetPrimTL = (decimal)toDouble(_Arac.NetPrimTL);
-                            pol.GiderVergisiTL = (decimal)toDouble(_Arac.VergiTL);
-                            pol.YSVTL = (decimal)toDouble(_Arac.YSVTL);
-                            pol.TrafikGelistirmeFonuTL = (decimal)toDouble(_Arac.TRAFONFONTL);
-                            pol.GuvenceHesapPayiTL = (decimal)toDouble(_Arac.GHTLTL);
-                            pol.BrutPrimTL = (decimal)toDouble(_Arac.BrutPrimTL);
-                            pol.KomisyonTL = (decimal)toDouble(_Arac.KomisyonTL);
-                            pol.DKomisyon = 0;
+                                pol.DovizTipi = _Arac.DovizTipi == "TL" ? "TRL" : _Arac.DovizTipi;
 
-                            pol.SigortaliAdi = _Arac.SigortaliAdi;
-                            pol.SigortaliSoyadi = _Arac.SigortaliSoyadi;
-                            pol.TCVergiNo = _Arac.TCKimlikNo == string.Empty ? pol.TCVergiNo = _Arac.SigortaliVergiNo : _Arac.TCKimlikNo;
-                            pol.isTC = _Arac.TCKimlikNo != string.Empty ? true : false;
-                            pol.SKimlikTipi = pol.TCVergiNo.Length == 11 ? 0 : 1;
-
-                            pol.Plaka = _Arac.Plaka.Replace("-", string.Empty);
-                            if (pol.Plaka != string.Empty)
-                            {
-                                try
+                                if (pol.DovizTipi != "TRL" & pol.UrunKodu == "1060505")
                                 {
-                                    string sayi = string.Empty;
-                                    string kod = pol.Plaka.Substring(0, 2);
-                                    foreach (char c in kod)
+                                    pol.DovizTipi = "TRL";
+                                    pol.Kur = 1;
+                                    pol.NetPrim = (decimal)toDouble(_Arac.NetPrimTL);
+                                    pol.BrutPrim = (decimal)toDouble(_Arac.BrutPrimTL);
+                                    pol.Komisyon = (decimal)toDouble(_Arac.KomisyonTL);
+
+                                    pol.GiderVergisi = (decimal)toDouble(_Arac.VergiTL);
+                                    pol.YSV = (decimal)toDouble(_Arac.YSVTL);
+                                    pol.TrafikGelistirmeFonu = (decimal)toDouble(_Arac.TRAFONFONTL);
+                                    pol.GuvenceHesapPayi = (decimal)toDouble(_Arac.GHTLTL);
+                                }
+                                else
+                                {
+                                    pol.Kur = _Arac.Kur;
+                                    pol.NetPrim = (decimal)toDouble(_Arac.NetPrim);
+                                    pol.BrutPrim = (decimal)toDouble(_Arac.BrutPrim);
+                                    pol.Komisyon = (decimal)toDouble(_Arac.Komisyon);
+
+                                    pol.GiderVergisi = (decimal)toDouble(_Arac.Vergi);
+                                    pol.YSV = (decimal)toDouble(_Arac.YSV);
+                                    pol.TrafikGelistirmeFonu = (decimal)toDouble(_Arac.TRAFONFON);
+                                    pol.GuvenceHesapPayi = (decimal)toDouble(_Arac.GHTL);
+                                }
+
+                                pol.NetPrimTL = (decimal)toDouble(_Arac.NetPrimTL);
+                                pol.GiderVergisiTL = (decimal)toDouble(_Arac.VergiTL);
+                                pol.YSVTL = (decimal)toDouble(_Arac.YSVTL);
+                                pol.TrafikGelistirmeFonuTL = (decimal)toDouble(_Arac.TRAFONFONTL);
+                                pol.GuvenceHesapPayiTL = (decimal)toDouble(_Arac.GHTLTL);
+                                pol.BrutPrimTL = (decimal)toDouble(_Arac.BrutPrimTL);
+                                pol.KomisyonTL = (decimal)toDouble(_Arac.KomisyonTL);
+                                pol.DKomisyon = 0;
+
+                                pol.SigortaliAdi = _Arac.SigortaliAdi;
+                                pol.SigortaliSoyadi = _Arac.SigortaliSoyadi;
+                                pol.TCVergiNo = _Arac.TCKimlikNo == string.Empty ? pol.TCVergiNo = _Arac.SigortaliVergiNo : _Arac.TCKimlikNo;
+                                pol.isTC = _Arac.TCKimlikNo != string.Empty ? true : false;
+                                pol.SKimlikTipi = pol.TCVergiNo.Length == 11 ? 0 : 1;
+
+                                pol.Plaka = _Arac.Plaka.Replace("-", string.Empty);
+                                if (pol.Plaka != string.Empty)
+                                {
+                                    try
                                     {
-                                        if (char.IsDigit(c))
+                                        string sayi = string.Empty;
+                                        string kod = pol.Plaka.Substring(0, 2);
+                                        foreach (char c in kod)
                                         {
-                                            sayi += c.ToString();
+                                            if (char.IsDigit(c))
+                                            {
+                                                sayi += c.ToString();
+                                            }
+                                        }
+
+                                        if (sayi.Length == 1)
+                                        {
+                                            pol.Plaka = "0" + pol.Plaka;
+                                        }
+                                        else if (sayi.Length == 3)
+                                        {
+                                            pol.Plaka = pol.Plaka.Substring(1);
                                         }
                                     }
-
-                                    if (sayi.Length == 1)
+                                    catch
                                     {
-                                        pol.Plaka = "0" + pol.Plaka;
                                     }
-                                    else if (sayi.Length == 3)
+                                }
+
+                                pol.SirketID = SirketSifre;
+                                pol.tescilKod = _Arac.TescilSeriKod;
+                                pol.tescilNo = _Arac.TescilSeriNo;
+                                pol.SanalPos = _Arac.SanalPOSGcr == "01" | SanalPos;
+                                pol.TahsilatSekli = pol.SanalPos ? 1 : 0;
+
+                                pol.AracMarkasi = _Arac.MarkaAdi.Trim();
+                                pol.AracMarkaTipi = _Arac.MarkaTipi.Trim();
+
+
+                                pol.AracKodu = _Arac.AracKodu;
+                                pol.AracModelYili = _Arac.ModelYili.ToString();
+                                pol.TrafikTescilTarihi = _Arac.TrafikTescilTarihi.ToString();
+                                pol.SigortaliIlAdi = _Arac.SigortaliIl;
+                                pol.SigortaliDogumTarihi = _Arac.MusteriDogumTarihi.ToString();
+                                pol.SigortaliEPosta = _Arac.SigortaliEPosta;
+                                pol.AracMotorNo = _Arac.MotorNo;
+                                pol.AracSasiNo = _Arac.SasiNo;
+                                pol.KayitTarihi = DateTime.Now;
+                                pol.SigortaliAdres = _Arac.SigortaliAdres;
+                                pol.SigortaEttirenAdi = _Arac.EttirenAdi;
+                                pol.SigortaEttirenSoyadi = _Arac.EttirenSoyadi;
+                                pol.SigortaEttirenTCVergi = _Arac.EttirenTCNo != string.Empty ? _Arac.EttirenTCNo : _Arac.EttirenVergiNo;
+                                pol.SigortaEttirenisTC = _Arac.EttirenTCNo != string.Empty ? true : false;
+                                pol.SEKimlikTipi = pol.SigortaEttirenTCVergi.Length == 11 ? 0 : 1;
+                                pol.SirketKullanici = _Arac.KullaniciAdi;
+                                pol.Ay = pol.TanzimTarihi.Month;
+                                pol.Yil = pol.TanzimTarihi.Year;
+
+                                try
+                                {
+                                    string[] zeyilBul = ZeyilTipi.Zeyil(_Arac.ZeyilTuru, "21");
+
+                                    pol.ZeyilKodu = zeyilBul[0] == null ? "2" : zeyilBul[0].ToString();
+                                }
+                                catch { }
+
+                                try
+                                {
+                                    Branslar.Brans brans = Branslar.branslar.Find(br => br.BransAdi == pol.Brans);
+
+                                    if (brans != null)
                                     {
-                                        pol.Plaka = pol.Plaka.Substring(1);
+                                        pol.Brans = brans.BransAdi;
+                                        pol.BransNo = brans.BransNo;
+                                    }
+                                    else
+                                    {
+                                        pol.BransNo = 19;
                                     }
                                 }
                                 catch
                                 {
                                 }
-                            }
 
-                            pol.SirketID = SirketSifre;
-                            pol.tescilKod = _Arac.TescilSeriKod;
-                            pol.tescilNo = _Arac.TescilSeriNo;
-                            pol.SanalPos = _Arac.SanalPOSGcr == "01" | SanalPos;
-                            pol.TahsilatSekli = pol.SanalPos ? 1 : 0;
+                                pol.isAktif = _Arac.OdemeBrk.ToString() == "T";
 
-                            pol.AracMarkasi = _Arac.MarkaAdi.Trim();
-                            pol.AracMarkaTipi = _Arac.MarkaTipi.Trim();
-
-
-                            pol.AracKodu = _Arac.AracKodu;
-                            pol.AracModelYili = _Arac.ModelYili.ToString();
-                            pol.TrafikTescilTarihi = _Arac.TrafikTescilTarihi.ToString();
-                            pol.SigortaliIlAdi = _Arac.SigortaliIl;
-                            pol.SigortaliDogumTarihi = _Arac.MusteriDogumTarihi.ToString();
-                            pol.SigortaliEPosta = _Arac.SigortaliEPosta;
-                            pol.AracMotorNo = _Arac.MotorNo;
-                            pol.AracSasiNo = _Arac.SasiNo;
-                            pol.KayitTarihi = DateTime.Now;
-                            pol.SigortaliAdres = _Arac.SigortaliAdres;
-                            pol.SigortaEttirenAdi = _Arac.EttirenAdi;
-                            pol.SigortaEttirenSoyadi = _Arac.EttirenSoyadi;
-                            pol.SigortaEttirenTCVergi = _Arac.EttirenTCNo != string.Empty ? _Arac.EttirenTCNo : _Arac.EttirenVergiNo;
-                            pol.SigortaEttirenisTC = _Arac.EttirenTCNo != string.Empty ? true : false;
-                            pol.SEKimlikTipi = pol.SigortaEttirenTCVergi.Length == 11 ? 0 : 1;
-                            pol.SirketKullanici = _Arac.KullaniciAdi;
-                            pol.Ay = pol.TanzimTarihi.Month;
-                            pol.Yil = pol.TanzimTarihi.Year;
-
-                            try
-                            {
-                                string[] zeyilBul = ZeyilTipi.Zeyil(_Arac.ZeyilTuru, "21");
-
-                                pol.ZeyilKodu = zeyilBul[0] == null ? "2" : zeyilBul[0].ToString();
-                            }
-                            catch { }
-
-                            try
-                            {
-                                Branslar.Brans brans = Branslar.branslar.Find(br => br.BransAdi == pol.Brans);
-
-                                if (brans != null)
+                                pol.isPolice = false;
+                                pol.Taksit = new List<TaksitlerSurregate>();
+                                int taksitNo = 1;
+                                foreach (var taksits in t.Taksitler)
                                 {
-                                    pol.Brans = brans.BransAdi;
-                                    pol.BransNo = brans.BransNo;
-                                }
-                                else
-                                {
-                                    pol.BransNo = 19;
-                                }
-                            }
-                            catch
-                            {
-                            }
-
-                            pol.isAktif = _Arac.OdemeBrk.ToString() == "T";
-
-                            pol.isPolice = false;
-                            pol.Taksit = new List<TaksitlerSurregate>();
-                            int taksitNo = 1;
-                            foreach (var taksits in t.Taksitler)
-                            {
-                                foreach (var tks in taksits.TaksitBilgi)
-                                {
-                                    tkz = new TaksitlerSurregate();
-                                    tkz.TaksitNo = taksitNo;
-                                    tkz.Tarih = Convert.ToDateTime(tks.Tarih);
-                                    tkz.Tutar = (decimal)toDouble(tks.Tutar);
-
-                                    if (pol.BrutPrim < 0 & tkz.Tutar > 0)
+                                    foreach (var tks in taksits.TaksitBilgi)
                                     {
-                                        tkz.Tutar = tkz.Tutar * -1;
+                                        tkz = new TaksitlerSurregate();
+                                        tkz.TaksitNo = taksitNo;
+                                        tkz.Tarih = Convert.ToDateTime(tks.Tarih);
+                                        tkz.Tutar = (decimal)toDouble(tks.Tutar);
+
+                                        if (pol.BrutPrim < 0 & tkz.Tutar > 0)
+                                        {
+                                            tkz.Tutar = tkz.Tutar * -1;
+                                        }
+
+                                        tkz.OdenenTutar = 0;
+                                        tkz.AlinanTutar = 0;
+                                        tkz.SanalPos = pol.SanalPos;
+                                        tkz.isPolice = false;
+                                        tkz.isSirket = true;
+
+                                        pol.Taksit.Add(tkz);
+
+                                        taksitNo++;
                                     }
-
-                                    tkz.OdenenTutar = 0;
-                                    tkz.AlinanTutar = 0;
-                                    tkz.SanalPos = pol.SanalPos;
-                                    tkz.isPolice = false;
-                                    tkz.isSirket = true;
-
-                                    pol.Taksit.Add(tkz);
-
-                                    taksitNo++;
                                 }
+
+                                pol.SigortaliUnvan = pol.SigortaliAdi + "-" + pol.SigortaliSoyadi;
+                                pol.DisAcente = isDisAcente;
+                                pol.isPolice = false;
+                                aktarilanlar.Add(pol);
+
+
+
+                                IsTransfer++;
+                                barDurum.Durum++;
+
+                            }
+                            else
+                            {
+                                IsKayitli++;                            
                             }
 
-                            pol.SigortaliUnvan = pol.SigortaliAdi + "-" + pol.SigortaliSoyadi;
-                            pol.DisAcente = isDisAcente;
-                            pol.isPolice = false;
-                            aktarilanlar.Add(pol);
-
-
-
-                            IsTransfer++;
                             barDurum.Durum++;
-
                         }
-                        else
+                        catch
                         {
-                            IsKayitli++;                            
+                            IsHatali++;
+                            barDurum.Durum++;                        
                         }
-
-                        barDurum.Durum++;
                     }
-                    catch
-                    {
-                        IsHatali++;
-                        barDurum.Durum++;                        
-                    }
+                }
+                catch
+                {
+                    IsHatali++;
+                    barDurum.Durum++;
                 }
             }
 
