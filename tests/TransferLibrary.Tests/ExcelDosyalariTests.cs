@@ -48,6 +48,8 @@ namespace TransferLibrary.Tests
                 Assert.False(File.Exists(dosya));
                 // Excel's COM object is released last; the stand-in is none, so that step refuses it.
                 Assert.Contains("job failed: System.ArgumentException", cikti);
+                // a workbook that cannot be opened is counted as faulty
+                Assert.Contains("IsHatali: 1", havuz.Baslat("tArex", "excelOku", "--", dosya));
             }
         }
 
@@ -102,6 +104,8 @@ namespace TransferLibrary.Tests
                 Assert.Contains("5550 zeyil 0 yenileme 0 | SEDA GÜL | 2026-12-03 - 2027-12-03 | tanzim 2026-12-02 | brüt 525.00 TL", pol);
                 Assert.Contains("5550 zeyil 1 yenileme 0 | SEDA GÜL | 2026-12-10 - 2027-12-03 | tanzim 2026-12-10 | brüt -63.00 TL", pol);
                 Assert.Equal(2, havuz.Servis.Policeler.Count);
+                // a record without its premiums is counted as faulty; the records after it are still read
+                Assert.Contains("IsHatali: 1", pol);
             }
         }
 
@@ -122,6 +126,7 @@ namespace TransferLibrary.Tests
 ";
 
         private const string PolXml = @"<Liste>
+  <Policeler><PoliceNo>55500030</PoliceNo><ZeyilNumarasi>0</ZeyilNumarasi><Urun><Kod>310</Kod><Aciklama>KASKO</Aciklama></Urun></Policeler>
   <Policeler><PoliceNo>55500010</PoliceNo><ZeyilNumarasi>0</ZeyilNumarasi><Urun><Kod>310</Kod><Aciklama>KASKO</Aciklama></Urun>
     <TanzimTarihi>2122026</TanzimTarihi><BaslangicTarihi>3122026</BaslangicTarihi><BitisTarihi>3122027</BitisTarihi>
     <NetPrimi TLDegeri=""500.00"" DovizKuru=""1"">500.00</NetPrimi><BrutPrim TLDegeri=""525.00"">525.00</BrutPrim><Komisyon TLDegeri=""50.00"" DovizTuru=""TL"">50.00</Komisyon>

@@ -272,6 +272,7 @@ namespace TransferLibrary
 			}
 			catch
 			{
+				this.IsHatali++;
 			}
 			this.excelApp.Quit();
 			Marshal.FinalReleaseComObject(this.excelApp);
