@@ -54,6 +54,7 @@ namespace TransferLibrary.Tests
                 Assert.Equal(1050.75m, p[0].Taksit.Single().Tutar);
                 Assert.Equal(100.10m, p[0].KomisyonTL);
                 Assert.Contains(havuz.Servis.Loglar, l => l.LogAciklama == "3 adet kayıt okundu, 2 adedi kaydedildi.");
+                Assert.Contains(havuz.Servis.Loglar, l => l.LogAciklama == "Hata oluştu." && l.LogTanim == "The remote server returned an error: (401) Unauthorized.");
             }
         }
     }

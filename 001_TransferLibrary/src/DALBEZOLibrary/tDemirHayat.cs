@@ -163,7 +163,7 @@ namespace TransferLibrary
             }
             catch (WebException ex)
             {
-                ex.ToString();
+                PoliceLogEkle(Durum.Log(5), ex.Message);
             }
 
             return responseData;
