@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace TransferLibrary.Tests
@@ -5,7 +6,7 @@ namespace TransferLibrary.Tests
     public class tNeovaTests
     {
         private static string Kayit(string no, string ettiren, string brut) =>
-            "<Table><UrunAdi>aktif</UrunAdi><TanzimTarihi>2026-12-02T00:00:00</TanzimTarihi><BaslanigicTarihi>2026-12-02T00:00:00</BaslanigicTarihi>"
+            "<Table><UrunAdi>KASKO</UrunAdi><TanzimTarihi>2026-12-02T00:00:00</TanzimTarihi><BaslanigicTarihi>2026-12-02T00:00:00</BaslanigicTarihi>"
             + "<BitisTarihi>2027-12-02T00:00:00</BitisTarihi><PoliceNo>" + no + "</PoliceNo><ZeyilNo>0</ZeyilNo><UrunKod>310</UrunKod><ZeyilKodu>0</ZeyilKodu>"
             + "<ZeyilAdi>YENİ</ZeyilAdi><SirketKodu>N</SirketKodu><AcenteKod>A7</AcenteKod><OncekiPoliceNo/><DovizTipi>TRY</DovizTipi><Kur>1</Kur><SanalPos>0</SanalPos>"
             + "<NetPrim>100</NetPrim><BrutPrim>" + brut + "</BrutPrim><Komisyon>10</Komisyon><NetPrimTL>100</NetPrimTL><BrutPrimTL>" + brut + "</BrutPrimTL><KomisyonTL>10</KomisyonTL>"
@@ -23,6 +24,11 @@ namespace TransferLibrary.Tests
                 Assert.Contains("6600101 zeyil 0 yenileme 0 | AYŞE KAYA | 2026-12-02 - 2027-12-02 | tanzim 2026-12-02 | brüt 118 TL | NEOVA 310", cikti);
                 Assert.DoesNotContain("6600102", cikti);
                 Assert.Contains("IsHatali: 1", cikti);
+
+                // a record with a positive gross is active, whatever its product name
+                var neova = new tNeova();
+                neova.xmlOku("<NewDataSet>" + Kayit("6600101", "<sigortaEttiren><ad>AYŞE</ad><soyad>KAYA</soyad></sigortaEttiren>", "118") + "</NewDataSet>");
+                Assert.True(neova.mus.Single().isAktif);
             }
         }
     }

@@ -501,7 +501,7 @@ namespace TransferLibrary
                             {
 
                             }
-                            pol.isAktif = polis.policeAdi == "aktif";
+                            pol.isAktif = pol.BrutPrim >= 0;
                             pol.isPolice = false;
                             pol.SigortaliUnvan = pol.SigortaliAdi + " " + pol.SigortaliSoyadi;
                             pol.DisAcente = isDisAcente;
