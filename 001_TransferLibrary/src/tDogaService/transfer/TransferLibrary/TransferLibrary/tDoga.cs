@@ -155,12 +155,12 @@ namespace TransferLibrary
                     try
                     {
                         int spos = data.IndexOf("tescilHDNF");
-                        int StartPos = data.IndexOf("value=\"", spos) + 2;
+                        int StartPos = data.IndexOf("value=\"", spos) + 7;
                         int EndPos = data.IndexOf("\" class", StartPos);
                         ek.TescilKod = data.Substring(StartPos, EndPos - StartPos);
 
                         spos = data.IndexOf("tescilNoHDNF");
-                        StartPos = data.IndexOf("value=\"", spos) + 2;
+                        StartPos = data.IndexOf("value=\"", spos) + 7;
                         EndPos = data.IndexOf("\" class", StartPos);
                         ek.TescilNo = data.Substring(StartPos, EndPos - StartPos);
                     }
@@ -224,26 +224,26 @@ namespace TransferLibrary
 
             ServicePolice.PoliceSurrogate p = new ServicePolice.PoliceSurrogate();
             int sPos = data.IndexOf("policeNoHDNF");
-            int StartPos = data.IndexOf("value=\"", sPos) + 2;
+            int StartPos = data.IndexOf("value=\"", sPos) + 7;
             int EndPos = data.IndexOf("\" class", StartPos);
             p.PoliceNo = data.Substring(StartPos, EndPos - StartPos);
 
             sPos = data.IndexOf("zeyilNoHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.ZeyilNo = data.Substring(StartPos, EndPos - StartPos).Trim();
             if (p.ZeyilNo == string.Empty)
                 p.ZeyilNo = "0";
 
             sPos = data.IndexOf("yenilemeNoHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.YenilemeNo = data.Substring(StartPos, EndPos - StartPos).Trim();
             if (p.YenilemeNo == string.Empty)
                 p.YenilemeNo = "0";
 
             sPos = data.IndexOf("tanzimTarihiHDNF") + 10;
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             data.Substring(StartPos, EndPos - StartPos);
             p.TanzimTarihi = Convert.ToDateTime(data.Substring(StartPos, EndPos - StartPos));
@@ -251,27 +251,27 @@ namespace TransferLibrary
 
 
             sPos = data.IndexOf("baslangicTarihiHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.BaslangicTarihi = Convert.ToDateTime(data.Substring(StartPos, EndPos - StartPos).Trim());
 
             sPos = data.IndexOf("bitisTarihiHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.BitisTarihi = Convert.ToDateTime(data.Substring(StartPos, EndPos - StartPos).Trim());
 
             sPos = data.IndexOf("urunKoduHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.UrunKodu = data.Substring(StartPos, EndPos - StartPos).Trim();
 
             sPos = data.IndexOf("zeyilKoduHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.ZeyilKodu = data.Substring(StartPos, EndPos - StartPos).Trim();
 
             sPos = data.IndexOf("acenteNoHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.AcenteNo = data.Substring(StartPos, EndPos - StartPos).Trim();
 
@@ -281,52 +281,52 @@ namespace TransferLibrary
             p.KayitTarihi = p.TanzimTarihi;
 
             sPos = data.IndexOf("sigortaliAdiHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.SigortaliAdi = data.Substring(StartPos, EndPos - StartPos).Trim();
 
             sPos = data.IndexOf("sigortaliSoyadiHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.SigortaliSoyadi = data.Substring(StartPos, EndPos - StartPos).Trim();
 
             sPos = data.IndexOf("sigortaliAdresiHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.SigortaEttirenAdresi = data.Substring(StartPos, EndPos - StartPos).Trim();
 
             sPos = data.IndexOf("dogumTarihiHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.SigortaliDogumTarihi = data.Substring(StartPos, EndPos - StartPos).Trim();
 
             sPos = data.IndexOf("sigortaliIlAdiHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.SigortaliIlAdi = data.Substring(StartPos, EndPos - StartPos).Trim();
 
             sPos = data.IndexOf("sigortaliIlceAdiHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.SigortaliIlceAdi = data.Substring(StartPos, EndPos - StartPos).Trim();
 
             sPos = data.IndexOf("sigortaliIlKoduHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.SigortaEttirenIlKodu = int.Parse(data.Substring(StartPos, EndPos - StartPos)).ToString();
 
             sPos = data.IndexOf("sigortaliIlceKoduHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.SigortaEttirenIlceKodu = data.Substring(StartPos, EndPos - StartPos).Trim();
 
             sPos = data.IndexOf("sigortaliVergiNoHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.TCVergiNo = data.Substring(StartPos, EndPos - StartPos).Trim();
 
             sPos = data.IndexOf("vergiTipiHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.isTC = data.Substring(StartPos, EndPos - StartPos).Trim() == "T.C. Kimlik NumarasÄ±";
             p.SigortaEttirenAdi = p.SigortaliAdi;
@@ -339,33 +339,33 @@ namespace TransferLibrary
             p.Yil = p.TanzimTarihi.Year;
             p.SanalPos = SanalPos;
             sPos = data.IndexOf("netPrimHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.NetPrim = (decimal)SayiCevir(data.Substring(StartPos, EndPos - StartPos));
 
             sPos = data.IndexOf("brutPrimHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.BrutPrim = (decimal)SayiCevir(data.Substring(StartPos, EndPos - StartPos));
 
             sPos = data.IndexOf("komisyonTutariHDNF") + 10;
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.Komisyon = (decimal)SayiCevir(data.Substring(StartPos, EndPos - StartPos));
             try
             {
                 sPos = data.IndexOf("giderVergisiHDNF");
-                StartPos = data.IndexOf("value=\"", sPos) + 2;
+                StartPos = data.IndexOf("value=\"", sPos) + 7;
                 EndPos = data.IndexOf("\" class", StartPos);
                 p.GiderVergisi = (decimal)SayiCevir(data.Substring(StartPos, EndPos - StartPos));
 
                 sPos = data.IndexOf("guvenceHesapPayiHDNF");
-                StartPos = data.IndexOf("value=\"", sPos) + 2;
+                StartPos = data.IndexOf("value=\"", sPos) + 7;
                 EndPos = data.IndexOf("\" class", StartPos);
                 p.GuvenceHesapPayi = (decimal)SayiCevir(data.Substring(StartPos, EndPos - StartPos));
 
                 sPos = data.IndexOf("trafikGelistirmeFonuHDNF");
-                StartPos = data.IndexOf("value=\"", sPos) + 2;
+                StartPos = data.IndexOf("value=\"", sPos) + 7;
                 EndPos = data.IndexOf("\" class", StartPos);
                 p.TrafikGelistirmeFonu = (decimal)SayiCevir(data.Substring(StartPos, EndPos - StartPos));
             }
@@ -378,7 +378,7 @@ namespace TransferLibrary
             }
             p.DKomisyon = 0;
             sPos = data.IndexOf("dovizTipiHDNF");
-            StartPos = data.IndexOf("value=\"", sPos) + 2;
+            StartPos = data.IndexOf("value=\"", sPos) + 7;
             EndPos = data.IndexOf("\" class", StartPos);
             p.DovizTipi = data.Substring(StartPos, EndPos - StartPos).Trim();
             p.DovizTipi = p.DovizTipi == "703" ? "ZL" : p.DovizTipi;
@@ -390,62 +390,62 @@ namespace TransferLibrary
             try
             {
                 sPos = data.IndexOf("plakaNoHDNF");
-                StartPos = data.IndexOf("value=\"", sPos) + 2;
+                StartPos = data.IndexOf("value=\"", sPos) + 7;
                 EndPos = data.IndexOf("\" class", StartPos);
                 p.Plaka = int.Parse(data.Substring(StartPos, EndPos - StartPos)).ToString();
 
                 sPos = data.IndexOf("plakaKoduHDNF");
-                StartPos = data.IndexOf("value=\"", sPos) + 2;
+                StartPos = data.IndexOf("value=\"", sPos) + 7;
                 EndPos = data.IndexOf("\" class", StartPos);
                 p.Plaka += data.Substring(StartPos, EndPos - StartPos);
 
                 sPos = data.IndexOf("plakaSiraNoHDNF");
-                StartPos = data.IndexOf("value=\"", sPos) + 2;
+                StartPos = data.IndexOf("value=\"", sPos) + 7;
                 EndPos = data.IndexOf("\" class", StartPos);
                 p.AracMotorNo = data.Substring(StartPos, EndPos - StartPos);
 
                 sPos = data.IndexOf("sasiNoHDNF");
-                StartPos = data.IndexOf("value=\"", sPos) + 2;
+                StartPos = data.IndexOf("value=\"", sPos) + 7;
                 EndPos = data.IndexOf("\" class", StartPos);
                 p.AracSasiNo = data.Substring(StartPos, EndPos - StartPos);
 
                 sPos = data.IndexOf("markaAdiHDNF");
-                StartPos = data.IndexOf("value=\"", sPos) + 2;
+                StartPos = data.IndexOf("value=\"", sPos) + 7;
                 EndPos = data.IndexOf("\" class", StartPos);
                 p.AracMarkasi = data.Substring(StartPos, EndPos - StartPos);
 
                 sPos = data.IndexOf("tipAdiHDNF");
-                StartPos = data.IndexOf("value=\"", sPos) + 2;
+                StartPos = data.IndexOf("value=\"", sPos) + 7;
                 EndPos = data.IndexOf("\" class", StartPos);
                 p.AracMarkaTipi = data.Substring(StartPos, EndPos - StartPos);
 
                 sPos = data.IndexOf("kullanimTarziAdiHDNF");
-                StartPos = data.IndexOf("value=\"", sPos) + 2;
+                StartPos = data.IndexOf("value=\"", sPos) + 7;
                 EndPos = data.IndexOf("\" class", StartPos);
                 p.AracKullanimTarzi = data.Substring(StartPos, EndPos - StartPos);
 
                 sPos = data.IndexOf("aracTipiHDNF");
-                StartPos = data.IndexOf("value=\"", sPos) + 2;
+                StartPos = data.IndexOf("value=\"", sPos) + 7;
                 EndPos = data.IndexOf("\" class", StartPos);
                 p.AracKodu = data.Substring(StartPos, EndPos - StartPos);
 
                 sPos = data.IndexOf("tescilTarihiHDNF");
-                StartPos = data.IndexOf("value=\"", sPos) + 2;
+                StartPos = data.IndexOf("value=\"", sPos) + 7;
                 EndPos = data.IndexOf("\" class", StartPos);
                 p.TrafikTescilTarihi = data.Substring(StartPos, EndPos - StartPos);
 
                 sPos = data.IndexOf("tescilHDNF");
-                StartPos = data.IndexOf("value=\"", sPos) + 2;
+                StartPos = data.IndexOf("value=\"", sPos) + 7;
                 EndPos = data.IndexOf("\" class", StartPos);
                 p.tescilKod = data.Substring(StartPos, EndPos - StartPos);
 
                 sPos = data.IndexOf("tescilNoHDNF");
-                StartPos = data.IndexOf("value=\"", sPos) + 2;
+                StartPos = data.IndexOf("value=\"", sPos) + 7;
                 EndPos = data.IndexOf("\" class", StartPos);
                 p.tescilNo = data.Substring(StartPos, EndPos - StartPos);
 
                 sPos = data.IndexOf("aracUretimYiliHDNF");
-                StartPos = data.IndexOf("value=\"", sPos) + 2;
+                StartPos = data.IndexOf("value=\"", sPos) + 7;
                 EndPos = data.IndexOf("\" class", StartPos);
                 p.AracModelYili = data.Substring(StartPos, EndPos - StartPos);
             }
@@ -458,11 +458,11 @@ namespace TransferLibrary
                 ServicePolice.TaksitlerSurregate t = new ServicePolice.TaksitlerSurregate();
                 t.TaksitNo = 1;
                 sPos = data.IndexOf("vadeTarihiHDNF");
-                StartPos = data.IndexOf("value=\"", sPos) + 2;
+                StartPos = data.IndexOf("value=\"", sPos) + 7;
                 EndPos = data.IndexOf("\" class", StartPos);
                 t.Tarih = Convert.ToDateTime(data.Substring(StartPos, EndPos - StartPos));
                 sPos = data.IndexOf("taksitTutariHDNF");
-                StartPos = data.IndexOf("value=\"", sPos) + 1;
+                StartPos = data.IndexOf("value=\"", sPos) + 7;
                 EndPos = data.IndexOf("\">", StartPos);
                 t.Tutar = (decimal)SayiCevir(data.Substring(StartPos, EndPos - StartPos));
                 t.OdenenTutar = 0;
