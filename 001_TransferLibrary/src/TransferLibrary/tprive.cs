@@ -581,7 +581,7 @@ namespace TransferLibrary
                                     {
                                         try
                                         {
-                                            Branslar.Brans brans = Branslar.branslar.Find(b => b.BransAdi == pol.Brans);
+                                            Branslar.Brans brans = Branslar.branslar.Find(b => b.BransKodu == pol.UrunKodu);
                                             if (brans != null)
                                             {
                                                 pol.Brans = brans.BransAdi;
@@ -1063,7 +1063,7 @@ namespace TransferLibrary
 
                     try
                     {
-                        Branslar.Brans brans = Branslar.branslar.Find(b => b.BransAdi == pol.Brans);
+                        Branslar.Brans brans = Branslar.branslar.Find(b => b.BransKodu == pol.UrunKodu);
                         if (brans != null)
                         {
                             pol.Brans = brans.BransAdi;

@@ -12,7 +12,7 @@ namespace TransferLibrary
         // tPrive's pool check: `k.sGrNo == 2 && k.Police == pol.PoliceNo && k.PoliceDet == kayit.YenilemeNo`.
         private bool HavuzdaVar(HavuzKontrol k, XElement kayit, PoliceSurrogate pol) => k.sGrNo == 2 && k.Police == pol.PoliceNo && k.PoliceDet == kayit.cwr();
         private bool DosyaKaydiHavuzdaVar(HavuzKontrol k, XElement kayit, PoliceSurrogate pol) => k.sGrNo == 2 && k.Police == pol.PoliceNo && k.PoliceDet == kayit.bgz();
-        // tPrive's branch look-up: `b.BransAdi == pol.Brans`.
-        private bool BransUygun(Branslar.Brans b, PoliceSurrogate p) => b.BransAdi == p.Brans;
+        // tPrive's branch look-up: `b.BransKodu == pol.UrunKodu`.
+        private bool BransUygun(Branslar.Brans b, PoliceSurrogate p) => b.BransKodu == p.UrunKodu;
     }
 }
