@@ -532,7 +532,7 @@ namespace TransferLibrary
 
             if (m.Value != string.Empty)
             {
-                string stateCookie = m.Value.Substring(12);
+                string stateCookie = m.Value;
                 AddCookieToContainer(stateCookie, Istek.Host);
             }
             response.Close();

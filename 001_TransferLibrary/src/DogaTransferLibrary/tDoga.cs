@@ -196,7 +196,7 @@ namespace TransferLibrary
                 ekler.Add(ek);
 
             }
-            catch (Exception) { }
+            catch (Exception ex) { LogEkle(Durum.Log(5), ex.Message); }
 
         }
     }

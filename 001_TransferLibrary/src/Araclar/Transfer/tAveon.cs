@@ -1310,7 +1310,7 @@ namespace TransferLibrary
                                             }
                                             if (pole.ZeyilKodu != "0" && pole.ZeyilKodu != null)
                                             {
-                                                string[] zeyil = ZeyilTipi.Zeyil(pole.ZeyilKodu, "PRF");
+                                                string[] zeyil = ZeyilTipi.Zeyil(pole.ZeyilKodu, "ALZ");
                                                 pole.ZeyilKodu = zeyil[0] == null ? "1" : zeyil[0].ToString();
                                             }
                                         }

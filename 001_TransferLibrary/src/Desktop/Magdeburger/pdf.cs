@@ -611,6 +611,7 @@ namespace TransferLibrary
                 }
                 catch
                 {
+                    log = Durum.Log(5);
                 }
             }
             wb.Close();

@@ -52,6 +52,7 @@ namespace TransferLibrary
                     while (xx == true)
                     {
                         xx = TarifeKontrol();
+                        if (xx) System.Threading.Thread.Sleep(1000);
                     }
                     TarifeDegistir();
                     TeklifGonder();

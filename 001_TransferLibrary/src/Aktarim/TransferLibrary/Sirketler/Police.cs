@@ -97,8 +97,8 @@ namespace TransferLibrary
             Stream stream = webRequest.GetRequestStream();
             stream.Write(data, 0, data.Length);
             stream.Close();
-            var response = webRequest.GetResponse();
-            return new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
+            using (var response = webRequest.GetResponse())
+                return new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
         }
         public string policeTekListeAl(string pNo, string yNo, string sNo, string ekNo)
         {
@@ -123,7 +123,8 @@ namespace TransferLibrary
             Stream stream = webRequest.GetRequestStream();
             stream.Write(data, 0, data.Length);
             stream.Close();
-            return new StreamReader(webRequest.GetResponse().GetResponseStream(), Encoding.UTF8).ReadToEnd();
+            using (var response = webRequest.GetResponse())
+                return new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
         }
         void PoliceIsle(string xml)
         {
